@@ -1,0 +1,88 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Keeps instances per difficulty plus a "currently placed" flag for each slot, so the same
+/// instance is not laid down twice at once.
+/// </summary>
+public class ChunkPool {
+    private List<List<GameObject>> objects;
+    private List<bool[]> chunks;
+
+    private int maxDuplicates = 1;
+
+    public ChunkPool() {
+        objects = new List<List<GameObject>>();
+        chunks = new List<bool[]>(LevelSpawner.instance.difficulties.Count);
+
+        for (int i = 0, j = LevelSpawner.instance.difficulties.Count; i < j; i++) {
+            // Each difficulty has a fixed 15 slots, matching LevelSpawner.chunksCount; any index
+            // of 15 or more goes out of range.
+            chunks.Add(new bool[15]);
+        }
+    }
+
+    /// <summary>
+    /// Returns the requested slot if it is free, otherwise a random free slot. This throws if every
+    /// slot is busy or if the chosen slot has no instance loaded.
+    /// </summary>
+    public GameObject get(int difficulty, int chosenOne) {
+        if (!chunks[difficulty][chosenOne]) {
+            setChunkActive(true, difficulty, chosenOne);
+            return objects[difficulty][chosenOne];
+        }
+
+        List<int> availableChunks = new List<int>();
+        for (int i = 0; i < chunks[difficulty].Length; i++) {
+            if (!chunks[difficulty][i]) {
+                availableChunks.Add(i);
+            }
+        }
+
+        Utilities.Shuffle(availableChunks);
+        chosenOne = availableChunks[0];
+        setChunkActive(true, difficulty, chosenOne);
+        return objects[difficulty][chosenOne];
+    }
+
+    public void add(GameObject newChunk, int difficulty) {
+        // Only one list is added per call, so difficulties must be added in order 0, 1, 2 and so
+        // on.
+        if (objects.Count < difficulty + 1) {
+            objects.Add(new List<GameObject>());
+        }
+        objects[difficulty].Add(newChunk);
+    }
+
+    private void Shuffle(List<GameObject> a) {
+        // Loops through array
+        int n = a.Count;
+        for (int i = n - 1; i > 0; i--) {
+            // Randomize a number between 0 and i (so that the range decreases each time)
+            int rnd = Random.Range(0, i + 1);
+
+            // Save the value of the current i, otherwise it'll overright when we swap the values
+            GameObject temp = a[i];
+
+            // Swap the new and old values
+            a[i] = a[rnd];
+            a[rnd] = temp;
+        }
+    }
+
+    /// <summary>
+    /// When reuse is off, the spawner walks slots in order. Shuffling the lists makes each run's
+    /// sequence different, while each chunk's idx still records its original slot.
+    /// </summary>
+    public void onStartShuffle() {
+        if (!LevelSpawner.instance.allowChunkReuse) {
+            for (int i = 0, j = objects.Count; i < j; i++) {
+                Shuffle(objects[i]);
+            }
+        }
+    }
+
+    public void setChunkActive(bool currentlyActive, int zone, int i) {
+        chunks[zone][i] = currentlyActive;
+    }
+}

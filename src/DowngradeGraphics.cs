@@ -1,0 +1,208 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// One quality level in the settings array: a higher index is a lower-cost profile.
+/// </summary>
+public class GraphicSettings : ScriptableObject
+{
+    public float minFPS;
+
+    public float renderDistance;
+
+    public int targetFrameRate;
+
+    public Vector2 resolutionMultiplier = new Vector2(1f, 1f);
+
+    public bool fogEnabled = true;
+}
+
+
+public class DowngradeGraphics : MonoBehaviour
+{
+    public static DowngradeGraphics instance;
+
+    public GraphicSettings[] settings;
+
+    public int currentGraphicsProfile = -1;
+    public int firstLaunchGraphicsProfile = 4;
+
+    public int lockdownGraphicsProfile = -1;
+    public int lockedPlaysLimit = 20;
+
+    public int downgradeFPSLimit = 50;
+    public int upgradeFPSLimit = 58;
+
+    float gameplayDuration = 0;
+    int numberOfFrames = 0;
+
+    public bool manualOverride = false;
+    public int lockedDownHighFpsCount = 0;
+
+    public bool upgradedGraphicProfile = false;
+
+    private void Awake() {
+        instance = this;
+    }
+
+    /// <summary>
+    /// Picks the profile to use for this run, then starts counting frames. A locked-down profile
+    /// returns early, so no frames are counted for it.
+    /// </summary>
+    public void init() {
+        if(ES2.Exists("upgradedGraphicProfile")) {
+            upgradedGraphicProfile = ES2.Load<bool>("upgradedGraphicProfile");
+        }
+
+        // If We went through the deduction calculations
+        if(ES2.Exists("lockdownGraphicsProfile")) {
+            lockdownGraphicsProfile = ES2.Load<int>("lockdownGraphicsProfile");
+            lockedDownHighFpsCount = ES2.Load<int>("lockedDownHighFpsCount");
+
+
+            // Check to see if this was a mistake, or really stressfull repsective FPS
+            if(lockedDownHighFpsCount >= lockedPlaysLimit && lockdownGraphicsProfile > 0) {
+                // Time to unlock the shit.
+                // but not all the way. go back one profile
+                currentGraphicsProfile = --lockdownGraphicsProfile;
+
+                upgradedGraphicProfile = true;
+
+                // Both go back to default for now
+                lockdownGraphicsProfile = -1;
+                lockedDownHighFpsCount = 0;
+
+                ES2.Save(lockdownGraphicsProfile, "lockdownGraphicsProfile");
+                ES2.Save(lockedDownHighFpsCount, "lockedDownHighFpsCount");
+                ES2.Save(currentGraphicsProfile, "currentGraphicsProfile");
+                ES2.Save(upgradedGraphicProfile, "upgradedGraphicProfile");
+
+                setGraphicProfile(settings[currentGraphicsProfile], false);
+                return;
+            }
+
+            // Set selected graphics profile
+            setGraphicProfile(settings[lockdownGraphicsProfile], false);
+            return;
+        } else {
+            // no calculations is resolved yet, but graphcis profile is set
+            if(ES2.Exists("graphicsProfile")) {
+                currentGraphicsProfile = ES2.Load<int>("graphicsProfile");
+
+                setGraphicProfile(settings[currentGraphicsProfile], false);
+            } else {
+                // Start with middle resolution and graphic profile
+                currentGraphicsProfile = firstLaunchGraphicsProfile;
+
+                setGraphicProfile(settings[currentGraphicsProfile], false);
+            }
+        }
+
+       
+
+
+        gameplayDuration = 0;
+        numberOfFrames = 0;
+        StartCoroutine(countFrames());
+    }
+
+    private void OnDestroy() {
+        if(!manualOverride) {
+            calculateGraphicProfileToUse();
+        }
+    }
+
+    void calculateGraphicProfileToUse() {
+        // No measurement is taken when the menu scene is the one being destroyed.
+        if(SceneManager.GetActiveScene().name == "Menu") {
+            return;
+        }
+
+        // Average fps over the run: 1500 frames in 30 s gives 50. If no time was counted, this
+        // divides by zero.
+        float numberOfFrameAverage = numberOfFrames / gameplayDuration;
+
+        if(lockdownGraphicsProfile > -1) {
+            // if engaged, time for lockout
+            if(numberOfFrameAverage > upgradeFPSLimit) {
+                ++lockedDownHighFpsCount;
+            } else {
+                lockedDownHighFpsCount = 0;
+            }
+            ES2.Save(lockedDownHighFpsCount, "lockedDownHighFpsCount");
+        } else if (numberOfFrameAverage < downgradeFPSLimit && upgradedGraphicProfile) {
+            // engage lockout
+            lockdownGraphicsProfile = ++currentGraphicsProfile;
+
+            // needed for recalc
+            upgradedGraphicProfile = false;
+            lockedDownHighFpsCount = 0;
+
+            ES2.Save(lockdownGraphicsProfile, "lockdownGraphicsProfile");
+            ES2.Save(lockedDownHighFpsCount, "lockedDownHighFpsCount");
+            ES2.Save(upgradedGraphicProfile, "upgradedGraphicProfile");
+        } else {
+            // normal graphic deduction
+            if(numberOfFrameAverage > upgradeFPSLimit) {
+                // We will try to increase this bitch
+                --currentGraphicsProfile;
+
+                // This signals up
+                upgradedGraphicProfile = true;
+            } else if(numberOfFrameAverage < downgradeFPSLimit) {
+                // We will set the resolution lower cuz shit hit the fan
+                ++currentGraphicsProfile;
+
+                // this signals down
+                upgradedGraphicProfile = false;
+            }
+            ES2.Save(upgradedGraphicProfile, "upgradedGraphicProfile");
+
+            // Correct boundaries
+            if(currentGraphicsProfile < 0) {
+                currentGraphicsProfile = 0;
+            }
+            else if(currentGraphicsProfile >= settings.Length) {
+                currentGraphicsProfile = settings.Length - 1;
+            }
+
+            // save it
+            ES2.Save(currentGraphicsProfile, "graphicsProfile");
+        }
+    }
+
+    public void setGraphicProfile(GraphicSettings g, bool save) {
+        // Scales from the resolution stored at Start: a 0.5 multiplier on 1080 gives 540.
+        Screen.SetResolution((int)(GameManager.resolution.x * g.resolutionMultiplier.x), (int)(GameManager.resolution.y * g.resolutionMultiplier.y), true);
+        Application.targetFrameRate = g.targetFrameRate;
+        Camera.main.farClipPlane = g.renderDistance;
+        // The screenshot texture depends on the screen size, so it is rebuilt after a resolution
+        // change.
+        Camera.main.GetComponent<ScreenshotSaver>().resetTexture();
+
+        if(save) {
+            ES2.Save(currentGraphicsProfile, "graphicsProfile");
+        }
+    }
+
+    IEnumerator countFrames() {
+        // Count until end game
+        while(GameManager.currentScene == SceneName.gameplay) {
+            ++numberOfFrames;
+            gameplayDuration += Time.deltaTime;
+            yield return null;
+        }
+    }
+
+    public GraphicSettings getCurrentGraphicSettings() {
+        GraphicSettings gSetting = settings[0];
+
+        if(currentGraphicsProfile > -1) {
+            gSetting = settings[currentGraphicsProfile];
+        }
+
+        return gSetting;
+    }
+}

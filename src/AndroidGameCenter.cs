@@ -2,7 +2,6 @@
 using UnityEngine;
 using VoxelBusters.NativePlugins;
 using VoxelBusters.Utility;
-using VoxelBusters.AssetStoreProductUtility.Demo;
 
 //Class that handles Google login and leaderboard submition
 public class AndroidGameCenter : GameCenterBase

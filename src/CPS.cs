@@ -552,8 +552,7 @@ public class CPS : MonoBehaviour
             existingGame.url = gameInfo.url;
             existingGame.version = gameInfo.version;
             existingGame.manualIcon = gameInfo.manualIcon;
-            existingGame.version = gameInfo.version;
-            existingGame.url = gameInfo.url;
+            existingGame.order = gameInfo.order;
             existingGame.assetPath = gameInfo.assetPath;
             saveCPSData();
             return;
@@ -641,8 +640,7 @@ public class CPS : MonoBehaviour
             existingGame.url = gameInfo.url;
             existingGame.version = gameInfo.version;
             existingGame.manualIcon = gameInfo.manualIcon;
-            existingGame.version = gameInfo.version;
-            existingGame.url = gameInfo.url;
+            existingGame.order = gameInfo.order;
             existingGame.assetPath = gameInfo.assetPath;
             saveCPSData();
             return;
@@ -922,6 +920,7 @@ public class CPS : MonoBehaviour
         // in initialize.
         UnityInitializer.AttachToGameObject(this.gameObject);
         this.initialize();
+        StartCoroutine(updateCPS());
     }
 
     private void setRegion()

@@ -1,4 +1,3 @@
-using WellaZo;
 using UnityEngine;
 using Spine.Unity;
 using RenderHeads.Media.AVProVideo;

@@ -580,6 +580,7 @@ public class ChallengeDispatcher : MonoBehaviour {
                 if (bRaecieveReward)
                 {
                     saveTotals();
+                    shipBuyed = false;
                 }
                 break;
             default:
@@ -789,6 +790,8 @@ public class ChallengeDispatcher : MonoBehaviour {
         ES2.Save((condition) ?? "none", "condition");
         ES2.Save(reviveCondition, "reviveCondition");
         ES2.Save(bInOneRun, "bInOneRun");
+        ES2.Save(zoneCondition, "zoneCondition");
+        ES2.Save(dontReward, "dontReward");
     }
 
     /// <summary>
@@ -808,6 +811,8 @@ public class ChallengeDispatcher : MonoBehaviour {
         condition = ES2.Load<string>("condition");
         reviveCondition = ES2.Load<string>("reviveCondition");
         bInOneRun = ES2.Load<bool>("bInOneRun");
+        zoneCondition = ES2.Load<int>("zoneCondition");
+        dontReward = ES2.Load<bool>("dontReward");
 
     }
 

@@ -41,6 +41,7 @@ public class ChallengesLists {
 			// so extra saved keys beyond the list are ignored.
 			for (int i = 0; ES2.Exists ("Endless" + i) && i < repeatingChallenges.Count; i++) {
 				repeatingChallenges [i].id = ES2.Load<int> ("Endless" + i);
+				repeatingChallenges [i].finished = repeatingChallenges [i].id >= repeatingChallenges [i].valueX.Count;
 			}
 		}
 	}

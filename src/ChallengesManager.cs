@@ -53,9 +53,9 @@ public class ChallengesManager {
 		ChallengeDispatcher.instance.progress = 0;
 		GameCenterController.instance.reportChallenges (challengeIterator);
 		GameCenterController.instance.reportProgress ();
+		GameAnalyticsManager.instance.reportProgress ("Challenges:Skipped:" + challengeIterator.ToString ("000"));
 		challengeIterator++;
 		ES2.Save (challengeIterator, "challengeIterator");
-		GameAnalyticsManager.instance.reportProgress ("Challenges:Skipped:" + challengeIterator.ToString ("000"));
 	}
 
 	// report progress for the current (last) challenge and move to the next one. Returns the next challenge

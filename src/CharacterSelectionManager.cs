@@ -710,8 +710,8 @@ public class CharacterSelectionManager : MonoBehaviour
         if (randomShip)
         {
             deselectCharacter(selectedCharacter);
-            // This picks an unlocked ship other than the current one. If none exists, it picks
-            // index 0.
+            // This picks an unlocked ship other than the current one. If none exists, the current
+            // ship stays selected.
             selectCharacter(chooseRandomCharacter());
         }
         else
@@ -760,7 +760,7 @@ public class CharacterSelectionManager : MonoBehaviour
 
         if (buyableCharacters.Count == 0)
         {
-            return 0;
+            return selectedCharacter;
         }
 
         // Random.value includes 1. Rounding gives the first and last entries half the weight of

@@ -147,6 +147,10 @@ public class CharactersHolder : MonoBehaviour
         {
             rankSpheresIterator = ES2.Load<int>("rankSpheresIterator");
         }
+        if (ES2.Exists("secretSpheresIterator"))
+        {
+            secretSpheresIterator = ES2.Load<int>("secretSpheresIterator");
+        }
     }
 
     static bool ShipUnlockByClick(CharacterData chData)
@@ -313,7 +317,6 @@ public class CharactersHolder : MonoBehaviour
                 group.charactersList[secretSpheresIterator].GetComponent<CharacterData>().unlock();
             }
         }
-        // The secret iterator is not loaded in init, so after a restart it starts from 0 again.
         GameAnalyticsManager.instance.reportProgress("Character:Secret:" + (secretSpheresIterator).ToString());
         GameAnalyticsManager.instance.reportProgress("Character:Unlocked:" + (unlocked).ToString());
         CharacterSelectionManager.instance.refreshShip(index, secretSpheresIterator);

@@ -26,9 +26,7 @@ public class ChunkController : MonoBehaviour {
     public bool CurrentlyActive {
         set {
             currentlyActive = value;
-            // Joined with ||, this test is true for any name that lacks at least one of the three
-            // words, so nearly every chunk reports to the pool.
-            if (!name.ToLower().Contains("transition") || !name.ToLower().Contains("revive") || !name.ToLower().Contains("start")) {
+            if (!name.ToLower().Contains("transition") && !name.ToLower().Contains("revive") && !name.ToLower().Contains("start")) {
                 LevelSpawner.instance.setChunkActive(currentlyActive, zone, idx);
             }
         }

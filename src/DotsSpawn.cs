@@ -19,9 +19,9 @@ public class DotsSpawn : MonoBehaviour {
 			childrens.Add (transform.GetChild (i).gameObject);
 		}
 
-		// Destroy is deferred to frame end, and the dots list is never cleared, so its count keeps
-		// growing after each respawn.
+		// Destroy is deferred to frame end.
 		childrens.ForEach (Destroy);
+		dots.Clear ();
 
 		float highestN = 0;
 		Vector2 highestV = new Vector2();

@@ -76,7 +76,7 @@ public class DowngradeGraphics : MonoBehaviour
 
                 ES2.Save(lockdownGraphicsProfile, "lockdownGraphicsProfile");
                 ES2.Save(lockedDownHighFpsCount, "lockedDownHighFpsCount");
-                ES2.Save(currentGraphicsProfile, "currentGraphicsProfile");
+                ES2.Save(currentGraphicsProfile, "graphicsProfile");
                 ES2.Save(upgradedGraphicProfile, "upgradedGraphicProfile");
 
                 setGraphicProfile(settings[currentGraphicsProfile], false);

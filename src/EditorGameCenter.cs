@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using VoxelBusters.NativePlugins;
 using VoxelBusters.Utility;
-using VoxelBusters.AssetStoreProductUtility.Demo;
 
 //Helper class for non Android/iOS editing
 public class EditorGameCenter : GameCenterBase
@@ -176,7 +175,7 @@ public class EditorGameCenter : GameCenterBase
             // Each of challenges, characters and trails counts for a third. For example, half of
             // each gives floor(0.49999 × 100) = 49. A zero count on any of them gives a division
             // by zero, and challenges are counted from challengeIterator − 1.
-            long newProgress = Mathf.FloorToInt(((float)(ChallengesManager.challengeIterator - 1) / GameMenu.instance.challengeAmount * 0.33333f + (float)CharactersHolder.unlocked / CharactersHolder.countAll * 0.33333f + (float)TrailSystem.instance.unlockedTrails / TrailSystem.instance.trailsCount * 0.33333f) * 100f);
+            long newProgress = Mathf.FloorToInt(((float)(ChallengesManager.challengeIterator - 1) / GameMenu.instance.challengeAmount * 0.33333f + (float)CharactersHolder.unlocked / (CharactersHolder.countAll + 1) * 0.33333f + (float)TrailSystem.instance.unlockedTrails / TrailSystem.instance.trailsCount * 0.33333f) * 100f);
             Debug.Log("new progress calculated: " + newProgress);
             gameCenterQueries.Add("report progress: " + newProgress);
             NPBinding.GameServices.ReportScoreWithGlobalID(leaderboards.progress.ToString(), newProgress, (bool _success, string _error) => {

@@ -48,10 +48,10 @@ public class GameAnalyticsManager : MonoBehaviour
 
     public void tryToSendProgress()
     {
-        SummaryProgress.targetValue = Mathf.FloorToInt(((float)(ChallengesManager.challengeIterator - 1) / GameMenu.instance.challengeAmount * 0.33333f + (float)CharactersHolder.unlocked / CharactersHolder.countAll * 0.33333f + (float)TrailSystem.instance.unlockedTrails / TrailSystem.instance.trailsCount * 0.33333f) * 100f);
+        SummaryProgress.targetValue = Mathf.FloorToInt(((float)(ChallengesManager.challengeIterator - 1) / GameMenu.instance.challengeAmount * 0.33333f + (float)CharactersHolder.unlocked / (CharactersHolder.countAll + 1) * 0.33333f + (float)TrailSystem.instance.unlockedTrails / TrailSystem.instance.trailsCount * 0.33333f) * 100f);
 
         //progress shold be in 10% steps
-        if (SummaryProgress.targetValue >= 10 && SummaryProgress.targetValue % 10 <= 1.5f / (GameMenu.instance.challengeAmount + CharactersHolder.countAll + TrailSystem.instance.trailsCount))
+        if (SummaryProgress.targetValue >= 10 && SummaryProgress.targetValue % 10 <= 1.5f / (GameMenu.instance.challengeAmount + CharactersHolder.countAll + 1 + TrailSystem.instance.trailsCount))
         {
             if ((ES2.Exists("LastTotalValueSend") && ((ES2.Load<float>("LastTotalValueSend") + 5) < SummaryProgress.targetValue)) || !ES2.Exists("LastTotalValueSend"))
             {

@@ -1,4 +1,3 @@
-using KA.Fonts;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -319,6 +319,7 @@ public class GameManager : MonoBehaviour
         GameplayCanvasController.instance.fadeOut();
         currentScene = SceneName.menu;
         GameMenu.instance.gameObject.SetActive (true);
+        NotificationsSystem.instance.askForNotifications();
 
         // A newly unlocked trail stays selected for one restart instead of being replaced by a
         // random road; the flag is then cleared.

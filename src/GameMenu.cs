@@ -9,7 +9,6 @@
 using System.Collections;
 using DG.Tweening;
 using I2.Loc;
-using Selmelin;
 using UnityEngine;
 using UnityEngine.UI;
 using VoxelBusters.NativePlugins;

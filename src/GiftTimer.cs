@@ -1,4 +1,3 @@
-using WellaZo;
 using UnityEngine;
 using UnityEngine.UI;
 

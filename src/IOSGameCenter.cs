@@ -73,7 +73,7 @@ public class iOSGameCenter : GameCenterBase
 				Mathf.FloorToInt(
 					(
 						((float)((ChallengesManager.challengeIterator - 1) / (float)(GameMenu.instance.challengeAmount)) * (1f / 3f)) +
-						((float)CharactersHolder.unlocked / (float)CharactersHolder.countAll * (1f / 3f)) +
+						((float)CharactersHolder.unlocked / (float)(CharactersHolder.countAll + 1) * (1f / 3f)) +
 						((float)TrailSystem.instance.unlockedTrails / (float)TrailSystem.instance.trailsCount * (1f / 3f))    
                         
 					) * 100) * 10;

@@ -57,7 +57,7 @@ public class IncentivizedAd : MonoBehaviour
         if (GameManager.currentScene == SceneName.gameplay)
         {
             AudioManager.instance.turnOff("game");
-        }else if (GameManager.currentScene == SceneName.levelselection)
+        }else if (GameManager.currentScene == SceneName.menu)
         {
             AudioManager.instance.turnOff("menu");
         }
@@ -177,7 +177,7 @@ public class IncentivizedAd : MonoBehaviour
         // showing.
         if (bShowed && !isCallbackCalled)
         {
-            if (GameManager.bIsMusicOn && GameManager.currentScene == SceneName.levelselection)
+            if (GameManager.bIsMusicOn && GameManager.currentScene == SceneName.menu)
             {
                 AudioManager.instance.fadeIn("menu");
             }
@@ -201,7 +201,7 @@ public class IncentivizedAd : MonoBehaviour
     {
         if (bShowed && !isCallbackCalled)
         {
-            if (GameManager.bIsMusicOn && GameManager.currentScene == SceneName.levelselection)
+            if (GameManager.bIsMusicOn && GameManager.currentScene == SceneName.menu)
             {
                 AudioManager.instance.fadeIn("menu");
             }

@@ -288,8 +288,8 @@ public class LevelSpawner : MonoBehaviour {
 
         chunk.CalculateBounds();
         chunk.initSounds();
-        chunk.CurrentlyActive = true;
         chunk.zone = difficulty;
+        chunk.CurrentlyActive = true;
         float distanceToMove = chunk.myBounds.size.z;
 
         newChunk.transform.position = new Vector3(0, 0, currentZ);

@@ -264,7 +264,7 @@ public class LevelSpawner_testing : MonoBehaviour
                 tempCollideRemove.Add(tempCol);
             }
 
-            ChangeColor color = tr.GetComponent<ChangeColor>();
+            ChangeColor color = tempTransform.GetComponent<ChangeColor>();
             if (color)
             {
                 tempColorRemove.Add(color.gameObject);

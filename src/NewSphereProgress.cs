@@ -1,6 +1,4 @@
 using System;
-using WellaZo;
-using ts;
 using UnityEngine;
 using UnityEngine.UI;
 

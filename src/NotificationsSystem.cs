@@ -57,6 +57,29 @@ public class NotificationsSystem : MonoBehaviour {
 		instance = this;
 	}
 
+	void OnApplicationPause(bool pauseStatus){
+		// Until the player has answered, nothing is scheduled and the component stays for the answer.
+		if(!ES2.Exists("enableNotifications")) return;
+		if(pauseStatus){
+			saveNotificationData();
+			setNotification();
+		} else clearNofications();
+	}
+
+	/// <summary>
+	/// Asks once whether to send the daily reminder; the answer is saved as "enableNotifications".
+	/// </summary>
+	public void askForNotifications(){
+		if(!ES2.Exists("enableNotifications")){
+			string[] _buttonTitles = { ScriptLocalization.yes, ScriptLocalization.no };
+			NPBinding.UI.ShowAlertDialogWithMultipleButtons(ScriptLocalization.notification_permission, ScriptLocalization.ask_for_notification, _buttonTitles, notificationsAnswered);
+		}
+	}
+
+	void notificationsAnswered(string _buttonPressed){
+		ES2.Save(_buttonPressed.Equals(ScriptLocalization.yes), "enableNotifications");
+	}
+
 	public void setNotification(){
 		// A missing "enableNotifications" key counts as off; in that case only this component is
 		// removed, not its GameObject.

@@ -1,5 +1,4 @@
 using System;
-using WellaZo;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -67,7 +66,7 @@ public class OpenGift : NewsBarBehaviour
 
 		// The attractor is cloned under the root, keeping its world pose, so it can outlive the
 		// bar when the bar is hidden.
-		GameObject _gameObject = Instantiate (particle.gameObject, particle.transform.root, true);
+		GameObject _gameObject = UnityEngine.Object.Instantiate (particle.gameObject, particle.transform.root, true);
 
 		particlesPosition = particle.transform;
 		particles = _gameObject.GetComponent<ParticleAttractor> ();

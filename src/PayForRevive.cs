@@ -21,6 +21,7 @@ public class PayForRevive : MonoBehaviour {
         StatisticsData.save();
 
         onPayed.Invoke();
+        ReviveInfo.reviveCalled = true;
 
         doOnce = false;
     }

@@ -4,8 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using VoxelBusters.NativePlugins;
-using VoxelBusters.NativePlugins.Internal;
-using VoxelBusters.NativePlugins.Sharing;
 
 [RequireComponent(typeof(Camera))]
 public class SaveScreenshot : MonoBehaviour {

@@ -33,13 +33,13 @@ public class ShowBanner : MonoBehaviour
     }
 
     /// <summary>
-    /// The argument is unused; every call hides the banner for all registered menus.
+    /// Hides (true) or shows (false) the banner for all registered menus.
     /// </summary>
     public void telbetorPromoShown(bool isBannerShown)
     {
         if (bannerInst != null)
         {
-            bannerInst.setBanner(true);
+            bannerInst.setBanner(isBannerShown);
         }
     }
 

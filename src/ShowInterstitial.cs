@@ -89,6 +89,10 @@ public class ShowInterstitial : MonoBehaviour {
 			UnmuteAudio ();
 
 			break;
+		case "available":
+		case "fetch_failed":
+			LoadingIndicator.interstitialLoaded = true;
+			break;
 		}
 	}
 }

@@ -53,8 +53,8 @@ public class SphereUnlockScreen : MonoBehaviour
 
         // Instantiate the new unlocked sphere.
         GameObject sphere = Instantiate(
-            CharactersHolder.staticCharGroups[ES2.Load<int>("CharacterGroupID")]
-            .charactersList[ES2.Load<int>("CharacterID")]
+            CharactersHolder.staticCharGroups[ES2.Load<int>("grID")]
+            .charactersList[ES2.Load<int>("chID")]
             );
 
         // Attach a Component to rotate the sphere.

@@ -142,11 +142,11 @@ public class StatisticsData : MonoBehaviour
             todaysTotalScore += score;
         }
 
-        // topTenScores stays in descending order, capped at 10. A score enters only if it beats
-        // the current lowest entry.
+        // topTenScores stays in descending order, capped at 10. A score enters if the list has
+        // fewer than 10 entries or it beats the current lowest entry.
         if (topTenScores.Count > 0)
         {
-            if (score > topTenScores[topTenScores.Count - 1])
+            if (topTenScores.Count < 10 || score > topTenScores[topTenScores.Count - 1])
             {
                 // A new highscore must be strictly greater than the current top; a tie does not
                 // count.
@@ -360,6 +360,6 @@ public class StatisticsData : MonoBehaviour
 
     public static int getCurrency()
     {
-        return 999999999;
+        return currency;
     }
 }

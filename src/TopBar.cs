@@ -142,8 +142,6 @@ public class TopBar : MonoBehaviour
     /// <summary> Stops gems animation. Props when bank screen is open so when it closes TopBar gems count wont play animation. </summary>
     public void stopGemsAnimations()
     {
-        // Stopping by name only works for coroutines started with the string overload; animateGems
-        // is started by reference in updateGems.
         StopCoroutine("animateGems");
         currentGems = StatisticsData.getCurrency();
         lastGems = currentGems;
@@ -285,7 +283,7 @@ public class TopBar : MonoBehaviour
     public void updateGems(float val)
     {
         // When used in OnComplete listener it gets val parametr but not uses it
-        StartCoroutine(animateGems());
+        StartCoroutine("animateGems");
     }
 
     IEnumerator animateGems()

@@ -262,7 +262,7 @@ public class TrailMaterialSpawner : MonoBehaviour {
         TrailMaterialElement.selectedID = id;
         ES2.Save(id, "CurrentTrail");
 
-        preview.refreshTrail();
+        preview.refreshTrail(null);
     }
 
     public void refreshTrails() {

@@ -69,7 +69,7 @@ public class TrailPreview : MonoBehaviour
             return;
 
         if (trailSlots == null)
-            trailSlots = shipSlot.GetComponent<CharacterData>().trails.ToArray();
+            trailSlots = shipSlot.GetChild(0).GetComponent<CharacterData>().trails.ToArray();
 
         for (int i = 0; i < trailSlots.Length; i++)
         {

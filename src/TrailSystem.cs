@@ -1,4 +1,3 @@
-using Stores.Catalog;
 using UnityEngine;
 
 /// <summary>

@@ -92,11 +92,8 @@ public class TutorialManager : MonoBehaviour
     {
         for (float time = 0; time < fogAnimationDuration; time += Time.deltaTime)
         {
-            // The raw elapsed time is used as the lerp factor, which reaches 1 at 1 s no matter
-            // what fogAnimationDuration is. A duration shorter than 1 s ends before the lerp
-            // completes and the loop after it snaps the fog.
-            RenderSettings.fogStartDistance = Mathf.Lerp(fogStartTutorialDistance, fogStartDefaultDistance, time);
-            RenderSettings.fogEndDistance = Mathf.Lerp(fogEndTutorialDistance, fogEndDefaultDistance, time);
+            RenderSettings.fogStartDistance = Mathf.Lerp(fogStartTutorialDistance, fogStartDefaultDistance, time / fogAnimationDuration);
+            RenderSettings.fogEndDistance = Mathf.Lerp(fogEndTutorialDistance, fogEndDefaultDistance, time / fogAnimationDuration);
             yield return null;
         }
         RenderSettings.fogStartDistance = fogStartDefaultDistance;
@@ -199,6 +196,7 @@ public class TutorialManager : MonoBehaviour
     public void StopTutorial()
     {
         isTutorialOn = false;
+        ES2.Save(false, "FirstLaunch");
         startFogAnimation();
 
         // tutorialUIInstance must exist and carry FadeUiOnTouch.

@@ -1,4 +1,3 @@
-using WellaZo;
 using UnityEngine;
 
 public class WinASphereBar : NewsBarBehaviour

@@ -1,0 +1,5 @@
+// Kind of ad a HideAd object stands for.
+public enum AdType
+{
+	other
+}

@@ -1,0 +1,104 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Queue of experience awards: x is the amount, y the kind (0 a run's score, 1 a completed
+/// challenge, 2 a bought ship). Awards wait until the menu is back, then go to RankSystem and the
+/// top bar animates them. A rank-up is saved as "RankUpToShow" until its screen shows, so a rank-up
+/// not yet seen is shown at the next start (ScreenManager).
+/// </summary>
+public class AddExperience : MonoBehaviour
+{
+	public static AddExperience instance;
+
+	static List<Vector2> list = new List<Vector2>();
+	static bool rankUpToShow;
+
+	/// <summary>
+	/// Creates the queue's object when the scene has none.
+	/// </summary>
+	public static void addToList(Vector2 entry)
+	{
+		list.Add(entry);
+		if (instance == null)
+		{
+			new GameObject("AddExperience").AddComponent<AddExperience>();
+		}
+	}
+
+	void Awake()
+	{
+		instance = this;
+		rankUpToShow = ES2.Exists("RankUpToShow") && ES2.Load<bool>("RankUpToShow");
+	}
+
+	void Update()
+	{
+		if (rankUpToShow && ScreenManager.instance != null && ScreenManager.instance.currentScreen == ScreenManager.screenName.rank)
+		{
+			rankUpToShow = false;
+			ES2.Save(false, "RankUpToShow");
+		}
+
+		if (list.Count == 0 || !isMenuBack())
+			return;
+
+		// A bought ship's screen flies its own particles to the bar; runs and challenges use the
+		// score particles.
+		int particlesAmount = 0;
+		bool rankUp = false;
+		foreach (Vector2 entry in list)
+		{
+			reward type = getReward((int)entry.y);
+			if (type != reward.buyNewSphere)
+			{
+				particlesAmount += RankSystem.instance.getExperience((int)entry.x, type);
+			}
+			rankUp |= RankSystem.instance.addExperience((int)entry.x, type);
+		}
+		list.Clear();
+
+		if (rankUp)
+		{
+			rankUpToShow = true;
+			ES2.Save(true, "RankUpToShow");
+		}
+
+		TopBar.instance.startAnimProgress();
+
+		if (particlesAmount > 0)
+		{
+			ScoreParticleController.expAmount = particlesAmount;
+			if (ScoreParticleController.instance != null && ScoreParticleController.instance.GetComponentsInChildren<ParticleAttractor>().Length > 0)
+			{
+				ScoreParticleController.instance.SetReady();
+				ScoreParticleController.instance.EmitParticle();
+			}
+			else
+			{
+				ScoreParticleController.expAmount = 0;
+				TopBar.instance.updateExp(particlesAmount);
+			}
+		}
+	}
+
+	bool isMenuBack()
+	{
+		return GameManager.instance != null && !GameManager.instance.active && GameManager.currentScene == SceneName.menu
+			&& RankSystem.instance != null && TopBar.instance != null && TopBar.instance.gameObject.activeInHierarchy
+			&& !TopBar.instance.isAnimating;
+	}
+
+	static reward getReward(int kind)
+	{
+		switch (kind)
+		{
+			case 0:
+				return reward.runReward;
+			case 1:
+				return reward.challengeReward;
+			default:
+				return reward.buyNewSphere;
+		}
+	}
+}

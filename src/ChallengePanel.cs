@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The menu panel showing the current challenge.
+/// </summary>
+public class ChallengePanel : MonoBehaviour
+{
+	public static ChallengePanel instance;
+
+	public Text description;
+	public Text number;
+
+	void Awake()
+	{
+		instance = this;
+	}
+
+	void Start()
+	{
+		setValues();
+	}
+
+	public void setValues()
+	{
+		description.text = ChallengeDispatcher.instance.challengeText;
+		number.text = ChallengesManager.challengeIterator.ToString();
+	}
+}

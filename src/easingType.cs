@@ -1,0 +1,9 @@
+// Ease curves of Lerp.easing.
+public enum easingType
+{
+	outCubic,
+	inQuad,
+	outQuintic,
+	outQuad,
+	outQuartic
+}

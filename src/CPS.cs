@@ -14,7 +14,6 @@ using Amazon.Runtime;
 using Spine.Unity;
 using RenderHeads.Media.AVProVideo;
 using SimpleJSON;
-using UnityEngine.Analytics;
 using UnityEngine.SceneManagement;
 
 public class CPS : MonoBehaviour

@@ -16,9 +16,14 @@ public class ChallengePanel : MonoBehaviour
 		instance = this;
 	}
 
-	void Start()
+	// The menu comes back after each run, so the panel shows the challenge that follows a completed
+	// one.
+	void OnEnable()
 	{
-		setValues();
+		if (ChallengeDispatcher.instance != null)
+		{
+			setValues();
+		}
 	}
 
 	public void setValues()

@@ -425,13 +425,15 @@ namespace DG.Tweening
 		internal static Tweener Vector3Tween(object target, Func<Vector3> get, Action<Vector3> set, Vector3 end, float duration)
 		{
 			return new TweenerCore<Vector3>(target, get, set, end, duration,
-				(a, b, t) => new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t), (a, b) => a + b);
+				(a, b, t) => new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t),
+				(a, b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z));
 		}
 
 		internal static Tweener ColorTween(object target, Func<Color> get, Action<Color> set, Color end, float duration)
 		{
 			return new TweenerCore<Color>(target, get, set, end, duration,
-				(a, b, t) => new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t), (a, b) => a + b);
+				(a, b, t) => new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t),
+				(a, b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a));
 		}
 
 		public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)

@@ -19,7 +19,7 @@ namespace UnityStandardAssets.Utility
 		void Update()
 		{
 			float deltaTime = ignoreTimescale ? Time.unscaledDeltaTime : Time.deltaTime;
-			transform.Translate(moveUnitsPerSecond.value * deltaTime);
+			transform.position = transform.position + transform.rotation * (moveUnitsPerSecond.value * deltaTime);
 			transform.Rotate(rotateDegreesPerSecond.value * deltaTime);
 		}
 	}

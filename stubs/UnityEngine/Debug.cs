@@ -21,12 +21,15 @@ namespace UnityEngine
 
 		public static void LogException(Exception exception)
 		{
-			string where = exception.StackTrace;
-			if (where != null)
+			// Where it was thrown: the first frame outside the BCL.
+			string where = "";
+			if (exception.StackTrace != null)
 			{
-				int nl = where.IndexOf('\n');
-				if (nl >= 0) where = where.Substring(0, nl);
-				where = " " + where.Trim();
+				foreach (string line in exception.StackTrace.Split('\n'))
+				{
+					where = " " + line.Trim();
+					if (!line.Trim().StartsWith("at System.")) break;
+				}
 			}
 			Write("Exception: ", exception.GetType().Name + ": " + exception.Message + where);
 		}

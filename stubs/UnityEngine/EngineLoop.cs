@@ -29,7 +29,7 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, double>> s_DelayedDestroy = new List<KeyValuePair<Object, double>>();
 		static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 		static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
-		static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> s_Methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
+		static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
 		static bool s_InFrame;
 		static double s_FixedTime;
 
@@ -298,14 +298,15 @@ namespace UnityEngine
 
 		internal static MethodInfo FindMethod(Type type, string name)
 		{
-			var key = new KeyValuePair<Type, string>(type, name);
+			var key = (type, name);
 			if (s_Methods.TryGetValue(key, out MethodInfo m)) return m;
 			m = null;
 			for (Type t = type; t != null && Array.IndexOf(s_StopTypes, t) < 0 && m == null; t = t.BaseType)
 			{
 				foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (mi.Name == name && mi.GetParameters().Length <= 1 && !mi.IsGenericMethodDefinition) { m = mi; break; }
+					if (mi.Name != name || mi.IsGenericMethodDefinition || mi.GetParameters().Length > 1) continue;
+					if (m == null || mi.GetParameters().Length == 0) m = mi; // a parameterless overload first, as Invoke needs
 				}
 			}
 			s_Methods[key] = m;
@@ -448,6 +449,8 @@ namespace UnityEngine
 				}
 				object y = top.Current;
 				c.m_Wait = null;
+				// WaitUntil/WaitWhile are first checked on the next pass, after Update, as in Unity.
+				if (y is CustomYieldInstruction custom) { c.m_Stack.Push(custom); return; }
 				if (y is IEnumerator nested) { c.m_Stack.Push(nested); continue; }
 				if (y is Coroutine sub)
 				{

@@ -22,11 +22,9 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
 	}
 
 	public static class Input
@@ -49,7 +47,7 @@ namespace UnityEngine
 		public static void SetTouch(TouchPhase phase, Vector2 position)
 		{
 			Vector2 delta = s_HasTouch && phase != TouchPhase.Began ? position - s_LastPosition : Vector2.zero;
-			s_Touch = new Touch { fingerId = 0, position = position, deltaPosition = delta, phase = phase, tapCount = 1 };
+			s_Touch = new Touch { position = position, deltaPosition = delta, phase = phase };
 			s_LastPosition = position;
 			s_HasTouch = true;
 			s_MousePosition = new Vector3(position.x, position.y, 0f);
@@ -118,8 +116,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_MouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && s_MouseUp; }
 
-		public static bool GetKey(KeyCode key) { return s_PrevHeld.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
 	}
 }

@@ -29,8 +29,6 @@ namespace UnityEngine
 			Array.Sort(this.keys, (p, q) => p.time.CompareTo(q.time));
 		}
 
-		public AnimationCurve() : this(new Keyframe[0]) { }
-
 		public int length => keys.Length;
 
 		public Keyframe this[int index] => keys[index];

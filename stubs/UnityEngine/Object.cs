@@ -97,10 +97,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			return new List<Object>(EngineLoop.FindLive(type)).ToArray();
-		}
 
 		// ---- Instantiate ----
 
@@ -272,12 +268,27 @@ namespace UnityEngine
 			return copy;
 		}
 
+		static Delegate CopyDelegate(Delegate d, Dictionary<Object, Object> map)
+		{
+			if (d.Target is Object o && map.TryGetValue(o, out Object c)) return Delegate.CreateDelegate(d.GetType(), c, d.Method);
+			return d;
+		}
+
 		static void CopyObjectFields(object src, object dst, Dictionary<Object, Object> map, int depth)
 		{
 			for (Type t = src.GetType(); t != null && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
 			{
+				// UnityEvent listeners stand for the ones set in the editor: copied, pointing at the copies.
+				bool events = t.Namespace == "UnityEngine.Events";
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
+					if (events && f.FieldType == typeof(List<Delegate>))
+					{
+						var list = (List<Delegate>)f.GetValue(dst);
+						list.Clear();
+						foreach (Delegate d in (List<Delegate>)f.GetValue(src)) list.Add(CopyDelegate(d, map));
+						continue;
+					}
 					if (!IsCopyable(f.FieldType)) continue;
 					f.SetValue(dst, CopyValue(f.GetValue(src), map, depth + 1));
 				}

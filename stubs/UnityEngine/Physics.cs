@@ -94,15 +94,13 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity { get; set; } = Vector3.zero;
-		public float mass { get; set; } = 1f;
-		public bool isKinematic { get; set; }
 
 		public void MovePosition(Vector3 position) { transform.position = position; }
 
 		public void WakeUp() { }
 
-		/// <summary>A force over one fixed step (ForceMode.Force).</summary>
-		public void AddForce(Vector3 force) { velocity = velocity + force * (Time.fixedDeltaTime / mass); }
+		/// <summary>A force over one fixed step (ForceMode.Force) on a body of mass 1.</summary>
+		public void AddForce(Vector3 force) { velocity = velocity + force * Time.fixedDeltaTime; }
 	}
 
 	public class Collision
@@ -175,7 +173,7 @@ namespace UnityEngine
 		{
 			foreach (Component c in EngineLoop.LiveComponents())
 			{
-				if (c is Rigidbody rb && !rb.isKinematic)
+				if (c is Rigidbody rb)
 				{
 					Vector3 v = rb.velocity;
 					if (v.x != 0f || v.y != 0f || v.z != 0f) rb.transform.position = rb.transform.position + v * dt;

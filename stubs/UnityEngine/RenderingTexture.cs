@@ -38,7 +38,7 @@ namespace UnityEngine
 			format = textureFormat;
 		}
 
-		public TextureFormat format { get; private set; }
+		readonly TextureFormat format;
 
 		public Color GetPixel(int x, int y)
 		{

@@ -11,13 +11,6 @@ namespace UnityEngine.SceneManagement
 
 		public string name { get; }
 		public int buildIndex { get; }
-		public bool IsValid() { return name != null; }
-	}
-
-	public enum LoadSceneMode
-	{
-		Single = 0,
-		Additive = 1
 	}
 
 	public static class SceneManager

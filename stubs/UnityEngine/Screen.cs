@@ -5,7 +5,6 @@ namespace UnityEngine
 	{
 		public int width { get; set; }
 		public int height { get; set; }
-		public int refreshRate { get; set; }
 	}
 
 	public enum ScreenOrientation
@@ -24,7 +23,7 @@ namespace UnityEngine
 
 		public static int width { get { return s_Width; } }
 		public static int height { get { return s_Height; } }
-		public static Resolution currentResolution { get { return new Resolution { width = NativeWidth, height = NativeHeight, refreshRate = 60 }; } }
+		public static Resolution currentResolution { get { return new Resolution { width = NativeWidth, height = NativeHeight }; } }
 		public static int sleepTimeout { get; set; } = -2;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
 

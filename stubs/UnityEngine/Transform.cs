@@ -79,9 +79,6 @@ namespace UnityEngine
 			m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers);
 		}
 
-		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle)); }
-
-		public void Translate(Vector3 translation) { position = position + rotation * translation; }
 
 		// ---- hierarchy ----
 
@@ -156,13 +153,6 @@ namespace UnityEngine
 				t = found;
 			}
 			return t;
-		}
-
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.m_Parent)
-				if (t == p) return true;
-			return false;
 		}
 
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }

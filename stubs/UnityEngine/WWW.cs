@@ -6,7 +6,7 @@ using System.Net.Http;
 
 namespace UnityEngine
 {
-	public class WWW : CustomYieldInstruction, IDisposable
+	public class WWW : CustomYieldInstruction
 	{
 		static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		byte[] m_Bytes;
@@ -38,7 +38,6 @@ namespace UnityEngine
 		public string error { get; }
 		public bool isDone { get { return true; } }
 		public override bool keepWaiting { get { return false; } }
-		public byte[] bytes { get { return m_Bytes; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(m_Bytes); } }
 
 		/// <summary>A blank texture of the PNG's size (the pixels are not decoded).</summary>
@@ -57,7 +56,5 @@ namespace UnityEngine
 		}
 
 		public Texture2D textureNonReadable { get { return texture; } }
-
-		public void Dispose() { }
 	}
 }

@@ -8,7 +8,7 @@ namespace UnityEngine.UI
 	public class Graphic : UIBehaviour
 	{
 		public Color color { get; set; } = Color.white;
-		public virtual Material material { get; set; }
+		public Material material { get; set; }
 		public RectTransform rectTransform => transform as RectTransform;
 	}
 
@@ -18,7 +18,7 @@ namespace UnityEngine.UI
 
 	public class Text : MaskableGraphic
 	{
-		public virtual string text { get; set; } = "";
+		public string text { get; set; } = "";
 	}
 
 	public class Image : MaskableGraphic

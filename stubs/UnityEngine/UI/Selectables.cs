@@ -15,6 +15,7 @@ namespace UnityEngine.UI
 			if (EventSystem.current != null) EventSystem.current.currentSelectedGameObject = gameObject;
 		}
 
+
 		public virtual void OnPointerUp(PointerEventData eventData) { }
 
 		public virtual void OnPointerExit(PointerEventData eventData) { }

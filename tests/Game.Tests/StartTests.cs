@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using Player;
+using Xunit;
+
+public class StartTests
+{
+	static string FreshSave()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	/// <summary>
+	/// The loading screen ends and the menu is reached. On a fresh install the game's first run is its
+	/// tutorial (TutorialManager.StartTutorial: no "FirstLaunch" saved yet), so the menu shows after
+	/// that run ends; the next start, with the same save folder, opens on the menu with the saved state.
+	/// </summary>
+	[Fact]
+	public void StartEndsLoadingAndReachesTheMenu()
+	{
+		string save = FreshSave();
+		GamePlayer.Boot(save);
+		GamePlayer.Execute("wait 10");
+		string screen = GamePlayer.Execute("screen");
+		Assert.DoesNotContain("LoadingCanvas", screen);
+		Assert.Contains("GameplayCanvas/TutorialUI(Clone)/Hint: ", screen);
+
+		GamePlayer.Execute("tap");        // the tutorial ends 10 s after the first touch
+		GamePlayer.Execute("wait 15");
+		Assert.Equal("False\n", GamePlayer.Execute("get TutorialManager.isTutorialOn"));
+		GamePlayer.Execute("drag -35");   // steer into the obstacles' lane: the run ends
+		GamePlayer.Execute("wait 10");
+		screen = GamePlayer.Execute("screen");
+		Assert.Equal("menu\n", GamePlayer.Execute("get GameManager.currentScene"));
+		string last = Line(screen, "Canvas/Menu/Pages/Main/LastScore: ");
+		Assert.NotEqual("0", last);
+		Assert.Equal(last, Line(screen, "Canvas/Menu/Pages/Main/BestScore: "));
+		Assert.NotNull(Line(screen, "Canvas/TopBar/Content/Gems: "));
+		Assert.NotNull(Line(screen, "Canvas/TopBar/Content/Rank: "));
+
+		GamePlayer.Execute("quit");
+		GamePlayer.Boot(save);
+		GamePlayer.Execute("wait 10");
+		screen = GamePlayer.Execute("screen");
+		Assert.DoesNotContain("LoadingCanvas", screen);
+		Assert.DoesNotContain("TutorialUI", screen);
+		Assert.Equal("menu\n", GamePlayer.Execute("get GameManager.currentScene"));
+		Assert.Equal(last, Line(screen, "Canvas/Menu/Pages/Main/LastScore: "));
+		Assert.Equal(last, Line(screen, "Canvas/Menu/Pages/Main/BestScore: "));
+	}
+
+	static string Line(string screen, string prefix)
+	{
+		foreach (string line in screen.Split('\n'))
+		{
+			if (line.StartsWith(prefix)) return line.Substring(prefix.Length);
+		}
+		return null;
+	}
+}

@@ -5,13 +5,6 @@ using Xunit;
 
 public class StartTests
 {
-	static string FreshSave()
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		return dir;
-	}
-
 	/// <summary>
 	/// The loading screen ends and the menu is reached. On a fresh install the game's first run is its
 	/// tutorial (TutorialManager.StartTutorial: no "FirstLaunch" saved yet), so the menu shows after
@@ -20,7 +13,7 @@ public class StartTests
 	[Fact]
 	public void StartEndsLoadingAndReachesTheMenu()
 	{
-		string save = FreshSave();
+		string save = TestKit.FreshSave();
 		GamePlayer.Boot(save);
 		GamePlayer.Execute("wait 10");
 		string screen = GamePlayer.Execute("screen");
@@ -34,11 +27,11 @@ public class StartTests
 		GamePlayer.Execute("wait 10");
 		screen = GamePlayer.Execute("screen");
 		Assert.Equal("menu\n", GamePlayer.Execute("get GameManager.currentScene"));
-		string last = Line(screen, "Canvas/Menu/Pages/Main/LastScore: ");
+		string last = TestKit.Line(screen, "Canvas/Menu/Pages/Main/LastScore: ");
 		Assert.NotEqual("0", last);
-		Assert.Equal(last, Line(screen, "Canvas/Menu/Pages/Main/BestScore: "));
-		Assert.NotNull(Line(screen, "Canvas/TopBar/Content/Gems: "));
-		Assert.NotNull(Line(screen, "Canvas/TopBar/Content/Rank: "));
+		Assert.Equal(last, TestKit.Line(screen, "Canvas/Menu/Pages/Main/BestScore: "));
+		Assert.NotNull(TestKit.Line(screen, "Canvas/TopBar/Content/Gems: "));
+		Assert.NotNull(TestKit.Line(screen, "Canvas/TopBar/Content/Rank: "));
 
 		GamePlayer.Execute("quit");
 		GamePlayer.Boot(save);
@@ -47,16 +40,7 @@ public class StartTests
 		Assert.DoesNotContain("LoadingCanvas", screen);
 		Assert.DoesNotContain("TutorialUI", screen);
 		Assert.Equal("menu\n", GamePlayer.Execute("get GameManager.currentScene"));
-		Assert.Equal(last, Line(screen, "Canvas/Menu/Pages/Main/LastScore: "));
-		Assert.Equal(last, Line(screen, "Canvas/Menu/Pages/Main/BestScore: "));
-	}
-
-	static string Line(string screen, string prefix)
-	{
-		foreach (string line in screen.Split('\n'))
-		{
-			if (line.StartsWith(prefix)) return line.Substring(prefix.Length);
-		}
-		return null;
+		Assert.Equal(last, TestKit.Line(screen, "Canvas/Menu/Pages/Main/LastScore: "));
+		Assert.Equal(last, TestKit.Line(screen, "Canvas/Menu/Pages/Main/BestScore: "));
 	}
 }

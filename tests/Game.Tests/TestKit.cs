@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using Player;
+using UnityEngine;
+
+/// <summary>What the tests share: a fresh save folder, a start that reaches the menu, and reading the screen.</summary>
+static class TestKit
+{
+	public static string FreshSave()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	/// <summary>Starts the game on a save whose tutorial was already played, and waits for the menu.</summary>
+	public static string BootToMenu(string save = null)
+	{
+		save = save ?? FreshSave();
+		Application.persistentDataPath = save;
+		ES2.Save(false, "FirstLaunch");
+		GamePlayer.Boot(save);
+		GamePlayer.Execute("wait 6");
+		return save;
+	}
+
+	/// <summary>Runs the commands one after the other and returns what they printed.</summary>
+	public static string Run(params string[] commands)
+	{
+		string output = "";
+		foreach (string command in commands) output += GamePlayer.Execute(command);
+		return output;
+	}
+
+	public static string Line(string screen, string prefix)
+	{
+		foreach (string line in screen.Split('\n'))
+		{
+			if (line.StartsWith(prefix)) return line.Substring(prefix.Length);
+		}
+		return null;
+	}
+}

@@ -96,6 +96,7 @@ namespace Player
 					case "wait": EngineLoop.Run(float.Parse(args[0], Inv)); return "";
 					case "call": return Call(args[0], args.Skip(1).ToArray());
 					case "get": return Get(args[0]);
+					case "set": Set(args[0], args[1]); return "";
 					case "drag": Drag(float.Parse(args[0], Inv)); return "";
 					case "tap": Tap(); return "";
 					case "pause": EngineLoop.SetPaused(true); return "";
@@ -233,6 +234,19 @@ namespace Player
 				value = Read(Member(value.GetType(), names[i]), value);
 			}
 			return Show(value) + "\n";
+		}
+
+		/// <summary>Sets a field or property as the inspector would (e.g. `set GameManager.alwaysShowRevive true`).</summary>
+		static void Set(string spec, string text)
+		{
+			Split(spec, out string objectName, out Type type, out string name);
+			MemberInfo m = Member(type, name);
+			if (m is FieldInfo f) f.SetValue(f.IsStatic ? null : Live(type, objectName), Convert(text, f.FieldType));
+			else
+			{
+				PropertyInfo p = (PropertyInfo)m;
+				p.SetValue(p.GetSetMethod(true).IsStatic ? null : Live(type, objectName), Convert(text, p.PropertyType));
+			}
 		}
 
 		static MemberInfo Member(Type type, string name)

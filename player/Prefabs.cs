@@ -56,7 +56,7 @@ namespace Player
 			StartChunk.tag = "StartingChunk";
 			ReviveChunk = Chunk("ReviveChunk", 100, 0, 0);
 			ReviveChunk.tag = "ReviveChunk";
-			TutorialChunk = Chunk("TutorialChunk", 400, 3, 0);
+			TutorialChunk = Chunk("TutorialChunk", 400, 3, 4f);
 			TutorialChunk.tag = "TutorialChunk";
 
 			ScoreIndicator = Make("ScoreIndicator");

@@ -1,5 +1,5 @@
 // Entry point: `dotnet run --project player [--save DIR] [commands-file]`; commands one a line from the
-// file or from standard input (see DESIGN.md: wait, call, get, drag, tap, pause, resume, answer, screen, quit).
+// file or from standard input (see DESIGN.md: wait, call, get, set, drag, tap, pause, resume, answer, screen, quit).
 using System;
 using System.IO;
 
@@ -20,11 +20,13 @@ namespace Player
 			GamePlayer.Boot(save);
 			TextReader input = file != null ? new StreamReader(file) : Console.In;
 			string line;
-			while (!GamePlayer.Quit && (line = input.ReadLine()) != null)
+			while (!GamePlayer.Quit && !UnityEngine.EngineLoop.QuitRequested && (line = input.ReadLine()) != null)
 			{
 				if (file != null) Console.WriteLine("> " + line);
 				Console.Write(GamePlayer.Execute(line));
 			}
+			// Application.Quit ends the app, as the quit command does.
+			if (UnityEngine.EngineLoop.QuitRequested) UnityEngine.PlayerPrefs.Save();
 			return 0;
 		}
 	}

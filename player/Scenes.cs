@@ -98,6 +98,8 @@ namespace Player
 			tutorial.tutorialFade = Prefabs.MakeUi("TutorialFade");
 			tutorial.tutorialFade.AddComponent<Image>();
 			Prefabs.Tween(tutorial.tutorialFade, "fade", 1f);
+			// The fade is gone when its animation ends: resetTutorial waits for that to start the run again.
+			tutorial.tutorialFade.AddComponent<DestroyWithDelay>().delay = 1f;
 
 			Sys<IAPPurchaser>("IAPPurchaser");
 			DowngradeGraphics dg = Sys<DowngradeGraphics>("DowngradeGraphics");
@@ -117,6 +119,8 @@ namespace Player
 			Sys<ShowInterstitial>("ShowInterstitial");
 			Sys<IncentivizedAd>("IncentivizedAd").rewardInGems = 25;
 			Sys<ParticleController>("ParticleController");
+			// The experience queue: it clears a rank-up saved from an earlier session once ScreenManager shows it.
+			Sys<AddExperience>("AddExperience");
 			LevelColors colors = Sys<LevelColors>("LevelColors");
 			colors.colors = new List<Color> { new Color(0.2f, 0.6f, 1f), new Color(1f, 0.4f, 0.3f), new Color(0.4f, 1f, 0.5f), new Color(1f, 0.9f, 0.3f), new Color(0.8f, 0.4f, 1f), new Color(1f, 0.6f, 0.1f) };
 
@@ -320,6 +324,8 @@ namespace Player
 			cps.videoPlayer = go.AddComponent<RenderHeads.Media.AVProVideo.MediaPlayer>();
 			cps.videoDisplay = Ui<RenderHeads.Media.AVProVideo.DisplayUGUI>("CpsVideo", cps.maskingObject);
 			cps.cpsUrl = CpsUrl;
+			// The list names games by tag ("gi"); this game's own entry is the one with its own tag.
+			cps.cpsGameId = cps.cpsGameTag;
 			return cps;
 		}
 
@@ -567,10 +573,17 @@ namespace Player
 			s.sounds = Ui<Toggle>("Sounds", page);
 			s.sounds.isOn = true;
 			s.sensitivitySlider = Slider("Sensitivity", page);
+			// As the scene holds it: the game's sensitivity range (GameManager.min/maxSensitivity) at 1. Below
+			// 0.5, SettingController.Start's minValue would move it and save 0.5 over the saved setting.
+			s.sensitivitySlider.maxValue = 1.5f;
+			s.sensitivitySlider.minValue = 0.5f;
+			s.sensitivitySlider.value = 1f;
 			s.music.onValueChanged.AddListener(s.toogleMusic);
 			s.sounds.onValueChanged.AddListener(s.toogleSound);
 			s.sensitivitySlider.onValueChanged.AddListener(s.setSensitivity);
-			s.goPremiumButton = Button("GoPremium", page, "Go premium").gameObject;
+			Button goPremium = Button("GoPremium", page, "Go premium");
+			goPremium.onClick.AddListener(() => ScreenManager.instance.showGoPremiumScreen());
+			s.goPremiumButton = goPremium.gameObject;
 			return s;
 		}
 
@@ -695,6 +708,8 @@ namespace Player
 			};
 			spawn.waterfall = list;
 			spawn.cps = Item("CPS", NewsBarBehaviourType.CPS, NewsBarUnlockType.SpecialTrigger, 0, 3);
+			// The CPS bar holds the promoted game's animation or video: AttachCPS clones it in when the bar first shows.
+			Ui<AttachCPS>("Promo", FindBar(spawn, NewsBarBehaviourType.CPS));
 			spawn.sharebar = Item("ShareBar", NewsBarBehaviourType.ShareBar, NewsBarUnlockType.SpecialTrigger, 0, 1);
 		}
 
@@ -740,7 +755,9 @@ namespace Player
 			ruc.roadScreen = Ui("Road", rank, false);
 			sm.rankUpScreen = rank;
 
-			sm.premiumScreen = Screen<PremiumScreen>("PremiumScreen", "-").gameObject;
+			PremiumScreen premium = Screen<PremiumScreen>("PremiumScreen", "-");
+			Button("Buy", premium.gameObject, "Subscribe").onClick.AddListener(() => IAPPurchaser.instance.BuySubscription());
+			sm.premiumScreen = premium.gameObject;
 
 			// The reveal: child 0 is the background the screen switches on; the name list rolls, then
 			// the ship turns and its experience flies to the top bar.

@@ -71,8 +71,9 @@ public class ChunkPool {
     }
 
     /// <summary>
-    /// When reuse is off, the spawner walks slots in order. Shuffling the lists makes each run's
-    /// sequence different, while each chunk's idx still records its original slot.
+    /// When reuse is off, the spawner walks slots in order. Shuffling the lists would make each run's
+    /// sequence different, but the slots (and LevelSpawner's chunk sizes) go by each chunk's idx, its
+    /// place before a shuffle, so nothing calls it.
     /// </summary>
     public void onStartShuffle() {
         if (!LevelSpawner.instance.allowChunkReuse) {

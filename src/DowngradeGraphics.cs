@@ -57,7 +57,7 @@ public class DowngradeGraphics : MonoBehaviour
         }
 
         // If We went through the deduction calculations
-        if(ES2.Exists("lockdownGraphicsProfile")) {
+        if(ES2.Exists("lockdownGraphicsProfile") && ES2.Load<int>("lockdownGraphicsProfile") > -1) {
             lockdownGraphicsProfile = ES2.Load<int>("lockdownGraphicsProfile");
             lockedDownHighFpsCount = ES2.Load<int>("lockedDownHighFpsCount");
 

@@ -124,6 +124,13 @@ public class IAPPurchaser : MonoBehaviour, IStoreListener
 				prices[i] = product.metadata.localizedPriceString;
 			}
 		}
+
+		// GameManager.Start asked before the store answered; the subscription is checked again now.
+		if (GameManager.instance != null)
+		{
+			GameManager.instance.setSubscription();
+			GameManager.instance.updatePremium();
+		}
 	}
 
 	public void OnInitializeFailed(InitializationFailureReason error)

@@ -8,7 +8,6 @@ public class PlayerAfterReviveState : MonoBehaviour {
     Color[] colors;
     public GameObject canvas;
     int amount;
-    bool coroutineEnded;
     const float animStep = 0.02f;
     public float disabledCollisionDuration = 1f;
 
@@ -37,7 +36,7 @@ public class PlayerAfterReviveState : MonoBehaviour {
 
     /// <summary>
     /// Swaps the tag to "Temp" for disabledCollisionDuration seconds, counted in 0.02 s steps, then
-    /// restores the original tag.
+    /// restores the original tag, hides the canvas and removes this component.
     /// </summary>
     IEnumerator blockCollision()
     {
@@ -52,13 +51,7 @@ public class PlayerAfterReviveState : MonoBehaviour {
 
         gameObject.tag = tagHolder;
 
-        // Only the second finish hides the canvas and removes this component; the first one just
-        // sets the flag.
-        if (coroutineEnded) {
-            canvas.SetActive(false);
-            Destroy(this);
-        } else {
-            coroutineEnded = true;
-        }
+        canvas.SetActive(false);
+        Destroy(this);
     }
 }

@@ -377,13 +377,8 @@ public class PlayerController : MonoBehaviour {
         yield return new WaitWhile(() => followCamera.Reviving);
 
         setActive();
-        PlayerAfterReviveState afterReviveState = GetComponent<PlayerAfterReviveState>();
-        if (afterReviveState == null) {
-            afterReviveState = gameObject.AddComponent<PlayerAfterReviveState>();
-        }
-        // Switched off and on so its OnEnable blocks collisions again on every revive.
-        afterReviveState.enabled = false;
-        afterReviveState.enabled = true;
+        // Blocks collisions for a moment, then hides the countdown and removes itself.
+        gameObject.AddComponent<PlayerAfterReviveState>().canvas = ReviveController.instance.countdownObject;
 
         GameManager.instance.active = true;
 

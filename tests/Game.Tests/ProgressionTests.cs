@@ -1,0 +1,209 @@
+using System;
+using System.Linq;
+using Player;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Zone colours, experience and ranks, and the store (gem packs, subscription).</summary>
+public class ProgressionTests
+{
+	const string Top = "Canvas/TopBar/Content/", Screens = "Canvas/ScreenManager/";
+
+	static string Shown(string path) => TestKit.Line(GamePlayer.Execute("screen"), path + ": ");
+
+	static void Press(string path) => GameObject.Find(path).GetComponent<Button>().onClick.Invoke();
+
+	static void WaitFor(Func<bool> done, float max)
+	{
+		for (float t = 0; t < max && !done(); t += 0.25f) GamePlayer.Execute("wait 0.25");
+		Assert.True(done());
+	}
+
+	/// <summary>Steers into the obstacles' lane and waits for the menu.</summary>
+	static void Crash()
+	{
+		GamePlayer.Execute("drag -35");
+		WaitFor(() => GameManager.currentScene == SceneName.menu, 10);
+	}
+
+	/// <summary>Premium ships still locked show the premium unlock button on their slot.</summary>
+	static int PremiumLocks() => GamePlayer.Execute("screen").Split('\n').Count(l => l.Contains("PremiumUnlock(Clone)/Button/Text"));
+
+	[Fact]
+	public void ZoneGateMovesTheRunToTheNextColourAndARestartGoesBack()
+	{
+		TestKit.BootToMenu();
+		LevelColors colors = LevelColors.instance;
+		GamePlayer.Execute("call HideMenu.hide");
+		WaitFor(() => PlayerController.zonesPassed == 1, 20);
+		Assert.Equal(1, colors.getColor());
+		Assert.Equal(1, StatisticsData.totalZonesPassed);
+		GamePlayer.Execute("wait 1.1");
+		Assert.Equal(colors.colors[1], colors.getCurrentColor());
+
+		Crash();
+		Assert.Equal(0, colors.getColor());
+		Assert.Equal(colors.colors[0], colors.getCurrentColor());
+	}
+
+	[Fact]
+	public void RunAndCompletedChallengeRaiseTheRankAndTheRankScreenShows()
+	{
+		// An earlier session left 900 of 1000 experience on the bar.
+		string save = TestKit.BootToMenu();
+		StatisticsData.experience = 900;
+		StatisticsData.save();
+		ES2.Save(0.9f, "lastTopBarValue");
+		ES2.Save(900f, "lastTopBarValueText");
+		GamePlayer.Boot(save);
+		GamePlayer.Execute("wait 6");
+		Assert.Equal("900 / 1000", Shown(Top + "Progress"));
+
+		// The run completes the first challenge ("Play 1 run"): 2 x score + 500 are queued.
+		GamePlayer.Execute("call HideMenu.hide");
+		GamePlayer.Execute("wait 2");
+		Crash();
+		Assert.Equal(2, ChallengesManager.challengeIterator);
+		Assert.Equal(2, StatisticsData.rank);
+		Assert.Equal(900 + 2 * StatisticsData.lastRunScore + 500 - 1000, StatisticsData.experience);
+		Assert.Contains("design Ranks:2", GameAnalyticsSDK.GameAnalytics.events);
+
+		// The bar fills to the top once the experience particles arrive, then the rank screen shows.
+		WaitFor(() => ScreenManager.instance.currentScreen == ScreenManager.screenName.rank, 4);
+		Assert.Equal("1000 / 1000", Shown(Top + "Progress"));
+		Assert.Equal("Rookie", Shown(Screens + "RankUpScreen(Clone)/PrevRankName"));
+		Assert.Equal("Cadet", Shown(Screens + "RankUpScreen(Clone)/NewRankName"));
+		Assert.False(ES2.Load<bool>("RankUpToShow"));
+
+		Press(Screens + "RankUpScreen(Clone)/Close");
+		WaitFor(() => !TopBar.instance.isAnimating, 3);
+		Assert.Equal("2", Shown(Top + "Rank"));
+		Assert.Equal(StatisticsData.experience + " / 2000", Shown(Top + "Progress"));
+	}
+
+	[Fact]
+	public void RankUpSavedFromAnEarlierSessionShowsOnceAndTheScreenQueueGoesOn()
+	{
+		string save = TestKit.BootToMenu();
+		ES2.Save(true, "RankUpToShow");
+		GamePlayer.Boot(save);
+		GamePlayer.Execute("wait 6");
+		Assert.Equal(ScreenManager.screenName.rank, ScreenManager.instance.currentScreen);
+
+		Press(Screens + "RankUpScreen(Clone)/Close");
+		GamePlayer.Execute("wait 1");
+		Assert.Equal(ScreenManager.screenName.none, ScreenManager.instance.currentScreen);
+		GamePlayer.Execute("call ScreenManager.showScreen getMoreGems");
+		GamePlayer.Execute("wait 0.5");
+		Assert.NotNull(GameObject.Find(Screens + "GetMoreGemsScreen(Clone)"));
+
+		GamePlayer.Boot(save);
+		GamePlayer.Execute("wait 6");
+		Assert.Null(GameObject.Find(Screens + "RankUpScreen(Clone)"));
+		Assert.Equal(ScreenManager.screenName.none, ScreenManager.instance.currentScreen);
+	}
+
+	/// <summary>
+	/// Kind 0 is a run's score (2 per point), 1 a completed challenge (475 + 25 n), 2 a bought ship
+	/// (200 n): 200 + 525 + 600 = 1325 is one rank (1000) and 325. The bar moves only when the
+	/// experience particles arrive (ParticleAttractor calls TopBar.updateExp).
+	/// </summary>
+	[Fact]
+	public void QueuedExperienceFeedsEachKindsRewardAndTheBarWaitsForTheParticles()
+	{
+		TestKit.BootToMenu();
+		AddExperience.addToList(new Vector2(100, 0));
+		AddExperience.addToList(new Vector2(2, 1));
+		AddExperience.addToList(new Vector2(3, 2));
+		GamePlayer.Execute("wait 0.5");
+		Assert.Equal(2, StatisticsData.rank);
+		Assert.Equal(325, StatisticsData.experience);
+		Assert.True(TopBar.instance.isAnimating);
+		Assert.Equal("0 / 1000", Shown(Top + "Progress"));
+
+		WaitFor(() => !TopBar.instance.isAnimating, 4);
+		Assert.Equal("325 / 2000", Shown(Top + "Progress"));
+	}
+
+	[Fact]
+	public void GemPackAddsItsGemsOnlyWhenTheStoreAnswersPaid()
+	{
+		TestKit.BootToMenu();
+		int before = StatisticsData.getCurrency();
+		GamePlayer.Execute("call IAPPurchaser.BuyGems 1");
+		GamePlayer.Execute("wait 0.1");
+		Assert.Equal(new[] { "gems_pack_2" }, StandInStore.purchaseRequests);
+		Assert.Equal(before, StatisticsData.getCurrency());
+		Assert.DoesNotContain(GameAnalyticsSDK.GameAnalytics.events, e => e.StartsWith("business"));
+
+		StandInStore.answerPaid = true;
+		try
+		{
+			GamePlayer.Execute("call IAPPurchaser.BuyGems 1");
+			GamePlayer.Execute("wait 0.1");
+		}
+		finally { StandInStore.answerPaid = false; }
+		Assert.Equal(before + 300, StatisticsData.getCurrency());
+		Assert.Equal(before + 300, ES2.LoadArray<int>("statData")[0]);
+		Assert.Contains("business USD 1 Consumable gems_pack_2 IAPMenu", GameAnalyticsSDK.GameAnalytics.events);
+		Assert.Contains("resource Source Gems 300 iap gems_pack_2", GameAnalyticsSDK.GameAnalytics.events);
+		Assert.NotEqual((before + 300).ToString(), Shown(Top + "Gems"));
+		GamePlayer.Execute("wait 1.2");
+		Assert.Equal((before + 300).ToString(), Shown(Top + "Gems"));
+	}
+
+	[Fact]
+	public void SubscriptionFromThePremiumScreenUnlocksPremiumOnlyWhenPaid()
+	{
+		TestKit.BootToMenu();
+		Assert.Equal(2, PremiumLocks());
+		Press("Canvas/Menu/Pages/Settings/GoPremium");
+		GamePlayer.Execute("wait 0.5");
+		Press(Screens + "GoPremiumScreen(Clone)/GoPremium");
+		GamePlayer.Execute("wait 0.5");
+		Press(Screens + "PremiumScreen(Clone)/Buy");
+		// The store takes the focus: its return skips the subscription check once.
+		Assert.True(GameManager.instance.buyEvent);
+		GamePlayer.Execute("wait 0.1");
+		TestKit.Run("pause", "resume");
+		Assert.False(GameManager.instance.buyEvent);
+		Assert.False(GameManager.DoubledGems);
+		Assert.Equal(2, PremiumLocks());
+
+		StandInStore.answerPaid = true;
+		try
+		{
+			Press(Screens + "PremiumScreen(Clone)/Buy");
+			GamePlayer.Execute("wait 0.1");
+		}
+		finally { StandInStore.answerPaid = false; }
+		Assert.True(GameManager.DoubledGems);
+		Assert.True(ES2.Load<bool>("HasUnlockedPremium"));
+		Assert.Equal(0, PremiumLocks());
+		Assert.Contains("business USD 1 Subscription premium_membership IAPMenu", GameAnalyticsSDK.GameAnalytics.events);
+	}
+
+	/// <summary>
+	/// GameManager.Start asks before the store has answered; the answer, when it comes, decides:
+	/// an owned subscription keeps premium at the start, a lapsed one takes it away.
+	/// </summary>
+	[Fact]
+	public void StartFollowsTheStoresSubscriptionAnswer()
+	{
+		string save = TestKit.FreshSave();
+		StandInStore.answerPaid = true;
+		try { TestKit.BootToMenu(save); }
+		finally { StandInStore.answerPaid = false; }
+		Assert.True(GameManager.DoubledGems);
+		Assert.True(GameManager.HideAds);
+		Assert.Equal(0, PremiumLocks());
+
+		GamePlayer.Boot(save);
+		GamePlayer.Execute("wait 6");
+		Assert.False(GameManager.DoubledGems);
+		Assert.False(GameManager.HideAds);
+		Assert.Equal(2, PremiumLocks());
+	}
+}

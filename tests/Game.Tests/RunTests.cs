@@ -1,0 +1,216 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Player;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A run from the menu (HideMenu.hide) to its end: flying and scoring, steering and the barrel roll,
+/// the crash into a chunk's obstacle, then game over or a revive (video, gems) or a skipped revive.
+/// </summary>
+public class RunTests
+{
+	const float StartZ = -20f;   // the player's place in the scene (Scenes.BuildPlayer): the run's metre 0
+
+	static void Until(System.Func<bool> done, float seconds)
+	{
+		for (float t = 0; t < seconds && !done(); t += 0.25f) GamePlayer.Execute("wait 0.25");
+		Assert.True(done());
+	}
+
+	/// <summary>Play, as often as the menu needs (it waits for the experience bar of the last run to fill).</summary>
+	static void StartRun()
+	{
+		for (int i = 0; i < 20 && !GameManager.instance.active; i++) TestKit.Run("call HideMenu.hide", "wait 0.5");
+		Assert.True(GameManager.instance.active);
+	}
+
+	/// <summary>Into the lane of the obstacles on the right (x 1..7) until the ship hits one.</summary>
+	static void Crash()
+	{
+		GamePlayer.Execute("drag -35");
+		Until(() => !GameManager.instance.active, 15);
+	}
+
+	static void BackToMenu()
+	{
+		Until(() => GameManager.currentScene == SceneName.menu && !PlayerController.bEndRun, 15);
+	}
+
+	static bool Shows(string path) => GamePlayer.Execute("screen").Contains(path);
+
+	/// <summary>
+	/// The chunk pool's slots against the track: every pooled chunk on the track holds its slot (else it
+	/// could be laid a second time), and no other slot is taken but the one LevelSpawner.insertChunk's
+	/// gate fit takes and drops when it lays the last chunk of a zone.
+	/// </summary>
+	static void AssertPoolMatchesTrack()
+	{
+		ChunkPool pool = LevelSpawner.instance.chunkPool;
+		var objects = (List<List<GameObject>>)typeof(ChunkPool).GetField("objects", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pool);
+		var taken = (List<bool[]>)typeof(ChunkPool).GetField("chunks", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pool);
+		for (int d = 0; d < objects.Count; d++)
+		{
+			int onTrack = 0, takenCount = 0;
+			foreach (GameObject o in objects[d])
+			{
+				ChunkController c = o.GetComponent<ChunkController>();
+				if (!c.CurrentlyActive) continue;
+				onTrack++;
+				Assert.True(taken[d][c.idx], o.name + " is on the track, its slot is free");
+			}
+			foreach (bool t in taken[d]) if (t) takenCount++;
+			Assert.InRange(takenCount - onTrack, 0, 1);
+		}
+	}
+
+	/// <summary>
+	/// No revive offered: the run ends, StatisticsData records it (a run, its score as the best, the gems
+	/// picked up added to the balance), the menu comes back and starts the next run. Along the way: one
+	/// point per scoreInterval (10) metres from the start, and the pool's slots follow the chunks on the
+	/// track, also in the second run (ChunkController reports only pooled chunks; the pool's lists keep
+	/// their order, as the slots are the chunks' idx).
+	/// </summary>
+	[Fact]
+	public void WithoutReviveTheRunEndsIsRecordedAndTheNextStarts()
+	{
+		TestKit.BootToMenu();
+		int gems = StatisticsData.getCurrency(), picked = StatisticsData.totalCurrency;
+		StartRun();
+		for (int i = 0; i < 32; i++)
+		{
+			GamePlayer.Execute("wait 0.25");
+			AssertPoolMatchesTrack();
+			float z = PlayerController.instance.transform.position.z;
+			Assert.Equal(Mathf.FloorToInt((StartZ - z) / 10), PlayerController.score);
+			Assert.Equal(PlayerController.score.ToString(), GameManager.instance.scoreCounter.text);
+		}
+		Crash();
+		int score = PlayerController.score;
+		Assert.True(PlayerController.bEndRun);
+		BackToMenu();
+		Assert.Equal(1, StatisticsData.totalRuns);
+		Assert.Equal(score, StatisticsData.topTenScores[0]);
+		Assert.True(StatisticsData.totalCurrency > picked);
+		Assert.Equal(gems + StatisticsData.totalCurrency - picked, StatisticsData.getCurrency());
+		Assert.Contains("Canvas/Menu/Pages/Main/BestScore: " + score + "\n", GamePlayer.Execute("screen"));
+
+		StartRun();
+		Assert.InRange(PlayerController.score, 0, score - 1);
+		for (int i = 0; i < 8; i++)
+		{
+			GamePlayer.Execute("wait 0.25");
+			AssertPoolMatchesTrack();
+		}
+	}
+
+	/// <summary>
+	/// GameManager.alwaysShowRevive: the crash opens the revive screen; the video accepts it, the run goes
+	/// on from the revive chunk with the screen and its countdown gone, and the ship can crash again
+	/// (PlayerAfterReviveState gives the tag back); the next revive screen's skip ends the run.
+	/// </summary>
+	[Fact]
+	public void ReviveByVideoContinuesTheRunAndSkipEndsIt()
+	{
+		TestKit.BootToMenu();
+		GamePlayer.Execute("set GameManager.alwaysShowRevive true");
+		StartRun();
+		Crash();
+		Assert.True(Shows("GameplayCanvas/Revive/VideoScreen/WatchVideo/Text: Revive"));
+		int score = PlayerController.score;
+
+		GamePlayer.Execute("call PlayVideoForRevive.watchVideo");
+		Until(() => GameManager.instance.active, 5);
+		float z = PlayerController.instance.transform.position.z, revive = LevelSpawner.instance.revivePosition;
+		Assert.InRange(z, revive - 100, revive);   // on the revive chunk (100 long, from revivePosition on)
+		GamePlayer.Execute("wait 2");
+		Assert.False(Shows("GameplayCanvas/Revive/"));
+		Assert.False(PlayerController.bEndRun);
+		Until(() => PlayerController.score > score, 5);
+
+		Crash();
+		Assert.True(Shows("GameplayCanvas/Revive/VideoScreen/Skip/Text: No thanks"));
+		GamePlayer.Execute("call ReviveSkipButton.OnSkipPress");
+		GamePlayer.Execute("wait 0.1");
+		Assert.True(PlayerController.bEndRun);
+		BackToMenu();
+		Assert.Equal(1, StatisticsData.totalRuns);
+	}
+
+	/// <summary>
+	/// The revive ReviveController offers by itself (3 challenges done, a score above 80% of a best of at
+	/// least 30), with no video to show: for gems, when the balance is above the price.
+	/// </summary>
+	static void CrashWhereAGemReviveIsDue(int gems)
+	{
+		TestKit.BootToMenu();
+		ChallengesManager.challengeIterator = 3;
+		StatisticsData.topTenScores.Clear();
+		StatisticsData.topTenScores.Add(30);
+		StatisticsData.deacreaseCurrency(StatisticsData.getCurrency() - gems, GameAnalyticsManager.GemsChangeEvent.progression, "test");
+		StartRun();
+		Until(() => PlayerController.score > 24, 10);
+		Crash();
+	}
+
+	[Fact]
+	public void ReviveByGemsContinuesTheRun()
+	{
+		Heyzap.HZIncentivizedAd.standInNoFill = true;
+		try
+		{
+			CrashWhereAGemReviveIsDue(120);
+			Assert.True(Shows("GameplayCanvas/Revive/CurrencyScreen/Pay/Text: 50 gems"));
+			GamePlayer.Execute("call PayForRevive.pay");
+			Assert.Equal(70, StatisticsData.getCurrency());
+			Assert.True(ReviveInfo.reviveCalled);   // as after a video: the ReviveInfo screen goes on
+			Until(() => GameManager.instance.active, 5);
+			GamePlayer.Execute("wait 2");
+			Assert.False(Shows("GameplayCanvas/Revive/"));
+			Assert.False(PlayerController.bEndRun);
+		}
+		finally { Heyzap.HZIncentivizedAd.standInNoFill = false; }
+	}
+
+	/// <summary>With no more gems than the price (50), no revive is offered: the run ends.</summary>
+	[Fact]
+	public void WithoutEnoughGemsNoReviveIsOffered()
+	{
+		Heyzap.HZIncentivizedAd.standInNoFill = true;
+		try
+		{
+			CrashWhereAGemReviveIsDue(50);
+			Assert.False(Shows("GameplayCanvas/Revive/"));
+			Assert.True(PlayerController.bEndRun);
+			Assert.Equal(50 + StatisticsData.currencyBuff, StatisticsData.getCurrency());
+		}
+		finally { Heyzap.HZIncentivizedAd.standInNoFill = false; }
+	}
+
+	/// <summary>
+	/// A slow drag steers (the ship's x follows, no roll); one fast frame of a sweep (200 px, above
+	/// MinXSpeed) is one barrel roll, counted for the run and in StatisticsData.
+	/// </summary>
+	[Fact]
+	public void DragSteersAndAFastSweepRolls()
+	{
+		TestKit.BootToMenu();
+		StartRun();
+		GamePlayer.Execute("drag 20");
+		GamePlayer.Execute("wait 1");
+		Assert.InRange(PlayerController.instance.transform.position.x, -2.3f, -1f);
+		Assert.Equal(0, PlayerController.barrelRolls);
+
+		Vector2 centre = new Vector2(540, 960);
+		Input.SetTouch(TouchPhase.Began, centre);
+		EngineLoop.Frame();
+		Input.SetTouch(TouchPhase.Moved, centre + new Vector2(200, 0));
+		EngineLoop.Frame();
+		Input.SetTouch(TouchPhase.Ended, centre + new Vector2(200, 0));
+		EngineLoop.Frame();
+		Input.ClearTouch();
+		GamePlayer.Execute("wait 0.5");
+		Assert.Equal(1, PlayerController.barrelRolls);
+		Assert.Equal(1, StatisticsData.totalBarrelRolls);
+	}
+}

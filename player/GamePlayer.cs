@@ -236,10 +236,14 @@ namespace Player
 			return Show(value) + "\n";
 		}
 
-		/// <summary>Sets a field or property as the inspector would (e.g. `set GameManager.alwaysShowRevive true`).</summary>
+		/// <summary>
+		/// Sets a field or property of the game's own code as the inspector would (e.g. `set GameManager.alwaysShowRevive
+		/// true`); the stand-ins' own switches (the store's paid answer among them) are for tests only.
+		/// </summary>
 		static void Set(string spec, string text)
 		{
 			Split(spec, out string objectName, out Type type, out string name);
+			if (type.Assembly != Game) throw new ArgumentException("set takes a member of the game's own code, not of " + type.FullName);
 			MemberInfo m = Member(type, name);
 			if (m is FieldInfo f) f.SetValue(f.IsStatic ? null : Live(type, objectName), Convert(text, f.FieldType));
 			else

@@ -24,7 +24,7 @@ namespace Amazon
 
     public static class AWSConfigs
     {
-        public enum HttpClientOption { UnityWWW, UnityWebRequest }
+        public enum HttpClientOption { UnityWebRequest }
 
         public static HttpClientOption HttpClient { get; set; }
     }

@@ -21,16 +21,6 @@ namespace UnityEngine
 			return (T)Invoke(methodName, args);
 		}
 
-		public void Call(string methodName, params object[] args)
-		{
-			Invoke(methodName, args);
-		}
-
-		public T CallStatic<T>(string methodName, params object[] args)
-		{
-			return (T)Invoke(methodName, args);
-		}
-
 		public void CallStatic(string methodName, params object[] args)
 		{
 			Invoke(methodName, args);

@@ -77,11 +77,6 @@ public class ES2
 		return Values.ContainsKey(tag);
 	}
 
-	public static void Delete(string tag)
-	{
-		if (Values.Remove(tag)) Write();
-	}
-
 	/// <summary>A missing tag throws, as Easy Save does.</summary>
 	static object Read(string tag, Type type)
 	{

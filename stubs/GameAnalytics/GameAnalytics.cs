@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace GameAnalyticsSDK
 {
-	public enum GAResourceFlowType { Undefined = 0, Source = 1, Sink = 2 }
+	public enum GAResourceFlowType { Source = 1, Sink = 2 }
 
 	public class GameAnalytics : MonoBehaviour
 	{

@@ -1,6 +1,5 @@
 // Stand-in for the Heyzap ads SDK (not Heyzap): a fetch makes an ad available; show reports show, then (rewarded: the result) and hide in later frames.
 using System;
-using System.Collections.Generic;
 using StandIns;
 using UnityEngine;
 
@@ -10,13 +9,8 @@ namespace Heyzap
 	{
 		public const int FLAG_NO_OPTIONS = 0;
 
-		public static bool started;
-		public static string publisherId;
-
 		public static void Start(string publisher_id, int options)
 		{
-			publisherId = publisher_id;
-			started = true;
 			Debug.Log("[Heyzap] started");
 		}
 
@@ -26,92 +20,79 @@ namespace Heyzap
 		}
 	}
 
-	public class HZInterstitialAd
+	/// <summary>Shared by the interstitial and rewarded stand-ins (not Heyzap): one ad unit that a fetch fills a frame later.</summary>
+	internal class AdUnit
 	{
-		public delegate void AdDisplayListener(string state, string tag);
+		readonly string name;
+		Action<string, string> listener;
+		bool available;
+		internal bool noFill;
 
-		/// <summary>Stand-in control (not Heyzap): when true, fetches fail with "fetch_failed".</summary>
-		public static bool standInNoFill;
-
-		static AdDisplayListener listener;
-		static bool available;
-
-		static HZInterstitialAd()
+		internal AdUnit(string name)
 		{
+			this.name = name;
 			FrameQueue.EngineReset += () => { listener = null; available = false; };
 		}
 
-		public static void SetDisplayListener(AdDisplayListener l) { FrameQueue.CheckReset(); listener = l; }
+		internal void SetDisplayListener(Action<string, string> l) { FrameQueue.CheckReset(); listener = l; }
 
-		static void Report(string state) { if (listener != null) listener(state, "default"); }
+		void Report(string state) { if (listener != null) listener(state, "default"); }
 
-		public static void Fetch()
+		internal void Fetch()
 		{
 			FrameQueue.Later(1, () =>
 			{
-				if (standInNoFill) { Report("fetch_failed"); return; }
+				if (noFill) { Report("fetch_failed"); return; }
 				available = true;
 				Report("available");
 			});
 		}
 
-		public static bool IsAvailable() { FrameQueue.CheckReset(); return available; }
+		internal bool IsAvailable() { FrameQueue.CheckReset(); return available; }
 
-		public static void Show()
+		/// <summary>Reports "show" a frame later, then the closing states; "failed" when no ad was fetched.</summary>
+		internal void Show(params string[] closing)
 		{
 			if (!available) { FrameQueue.Later(1, () => Report("failed")); return; }
 			available = false;
-			Debug.Log("[Heyzap] interstitial shown");
+			Debug.Log("[Heyzap] " + name + " shown");
 			FrameQueue.Later(1, () => Report("show"));
-			FrameQueue.Later(2, () => Report("hide"));
+			FrameQueue.Later(2, () => { foreach (string state in closing) Report(state); });
 		}
+	}
+
+	public class HZInterstitialAd
+	{
+		public delegate void AdDisplayListener(string state, string tag);
+
+		static readonly AdUnit ad = new AdUnit("interstitial");
+
+		public static void SetDisplayListener(AdDisplayListener l) { ad.SetDisplayListener(new Action<string, string>(l)); }
+
+		public static void Fetch() { ad.Fetch(); }
+
+		public static bool IsAvailable() { return ad.IsAvailable(); }
+
+		public static void Show() { ad.Show("hide"); }
 	}
 
 	public class HZIncentivizedAd
 	{
 		public delegate void AdDisplayListener(string state, string tag);
 
+		static readonly AdUnit ad = new AdUnit("rewarded video");
+
 		/// <summary>Stand-in control (not Heyzap): when true, fetches fail with "fetch_failed".</summary>
-		public static bool standInNoFill;
-		/// <summary>Stand-in control (not Heyzap): when false, the player closes the video early ("incentivized_result_incomplete").</summary>
-		public static bool standInWatchToEnd = true;
+		public static bool standInNoFill { get { return ad.noFill; } set { ad.noFill = value; } }
 
-		static AdDisplayListener listener;
-		static bool available;
+		public static void SetDisplayListener(AdDisplayListener l) { ad.SetDisplayListener(new Action<string, string>(l)); }
 
-		static HZIncentivizedAd()
-		{
-			FrameQueue.EngineReset += () => { listener = null; available = false; };
-		}
+		public static void Fetch() { ad.Fetch(); }
 
-		public static void SetDisplayListener(AdDisplayListener l) { FrameQueue.CheckReset(); listener = l; }
+		public static bool IsAvailable() { return ad.IsAvailable(); }
 
-		static void Report(string state) { if (listener != null) listener(state, "default"); }
-
-		public static void Fetch()
-		{
-			FrameQueue.Later(1, () =>
-			{
-				if (standInNoFill) { Report("fetch_failed"); return; }
-				available = true;
-				Report("available");
-			});
-		}
-
-		public static bool IsAvailable() { FrameQueue.CheckReset(); return available; }
-
-		public static void Show()
-		{
-			if (!available) { FrameQueue.Later(1, () => Report("failed")); return; }
-			available = false;
-			Debug.Log("[Heyzap] rewarded video shown");
-			FrameQueue.Later(1, () => Report("show"));
-			FrameQueue.Later(2, () =>
-			{
-				Report(standInWatchToEnd ? "incentivized_result_complete" : "incentivized_result_incomplete");
-				Report("hide");
-			});
-		}
+		/// <summary>The player watches the video to the end.</summary>
+		public static void Show() { ad.Show("incentivized_result_complete", "hide"); }
 	}
 
 	public class HZBannerShowOptions

@@ -118,19 +118,17 @@ namespace I2.Loc
 			CultureInfo.CurrentUICulture = culture;
 		}
 
-		public static string GetTermTranslation(string Term, bool FixForRTL = true, int maxLineLengthForRTL = 0, bool ignoreRTLnumbers = true, bool applyParameters = false, GameObject localParametersRoot = null, string overrideLanguage = null)
+		public static string GetTermTranslation(string Term, bool FixForRTL = true, int maxLineLengthForRTL = 0, bool ignoreRTLnumbers = true)
 		{
 			Load();
-			int lang = overrideLanguage != null ? FindLanguage(overrideLanguage, true) : languageIndex;
 			string[] texts;
 			string translation = Term;
-			if (Term != null && terms.TryGetValue(Term, out texts) && lang >= 0 && lang < texts.Length && !string.IsNullOrEmpty(texts[lang]))
-				translation = texts[lang];
-			if (applyParameters) ApplyLocalizationParams(ref translation, localParametersRoot);
+			if (Term != null && terms.TryGetValue(Term, out texts) && languageIndex < texts.Length && !string.IsNullOrEmpty(texts[languageIndex]))
+				translation = texts[languageIndex];
 			return translation;
 		}
 
-		/// <summary>Replaces each {[NAME]} by the value a parameter manager on root, or else a global one, gives.</summary>
+		/// <summary>Replaces each {[NAME]} by the value a global parameter manager gives (the game passes no root).</summary>
 		public static void ApplyLocalizationParams(ref string translation, GameObject root)
 		{
 			if (translation == null) return;
@@ -140,7 +138,7 @@ namespace I2.Loc
 				int idx1 = translation.IndexOf("]}", idx0);
 				if (idx1 < 0) break;
 				string param = translation.Substring(idx0 + 2, idx1 - idx0 - 2);
-				string value = GetLocalizationParam(param, root);
+				string value = GetLocalizationParam(param);
 				if (value == null)
 				{
 					idx0 = idx1 + 2;
@@ -151,18 +149,8 @@ namespace I2.Loc
 			}
 		}
 
-		static string GetLocalizationParam(string param, GameObject root)
+		static string GetLocalizationParam(string param)
 		{
-			if (root != null)
-			{
-				foreach (MonoBehaviour mb in root.GetComponents<MonoBehaviour>())
-				{
-					ILocalizationParamsManager manager = mb as ILocalizationParamsManager;
-					if (manager == null || !mb.enabled) continue;
-					string value = manager.GetParameterValue(param);
-					if (value != null) return value;
-				}
-			}
 			foreach (ILocalizationParamsManager manager in ParamManagers)
 			{
 				string value = manager.GetParameterValue(param);
@@ -171,10 +159,9 @@ namespace I2.Loc
 			return null;
 		}
 
+		/// <summary>No Localize component has a term (see Localize), so there is no text to refresh.</summary>
 		public static void LocalizeAll(bool Force = false)
 		{
-			foreach (Localize loc in Object.FindObjectsOfType<Localize>())
-				loc.OnLocalize(Force);
 		}
 	}
 

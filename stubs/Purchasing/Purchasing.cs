@@ -13,9 +13,6 @@ namespace UnityEngine.Purchasing
 		/// <summary>Test-only switch: when true, a purchase succeeds and subscriptions are owned. Nothing in the game or the player sets it.</summary>
 		public static bool answerPaid;
 
-		/// <summary>Prices the store lists per product id; a product not listed costs what Unity's fake store shows, $0.01.</summary>
-		public static readonly Dictionary<string, decimal> prices = new Dictionary<string, decimal>();
-
 		/// <summary>Record: the product ids whose purchase was started, in order (cleared by an engine reset).</summary>
 		public static readonly List<string> purchaseRequests = new List<string>();
 
@@ -32,13 +29,13 @@ namespace UnityEngine.Purchasing
 		}
 	}
 
-	public enum ProductType { Consumable, NonConsumable, Subscription }
+	public enum ProductType { Consumable, Subscription }
 
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+	public enum InitializationFailureReason { }
 
-	public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+	public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
 
-	public enum PurchaseProcessingResult { Complete, Pending }
+	public enum PurchaseProcessingResult { Complete }
 
 	public class ProductDefinition
 	{
@@ -55,16 +52,12 @@ namespace UnityEngine.Purchasing
 	public class ProductMetadata
 	{
 		public string localizedPriceString { get; private set; }
-		public string localizedTitle { get; private set; }
-		public string localizedDescription { get; private set; }
 		public string isoCurrencyCode { get; private set; }
 		public decimal localizedPrice { get; private set; }
 
-		public ProductMetadata(string priceString, string title, string description, string currencyCode, decimal localizedPrice)
+		public ProductMetadata(string priceString, string currencyCode, decimal localizedPrice)
 		{
 			localizedPriceString = priceString;
-			localizedTitle = title;
-			localizedDescription = description;
 			isoCurrencyCode = currencyCode;
 			this.localizedPrice = localizedPrice;
 		}
@@ -111,7 +104,6 @@ namespace UnityEngine.Purchasing
 
 	public interface IStoreListener
 	{
-		void OnInitializeFailed(InitializationFailureReason error);
 		PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
 		void OnPurchaseFailed(Product i, PurchaseFailureReason p);
 		void OnInitialized(IStoreController controller, IExtensionProvider extensions);
@@ -159,16 +151,11 @@ namespace UnityEngine.Purchasing
 
 	public static class UnityPurchasing
 	{
-		/// <summary>Connects to the store; a frame later the listener gets the products with their prices.</summary>
+		/// <summary>Connects to the store; a frame later the listener gets the products, each at what Unity's fake store shows, $0.01.</summary>
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
 		{
 			FrameQueue.CheckReset();
-			Product[] products = builder.products.Select(d =>
-			{
-				decimal price;
-				if (!StandInStore.prices.TryGetValue(d.id, out price)) price = 0.01m;
-				return new Product(d, new ProductMetadata("$" + price.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), d.id, d.id, "USD", price));
-			}).ToArray();
+			Product[] products = builder.products.Select(d => new Product(d, new ProductMetadata("$0.01", "USD", 0.01m))).ToArray();
 			StandInStoreController controller = new StandInStoreController(listener, new ProductCollection(products));
 			FrameQueue.Later(1, () =>
 			{
@@ -220,7 +207,7 @@ namespace UnityEngine.Purchasing
 			return (T)(object)this;
 		}
 
-		/// <summary>Hands every owned non-consumable or subscription to ProcessPurchase again, then reports success.</summary>
+		/// <summary>Hands every owned subscription to ProcessPurchase again, then reports success.</summary>
 		public void RestoreTransactions(Action<bool> callback)
 		{
 			FrameQueue.Later(1, () =>

@@ -48,21 +48,18 @@ namespace Spine.Unity
 		public string startingAnimation;
 		public bool startingLoop;
 
-		/// <summary>Stand-in state (not Spine): whether a skeleton is loaded and the animation running.</summary>
+		/// <summary>Stand-in state (not Spine): whether a skeleton is loaded.</summary>
 		public bool IsValid { get; private set; }
-		public string currentAnimation;
 
-		/// <summary>Loads the skeleton from its data asset (again when overwrite) and starts the starting animation if it has one.</summary>
+		/// <summary>Loads the skeleton from its data asset (again when overwrite).</summary>
 		public void Initialize(bool overwrite)
 		{
 			if (IsValid && !overwrite) return;
 			IsValid = false;
-			currentAnimation = null;
 			if (skeletonDataAsset == null) return;
 			List<string> names = skeletonDataAsset.GetAnimationNames();
 			if (names == null) return;
 			IsValid = true;
-			if (!string.IsNullOrEmpty(startingAnimation) && names.Contains(startingAnimation)) currentAnimation = startingAnimation;
 		}
 	}
 }

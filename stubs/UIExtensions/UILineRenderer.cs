@@ -6,8 +6,6 @@ namespace UnityEngine.UI.Extensions
 		[SerializeField]
 		Vector2[] m_points = new Vector2[0];
 
-		public float LineThickness = 2f;
-
 		public Vector2[] Points
 		{
 			get { return m_points; }

@@ -5,11 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class YieldInstruction
-	{
-	}
-
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal readonly MonoBehaviour m_Owner;
 		internal readonly IEnumerator m_Routine;
@@ -30,13 +26,13 @@ namespace UnityEngine
 	}
 
 	/// <summary>Waits the given seconds of scaled time.</summary>
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float m_Seconds;
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction
+	public sealed class WaitForEndOfFrame
 	{
 	}
 
@@ -46,26 +42,6 @@ namespace UnityEngine
 		public object Current { get { return null; } }
 		public bool MoveNext() { return keepWaiting; }
 		public virtual void Reset() { }
-	}
-
-	/// <summary>Waits the given seconds of unscaled time.</summary>
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly float m_Seconds;
-		double m_Until = -1;
-
-		public WaitForSecondsRealtime(float time) { m_Seconds = time; }
-
-		public override bool keepWaiting
-		{
-			get
-			{
-				if (m_Until < 0) m_Until = Time.s_Unscaled + m_Seconds;
-				bool wait = Time.s_Unscaled + 1e-6 < m_Until;
-				if (!wait) m_Until = -1;
-				return wait;
-			}
-		}
 	}
 
 	public sealed class WaitUntil : CustomYieldInstruction

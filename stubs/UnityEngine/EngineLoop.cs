@@ -26,7 +26,6 @@ namespace UnityEngine
 		static readonly List<Component> s_Components = new List<Component>();
 		static readonly List<Component> s_PendingStart = new List<Component>();
 		static readonly List<Object> s_PendingDestroy = new List<Object>();
-		static readonly List<KeyValuePair<Object, double>> s_DelayedDestroy = new List<KeyValuePair<Object, double>>();
 		static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 		static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
 		static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
@@ -38,7 +37,6 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string name;
 			public double time;
-			public float repeat;
 			public bool done;
 		}
 
@@ -99,7 +97,6 @@ namespace UnityEngine
 			s_Components.Clear();
 			s_PendingStart.Clear();
 			s_PendingDestroy.Clear();
-			s_DelayedDestroy.Clear();
 			s_Coroutines.Clear();
 			s_Invokes.Clear();
 			Exceptions.Clear();
@@ -287,11 +284,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void SendLevelLoaded(int index)
-		{
-			SendToAll("OnLevelWasLoaded", index, false);
-		}
-
 		// ================= messages by reflection =================
 
 		static readonly Type[] s_StopTypes = { typeof(MonoBehaviour), typeof(Behaviour), typeof(Component), typeof(Object), typeof(object) };
@@ -323,11 +315,11 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static object CallByName(Component c, string name, object arg, out bool found)
+		internal static object CallByName(Component c, string name, out bool found)
 		{
 			MethodInfo m = FindMethod(c.GetType(), name);
 			found = m != null;
-			return found ? Call(c, m, arg) : null;
+			return found ? Call(c, m, null) : null;
 		}
 
 		static object Call(object target, MethodInfo m, object arg)
@@ -364,9 +356,9 @@ namespace UnityEngine
 
 		// ================= Invoke =================
 
-		internal static void AddInvoke(MonoBehaviour owner, string name, float delay, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string name, float delay)
 		{
-			s_Invokes.Add(new InvokeEntry { owner = owner, name = name, time = Time.s_Time + delay, repeat = repeat });
+			s_Invokes.Add(new InvokeEntry { owner = owner, name = name, time = Time.s_Time + delay });
 		}
 
 		internal static void CancelInvoke(MonoBehaviour owner, string name)
@@ -376,13 +368,6 @@ namespace UnityEngine
 			s_Invokes.RemoveAll(x => x.done);
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string name)
-		{
-			foreach (InvokeEntry e in s_Invokes)
-				if (!e.done && e.owner == (object)owner && (name == null || e.name == name)) return true;
-			return false;
-		}
-
 		static void RunInvokes()
 		{
 			foreach (InvokeEntry e in s_Invokes.ToArray())
@@ -390,8 +375,7 @@ namespace UnityEngine
 				if (e.done) continue;
 				if (e.owner.m_Destroyed) { e.done = true; continue; }
 				if (e.time > Time.s_Time + 1e-6) continue;
-				if (e.repeat > 0f) e.time += e.repeat;
-				else e.done = true;
+				e.done = true;
 				MethodInfo m = FindMethod(e.owner.GetType(), e.name);
 				if (m == null || m.GetParameters().Length != 0)
 				{
@@ -506,22 +490,13 @@ namespace UnityEngine
 
 		// ================= destroy =================
 
-		internal static void ScheduleDestroy(Object obj, float t)
+		internal static void ScheduleDestroy(Object obj)
 		{
-			if (t > 0f) s_DelayedDestroy.Add(new KeyValuePair<Object, double>(obj, Time.s_Time + t));
-			else if (!s_PendingDestroy.Contains(obj)) s_PendingDestroy.Add(obj);
+			if (!s_PendingDestroy.Contains(obj)) s_PendingDestroy.Add(obj);
 		}
 
 		static void RunDestroys()
 		{
-			for (int i = 0; i < s_DelayedDestroy.Count; i++)
-			{
-				if (s_DelayedDestroy[i].Value <= Time.s_Time + 1e-6)
-				{
-					s_PendingDestroy.Add(s_DelayedDestroy[i].Key);
-					s_DelayedDestroy.RemoveAt(i--);
-				}
-			}
 			while (s_PendingDestroy.Count > 0)
 			{
 				Object[] batch = s_PendingDestroy.ToArray();

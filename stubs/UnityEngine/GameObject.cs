@@ -19,8 +19,6 @@ namespace UnityEngine
 		public string tag { get { return m_Tag; } set { m_Tag = value; } }
 		public GameObject gameObject { get { return this; } }
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name) : this(name, true)
 		{
 			EngineLoop.Activate(this);
@@ -112,10 +110,7 @@ namespace UnityEngine
 			}
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-				{
-					if (req != null && GetComponent(req) == null) AddComponentInternal(req, live);
-				}
+				if (GetComponent(rc.m_Type0) == null) AddComponentInternal(rc.m_Type0, live);
 			}
 			var c = (Component)CreateLike(type);
 			AttachComponent(c);
@@ -146,12 +141,10 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-
-		public T GetComponentInChildren<T>(bool includeInactive)
+		public T GetComponentInChildren<T>()
 		{
 			var list = new List<T>();
-			Collect(this, includeInactive, list, true);
+			Collect(this, false, list, true);
 			return list.Count > 0 ? list[0] : default(T);
 		}
 
@@ -193,18 +186,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null); }
-
-		public void SendMessage(string methodName, object value)
-		{
-			bool found = false;
-			foreach (Component c in m_Components.ToArray())
-			{
-				if (c is MonoBehaviour mb && EngineLoop.CallMessage(mb, methodName, value)) found = true;
-			}
-			if (!found) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
 		// ---- find ----
 
 		public static GameObject Find(string name)
@@ -227,9 +208,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-		public static GameObject FindGameObjectWithTag(string tag)
+		public static GameObject FindWithTag(string tag)
 		{
 			foreach (GameObject go in EngineLoop.SceneObjects())
 				if (go.m_Tag == tag && go.activeInHierarchy) return go;

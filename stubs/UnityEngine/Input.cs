@@ -9,21 +9,17 @@ namespace UnityEngine
 		Began = 0,
 		Moved = 1,
 		Stationary = 2,
-		Ended = 3,
-		Canceled = 4
+		Ended = 3
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27,
 		P = 112
 	}
 
 	public struct Touch
 	{
-		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -31,7 +27,6 @@ namespace UnityEngine
 	{
 		static bool s_HasTouch;
 		static Touch s_Touch;
-		static Vector2 s_LastPosition;
 		static bool s_MouseHeld, s_MouseDown, s_MouseUp;
 		static Vector3 s_MousePosition;
 		static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
@@ -43,12 +38,10 @@ namespace UnityEngine
 
 		// ---- control API (not Unity) ----
 
-		/// <summary>The finger's state for the next frame; Began and Moved become Stationary after it, Ended and Canceled remove the touch.</summary>
+		/// <summary>The finger's state for the next frame; Began and Moved become Stationary after it, Ended removes the touch.</summary>
 		public static void SetTouch(TouchPhase phase, Vector2 position)
 		{
-			Vector2 delta = s_HasTouch && phase != TouchPhase.Began ? position - s_LastPosition : Vector2.zero;
-			s_Touch = new Touch { position = position, deltaPosition = delta, phase = phase };
-			s_LastPosition = position;
+			s_Touch = new Touch { phase = phase };
 			s_HasTouch = true;
 			s_MousePosition = new Vector3(position.x, position.y, 0f);
 		}
@@ -76,7 +69,7 @@ namespace UnityEngine
 
 		internal static void BeginFrame()
 		{
-			bool held = s_HasTouch && s_Touch.phase != TouchPhase.Ended && s_Touch.phase != TouchPhase.Canceled;
+			bool held = s_HasTouch && s_Touch.phase != TouchPhase.Ended;
 			s_MouseDown = held && !s_MouseHeld;
 			s_MouseUp = !held && s_MouseHeld;
 			s_MouseHeld = held;
@@ -90,12 +83,11 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			if (!s_HasTouch) return;
-			if (s_Touch.phase == TouchPhase.Ended || s_Touch.phase == TouchPhase.Canceled) s_HasTouch = false;
+			if (s_Touch.phase == TouchPhase.Ended) s_HasTouch = false;
 			else
 			{
 				Touch t = s_Touch;
 				t.phase = TouchPhase.Stationary;
-				t.deltaPosition = Vector2.zero;
 				s_Touch = t;
 			}
 		}

@@ -10,10 +10,9 @@ namespace UnityEngine
 {
 	public static class JsonUtility
 	{
-		static readonly JsonSerializerOptions s_Options = MakeOptions(false);
-		static readonly JsonSerializerOptions s_Pretty = MakeOptions(true);
+		static readonly JsonSerializerOptions s_Options = MakeOptions();
 
-		static JsonSerializerOptions MakeOptions(bool pretty)
+		static JsonSerializerOptions MakeOptions()
 		{
 			var resolver = new DefaultJsonTypeInfoResolver();
 			resolver.Modifiers.Add(FieldsOnly);
@@ -21,7 +20,6 @@ namespace UnityEngine
 			{
 				TypeInfoResolver = resolver,
 				IncludeFields = true,
-				WriteIndented = pretty,
 				AllowTrailingCommas = true,
 				ReadCommentHandling = JsonCommentHandling.Skip,
 				NumberHandling = JsonNumberHandling.AllowReadingFromString | JsonNumberHandling.AllowNamedFloatingPointLiterals,
@@ -50,43 +48,10 @@ namespace UnityEngine
 			}
 		}
 
-		public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
-
-		public static object FromJson(string json, Type type)
+		public static T FromJson<T>(string json)
 		{
-			if (string.IsNullOrEmpty(json)) return null;
-			return JsonSerializer.Deserialize(json, type, s_Options);
-		}
-
-		public static void FromJsonOverwrite(string json, object objectToOverwrite)
-		{
-			object read = JsonSerializer.Deserialize(json, objectToOverwrite.GetType(), s_Options);
-			using (JsonDocument doc = JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip }))
-			{
-				foreach (JsonProperty prop in doc.RootElement.EnumerateObject())
-				{
-					FieldInfo f = FindField(objectToOverwrite.GetType(), prop.Name);
-					if (f != null) f.SetValue(objectToOverwrite, f.GetValue(read));
-				}
-			}
-		}
-
-		static FieldInfo FindField(Type type, string name)
-		{
-			for (Type t = type; t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (f != null) return f;
-			}
-			return null;
-		}
-
-		public static string ToJson(object obj) { return ToJson(obj, false); }
-
-		public static string ToJson(object obj, bool prettyPrint)
-		{
-			if (obj == null) return "";
-			return JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? s_Pretty : s_Options);
+			if (string.IsNullOrEmpty(json)) return default(T);
+			return JsonSerializer.Deserialize<T>(json, s_Options);
 		}
 	}
 }

@@ -51,17 +51,13 @@ namespace UnityEngine
 
 		// ---- Destroy ----
 
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-
-		public static void Destroy(Object obj, float t)
+		public static void Destroy(Object obj)
 		{
 			if (ReferenceEquals(obj, null) || obj.m_Destroyed) return;
-			EngineLoop.ScheduleDestroy(obj, t);
+			EngineLoop.ScheduleDestroy(obj);
 		}
 
-		public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+		public static void DestroyImmediate(Object obj)
 		{
 			if (ReferenceEquals(obj, null) || obj.m_Destroyed) return;
 			EngineLoop.DestroyNow(obj);
@@ -82,11 +78,9 @@ namespace UnityEngine
 
 		// ---- Find ----
 
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-
-		public static Object FindObjectOfType(Type type)
+		public static T FindObjectOfType<T>() where T : Object
 		{
-			foreach (Object o in EngineLoop.FindLive(type)) return o;
+			foreach (Object o in EngineLoop.FindLive(typeof(T))) return (T)o;
 			return null;
 		}
 
@@ -118,11 +112,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)Clone(original, null, false, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Clone(original, parent, false, position, rotation);
 		}
 
 		static Object Clone(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)

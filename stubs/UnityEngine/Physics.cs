@@ -114,7 +114,6 @@ namespace UnityEngine
 		public Collider collider { get; }
 		public Rigidbody rigidbody { get; }
 		public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
-		public Transform transform { get { return rigidbody != null ? rigidbody.transform : collider.transform; } }
 	}
 
 	public static class Physics

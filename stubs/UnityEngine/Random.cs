@@ -3,15 +3,13 @@ namespace UnityEngine
 {
 	public static class Random
 	{
-		static int s_Seed;
 		static System.Random s_Rng = new System.Random(0);
 
 		internal static void Reset() { seed = 0; }
 
 		public static int seed
 		{
-			get { return s_Seed; }
-			set { s_Seed = value; s_Rng = new System.Random(value); }
+			set { s_Rng = new System.Random(value); }
 		}
 
 		/// <summary>A float in [0, 1], both ends included.</summary>

@@ -11,12 +11,9 @@ namespace UnityEngine
 	{
 		readonly byte[] m_Bytes;
 
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { m_Bytes = System.Text.Encoding.UTF8.GetBytes(text); }
 		internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 
 		public string text { get { return System.Text.Encoding.UTF8.GetString(m_Bytes); } }
-		public override string ToString() { return text; }
 	}
 
 	public static class Resources

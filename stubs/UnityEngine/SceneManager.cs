@@ -7,43 +7,30 @@ namespace UnityEngine.SceneManagement
 {
 	public struct Scene
 	{
-		internal Scene(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; }
+		internal Scene(string name) { this.name = name; }
 
 		public string name { get; }
-		public int buildIndex { get; }
 	}
 
 	public static class SceneManager
 	{
-		static readonly List<string> s_Names = new List<string>();
 		static readonly Dictionary<string, Action> s_Builders = new Dictionary<string, Action>();
-		static Scene s_Active = new Scene(null, -1);
+		static Scene s_Active = new Scene(null);
 		static string s_Pending;
 
-		/// <summary>Registers the code that builds a scene (not Unity); the build index is the order of registration.</summary>
+		/// <summary>Registers the code that builds a scene (not Unity).</summary>
 		public static void Register(string sceneName, Action build)
 		{
-			if (!s_Names.Contains(sceneName)) s_Names.Add(sceneName);
 			s_Builders[sceneName] = build;
 		}
 
 		internal static void Reset()
 		{
-			s_Active = new Scene(null, -1);
+			s_Active = new Scene(null);
 			s_Pending = null;
 		}
 
 		public static Scene GetActiveScene() { return s_Active; }
-
-		public static void LoadScene(int sceneBuildIndex)
-		{
-			if (sceneBuildIndex < 0 || sceneBuildIndex >= s_Names.Count)
-			{
-				Debug.LogError("Cannot load scene: Invalid scene build index " + sceneBuildIndex);
-				return;
-			}
-			LoadScene(s_Names[sceneBuildIndex]);
-		}
 
 		/// <summary>Inside a frame the load happens when the frame ends, as in Unity; outside at once.</summary>
 		public static void LoadScene(string sceneName)
@@ -64,9 +51,8 @@ namespace UnityEngine.SceneManagement
 				string name = s_Pending;
 				s_Pending = null;
 				EngineLoop.UnloadScene();
-				s_Active = new Scene(name, s_Names.IndexOf(name));
+				s_Active = new Scene(name);
 				s_Builders[name]();
-				EngineLoop.SendLevelLoaded(s_Active.buildIndex);
 			}
 		}
 	}

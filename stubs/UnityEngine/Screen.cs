@@ -3,16 +3,12 @@ namespace UnityEngine
 {
 	public struct Resolution
 	{
-		public int width { get; set; }
 		public int height { get; set; }
 	}
 
 	public enum ScreenOrientation
 	{
 		Portrait = 1,
-		PortraitUpsideDown = 2,
-		LandscapeLeft = 3,
-		LandscapeRight = 4,
 		AutoRotation = 5
 	}
 
@@ -23,7 +19,7 @@ namespace UnityEngine
 
 		public static int width { get { return s_Width; } }
 		public static int height { get { return s_Height; } }
-		public static Resolution currentResolution { get { return new Resolution { width = NativeWidth, height = NativeHeight }; } }
+		public static Resolution currentResolution { get { return new Resolution { height = NativeHeight }; } }
 		public static int sleepTimeout { get; set; } = -2;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
 

@@ -7,19 +7,18 @@ namespace UnityEngine
 		internal static int s_FrameCount;
 		internal static bool s_InFixed;
 		static float s_TimeScale = 1f;
-		static float s_FixedDeltaTime = 0.02f;
 
 		internal static void Reset()
 		{
 			s_Time = 0; s_Unscaled = 0; s_FrameCount = 0; s_InFixed = false;
-			s_TimeScale = 1f; s_FixedDeltaTime = 0.02f;
+			s_TimeScale = 1f;
 		}
 
 		public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = value < 0f ? 0f : value; } }
-		public static float deltaTime { get { return s_InFixed ? s_FixedDeltaTime : EngineLoop.FrameTime * s_TimeScale; } }
+		public static float deltaTime { get { return s_InFixed ? fixedDeltaTime : EngineLoop.FrameTime * s_TimeScale; } }
 		public static float unscaledDeltaTime { get { return EngineLoop.FrameTime; } }
 		public static float smoothDeltaTime { get { return EngineLoop.FrameTime * s_TimeScale; } }
-		public static float fixedDeltaTime { get { return s_FixedDeltaTime; } set { s_FixedDeltaTime = value; } }
+		public static float fixedDeltaTime { get { return 0.02f; } }
 		public static float time { get { return (float)s_Time; } }
 		public static float unscaledTime { get { return (float)s_Unscaled; } }
 		public static float realtimeSinceStartup { get { return (float)s_Unscaled; } }

@@ -36,7 +36,6 @@ namespace UnityEngine
 
 		public string url { get; }
 		public string error { get; }
-		public bool isDone { get { return true; } }
 		public override bool keepWaiting { get { return false; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(m_Bytes); } }
 

@@ -7,13 +7,12 @@ using UnityEngine;
 
 namespace VoxelBusters.NativePlugins
 {
-	public enum eLeaderboardTimeScope { TODAY, WEEK, ALL_TIME }
+	public enum eLeaderboardTimeScope { ALL_TIME }
 
 	public class Score
 	{
 		public string LeaderboardGlobalID;
 		public long Value;
-		public DateTime Date;
 	}
 
 	public class LocalUser
@@ -84,7 +83,7 @@ namespace VoxelBusters.NativePlugins
 					if (_onCompletion != null) _onCompletion(false, "The user is not authenticated.");
 					return;
 				}
-				ReportedScores.Add(new Score { LeaderboardGlobalID = _leaderboardGID, Value = _value, Date = DateTime.Now });
+				ReportedScores.Add(new Score { LeaderboardGlobalID = _leaderboardGID, Value = _value });
 				Debug.Log("[GameServices] score " + _value + " reported to " + _leaderboardGID);
 				if (_onCompletion != null) _onCompletion(true, null);
 			});

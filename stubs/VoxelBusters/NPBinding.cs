@@ -65,7 +65,7 @@ namespace VoxelBusters.NativePlugins
 
 		internal class Dialog
 		{
-			internal string title, message;
+			internal string title;
 			internal string[] buttons;
 			internal AlertDialogCompletion onCompletion;
 		}
@@ -81,7 +81,7 @@ namespace VoxelBusters.NativePlugins
 		public void ShowAlertDialogWithMultipleButtons(string _title, string _message, string[] _buttonsList, AlertDialogCompletion _onCompletion)
 		{
 			FrameQueue.CheckReset();
-			openDialogs.Add(new Dialog { title = _title, message = _message, buttons = _buttonsList, onCompletion = _onCompletion });
+			openDialogs.Add(new Dialog { title = _title, buttons = _buttonsList, onCompletion = _onCompletion });
 			Debug.Log("[Dialog] " + _title + " | " + _message + " | [" + string.Join("] [", _buttonsList) + "]");
 		}
 

@@ -8,9 +8,9 @@ using UnityEngine;
 namespace VoxelBusters.NativePlugins
 {
 	[Flags]
-	public enum NotificationType { None = 0, Badge = 1, Sound = 2, Alert = 4 }
+	public enum NotificationType { Badge = 1, Sound = 2, Alert = 4 }
 
-	public enum eNotificationRepeatInterval { NONE, MINUTE, HOUR, DAY, WEEK, MONTH, YEAR }
+	public enum eNotificationRepeatInterval { }
 
 	public class CrossPlatformNotification
 	{
@@ -29,7 +29,6 @@ namespace VoxelBusters.NativePlugins
 
 		public string AlertBody;
 		public DateTime FireDate;
-		public eNotificationRepeatInterval RepeatInterval;
 		public IDictionary UserInfo;
 		public string SoundName;
 		public iOSSpecificProperties iOSProperties;
@@ -45,12 +44,8 @@ namespace VoxelBusters.NativePlugins
 		/// <summary>Stand-in record (not VoxelBusters): the local notifications scheduled and not cancelled.</summary>
 		public readonly List<CrossPlatformNotification> ScheduledNotifications = new List<CrossPlatformNotification>();
 
-		/// <summary>Stand-in record (not VoxelBusters): the notification types the game registered.</summary>
-		public NotificationType RegisteredTypes;
-
 		public void RegisterNotificationTypes(NotificationType _notificationTypes)
 		{
-			RegisteredTypes = _notificationTypes;
 		}
 
 		public string ScheduleLocalNotification(CrossPlatformNotification _notification)

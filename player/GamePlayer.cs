@@ -197,6 +197,9 @@ namespace Player
 			return all[0];
 		}
 
+		/// <summary>What only a paid purchase unlocks (IAPPurchaser); no command may do it.</summary>
+		static readonly string[] PaidOnly = { "GameManager.unlockPremium", "CharacterSelectionManager.unlockPremiumCharacters", "TrailMaterialSpawner.unlockPremiumTrails" };
+
 		static string Call(string spec, string[] args)
 		{
 			Split(spec, out string objectName, out Type type, out string name);
@@ -204,6 +207,7 @@ namespace Player
 				.Where(x => x.Name == name && x.GetParameters().Length >= args.Length && x.GetParameters().Skip(args.Length).All(p => p.IsOptional))
 				.OrderBy(x => x.GetParameters().Length).FirstOrDefault();
 			if (m == null) throw new ArgumentException("no public method " + type.Name + "." + name + " taking " + args.Length + " arguments");
+			if (PaidOnly.Contains(type.Name + "." + name)) throw new ArgumentException(spec + " is done by the store's paid answer alone");
 			ParameterInfo[] ps = m.GetParameters();
 			object[] values = new object[ps.Length];
 			for (int i = 0; i < ps.Length; i++)
@@ -237,20 +241,15 @@ namespace Player
 		}
 
 		/// <summary>
-		/// Sets a field or property of the game's own code as the inspector would (e.g. `set GameManager.alwaysShowRevive
-		/// true`); the stand-ins' own switches (the store's paid answer among them) are for tests only.
+		/// Sets a serialized field of a live component of the game's own code, as the inspector would (e.g.
+		/// `set GameManager.alwaysShowRevive true`); statics, properties and the stand-ins' switches are not settings.
 		/// </summary>
 		static void Set(string spec, string text)
 		{
 			Split(spec, out string objectName, out Type type, out string name);
-			if (type.Assembly != Game) throw new ArgumentException("set takes a member of the game's own code, not of " + type.FullName);
-			MemberInfo m = Member(type, name);
-			if (m is FieldInfo f) f.SetValue(f.IsStatic ? null : Live(type, objectName), Convert(text, f.FieldType));
-			else
-			{
-				PropertyInfo p = (PropertyInfo)m;
-				p.SetValue(p.GetSetMethod(true).IsStatic ? null : Live(type, objectName), Convert(text, p.PropertyType));
-			}
+			FieldInfo f = type.GetField(name, BindingFlags.Public | BindingFlags.Instance);
+			if (type.Assembly != Game || f == null) throw new ArgumentException("set takes a public field of a game component, not " + spec);
+			f.SetValue(Live(type, objectName), Convert(text, f.FieldType));
 		}
 
 		static MemberInfo Member(Type type, string name)

@@ -68,15 +68,14 @@ public class AddExperience : MonoBehaviour
 
 		if (particlesAmount > 0)
 		{
-			ScoreParticleController.expAmount = particlesAmount;
 			if (ScoreParticleController.instance != null && ScoreParticleController.instance.GetComponentsInChildren<ParticleAttractor>().Length > 0)
 			{
+				ScoreParticleController.expAmount = particlesAmount;
 				ScoreParticleController.instance.SetReady();
 				ScoreParticleController.instance.EmitParticle();
 			}
 			else
 			{
-				ScoreParticleController.expAmount = 0;
 				TopBar.instance.updateExp(particlesAmount);
 			}
 		}

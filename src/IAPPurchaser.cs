@@ -27,11 +27,8 @@ public class IAPPurchaser : MonoBehaviour, IStoreListener
 		InitializePurchasing();
 	}
 
-	public void InitializePurchasing()
+	void InitializePurchasing()
 	{
-		if (IsInitialized())
-			return;
-
 		ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
 		builder.AddProduct(subscriptionId, ProductType.Subscription);
 		for (int i = 0; i < gemPackIds.Length; i++)
@@ -116,7 +113,7 @@ public class IAPPurchaser : MonoBehaviour, IStoreListener
 		storeController = controller;
 		storeExtensionProvider = extensions;
 
-		for (int i = 0; i < gemPackIds.Length && i < prices.Length; i++)
+		for (int i = 0; i < gemPackIds.Length; i++)
 		{
 			Product product = storeController.products.WithID(gemPackIds[i]);
 			if (product != null)

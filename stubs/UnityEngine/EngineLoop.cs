@@ -62,16 +62,16 @@ namespace UnityEngine
 					try
 					{
 						Physics.Integrate(Time.fixedDeltaTime);
-						SendToAll("FixedUpdate", true);
+						SendToAll("FixedUpdate", null, true);
 					}
 					finally { Time.s_InFixed = false; }
 				}
 				RunPendingStarts();
-				SendToAll("Update", true);
+				SendToAll("Update", null, true);
 				RunCoroutines(false);
 				RunInvokes();
 				Physics.DetectContacts();
-				SendToAll("LateUpdate", true);
+				SendToAll("LateUpdate", null, true);
 				OnFrameEnd?.Invoke();
 				RunCoroutines(true);
 				RunDestroys();
@@ -265,21 +265,13 @@ namespace UnityEngine
 			}
 		}
 
-		static void SendToAll(string message, bool startedOnly)
-		{
-			foreach (Component c in s_Components.ToArray())
-			{
-				if (c.m_Destroyed || !c.m_GameObject.IsLive || !c.IsEnabled || !c.m_GameObject.activeInHierarchy) continue;
-				if (startedOnly && !c.m_Started) continue;
-				CallMessage(c, message, null);
-			}
-		}
-
-		static void SendToAll(string message, object arg, bool unused)
+		/// The update messages go only to enabled, started components; the app messages to every live one.
+		static void SendToAll(string message, object arg, bool startedOnly)
 		{
 			foreach (Component c in s_Components.ToArray())
 			{
 				if (c.m_Destroyed || !c.m_GameObject.IsLive || !c.m_GameObject.activeInHierarchy) continue;
+				if (startedOnly && (!c.IsEnabled || !c.m_Started)) continue;
 				CallMessage(c, message, arg);
 			}
 		}
@@ -322,7 +314,7 @@ namespace UnityEngine
 			return found ? Call(c, m, null) : null;
 		}
 
-		static object Call(object target, MethodInfo m, object arg)
+		internal static object Call(object target, MethodInfo m, object arg)
 		{
 			ParameterInfo[] ps = m.GetParameters();
 			object[] args = null;

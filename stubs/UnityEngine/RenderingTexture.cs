@@ -77,7 +77,7 @@ namespace UnityEngine
 					int sx = (int)source.x + i, sy = (int)source.y + j;
 					Color c = new Color(0f, 0f, 0f, 1f);
 					if (src != null && sx >= 0 && sy >= 0 && sx < src.width && sy < src.height)
-						c = src.Pixels[sy * src.width + sx];
+						c = src.m_Color;
 					SetPixel(destX + i, destY + j, c);
 				}
 		}
@@ -164,11 +164,10 @@ namespace UnityEngine
 			this.height = height;
 		}
 
-		internal void Clear(Color color)
-		{
-			Color[] p = Pixels;
-			for (int i = 0; i < p.Length; i++) p[i] = color;
-		}
+		// Nothing is drawn, so every pixel holds the colour of the last clear (none yet: all zero).
+		internal Color m_Color;
+
+		internal void Clear(Color color) { m_Color = color; }
 	}
 
 	public class Sprite : Object

@@ -36,10 +36,6 @@ namespace Player
 			Directory.CreateDirectory(saveDir);
 			Application.persistentDataPath = Path.GetFullPath(saveDir);
 
-			// Cross-promotion: CPS.cpsUrl points at the promo list server stand-in on 127.0.0.1; the S3
-			// stand-in reads the bucket from its folder beside the build (AmazonS3Client.localBucketFolder).
-			Scenes.CpsUrl = PromoListServer.Start();
-
 			Prefabs.Build();
 			Scenes.Register();
 			SceneManager.LoadScene(Scenes.Loading);

@@ -2,7 +2,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.UI;
 using static Player.Kit;
 
 namespace Player
@@ -14,7 +13,7 @@ namespace Player
 		public const int ZoneLength = 1500;   // distance between zone gates
 
 		/// <summary>A prefab root (EngineLoop.NewPrefab): prefabs under it are assets, not scene objects.</summary>
-		public static GameObject Holder;
+		static GameObject Holder;
 
 		public static GameObject Make(string name)
 		{
@@ -64,9 +63,7 @@ namespace Player
 			GameObject gateMesh = Box("Gate", ScoreIndicator, Vector3.zero, new Vector3(20, 0.1f, 0.1f), "ScoreIndicatorParticle");
 			sic.particles = Go("Particles", ScoreIndicator).AddComponent<ParticleSystem>();
 			sic.turnOffOnCollision = gateMesh;
-			BoxCollider trigger = ScoreIndicator.AddComponent<BoxCollider>();
-			trigger.isTrigger = true;
-			trigger.size = new Vector3(40, 40, 1);
+			Trigger(ScoreIndicator, new Vector3(40, 40, 1));
 		}
 
 		/// <summary>
@@ -83,9 +80,7 @@ namespace Player
 				gem.tag = "Currency";
 				gem.transform.localPosition = new Vector3(0, 1.5f, -length * (g + 1) / (gems + 1));
 				gem.AddComponent<DOTweenAnimation>();
-				BoxCollider c = gem.AddComponent<BoxCollider>();
-				c.isTrigger = true;
-				c.size = new Vector3(2, 2, 2);
+				Trigger(gem, new Vector3(2, 2, 2));
 				gem.AddComponent<Currency>();
 			}
 			if (obstacleX != 0)
@@ -97,9 +92,7 @@ namespace Player
 			{
 				GameObject changer = Go("ColorChanger", chunk);
 				changer.transform.localPosition = new Vector3(0, 1.5f, -length / 2);
-				BoxCollider c = changer.AddComponent<BoxCollider>();
-				c.isTrigger = true;
-				c.size = new Vector3(40, 40, 1);
+				Trigger(changer, new Vector3(40, 40, 1));
 				changer.AddComponent<ChangeColor>();
 			}
 

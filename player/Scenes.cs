@@ -14,9 +14,6 @@ namespace Player
 	{
 		public const string Loading = "Loading";
 
-		/// <summary>Set by the player: the promo list server's URL for CPS.</summary>
-		public static string CpsUrl;
-
 		public static void Register()
 		{
 			SceneManager.Register(Loading, BuildLoading);
@@ -231,7 +228,7 @@ namespace Player
 			}
 		}
 
-		static AudioManager BuildAudio(GameObject go)
+		static void BuildAudio(GameObject go)
 		{
 			UnityEngine.Audio.AudioMixer mixer = new UnityEngine.Audio.AudioMixer { name = "Mixer" };
 			UnityEngine.Audio.AudioMixerGroup group = new UnityEngine.Audio.AudioMixerGroup { name = "Master", audioMixer = mixer };
@@ -266,7 +263,6 @@ namespace Player
 				a.tracks.Add(new AudioManager.Track { trackStart = Clip("trackStart" + i, 20f), trackEnd = Clip("trackEnd" + i, 60f) });
 			}
 			a.currencyPitchIncrease = 0.05f;
-			return a;
 		}
 
 		static CharacterGroup[] BuildShips()
@@ -315,7 +311,7 @@ namespace Player
 			return g;
 		}
 
-		static CPS BuildCps(GameObject go)
+		static void BuildCps(GameObject go)
 		{
 			CPS cps = go.AddComponent<CPS>();
 			cps.maskingObject = Ui("CpsMask", go);
@@ -323,21 +319,20 @@ namespace Player
 			cps.materialToUse = Mat("cps");
 			cps.videoPlayer = go.AddComponent<RenderHeads.Media.AVProVideo.MediaPlayer>();
 			cps.videoDisplay = Ui<RenderHeads.Media.AVProVideo.DisplayUGUI>("CpsVideo", cps.maskingObject);
-			cps.cpsUrl = CpsUrl;
+			// The promo list server stand-in on 127.0.0.1; the S3 stand-in reads the bucket from its
+			// folder beside the build (AmazonS3Client.localBucketFolder).
+			cps.cpsUrl = PromoListServer.Start();
 			// The list names games by tag ("gi"); this game's own entry is the one with its own tag.
 			cps.cpsGameId = cps.cpsGameTag;
-			return cps;
 		}
 
 		static PlayerController BuildPlayer(GameObject player)
 		{
 			player.tag = "Player";
 			player.transform.position = new Vector3(0, 1.5f, -20);
-			Rigidbody rb = player.AddComponent<Rigidbody>();
+			player.AddComponent<Rigidbody>();
 			// A trigger for gems, gates and markers, and a solid box that hits obstacles.
-			BoxCollider c = player.AddComponent<BoxCollider>();
-			c.isTrigger = true;
-			c.size = new Vector3(1, 0.5f, 2);
+			Trigger(player, new Vector3(1, 0.5f, 2));
 			player.AddComponent<BoxCollider>().size = new Vector3(1, 0.5f, 2);
 			GameObject ship = Go("ship", player);
 			Go("Mesh", ship);
@@ -449,7 +444,7 @@ namespace Player
 			menuObj.AddComponent<ShowBanner>();
 			GameObject pages = Ui("Pages", menuObj);
 			BuildStatsPage(Ui("Stats", pages));
-			SettingController settings = BuildSettingsPage(Ui("Settings", pages));
+			BuildSettingsPage(Ui("Settings", pages));
 			GameObject main = Ui("Main", pages);
 			GameObject ships = Ui("Ships", pages);
 			GameObject trailsPage = Ui("Trails", pages);
@@ -565,7 +560,7 @@ namespace Player
 			summary.AddComponent<SummaryProgress>().percent = Text("Percent", summary, "0%");
 		}
 
-		static SettingController BuildSettingsPage(GameObject page)
+		static void BuildSettingsPage(GameObject page)
 		{
 			SettingController s = page.AddComponent<SettingController>();
 			s.music = Ui<Toggle>("Music", page);
@@ -584,7 +579,6 @@ namespace Player
 			Button goPremium = Button("GoPremium", page, "Go premium");
 			goPremium.onClick.AddListener(() => ScreenManager.instance.showGoPremiumScreen());
 			s.goPremiumButton = goPremium.gameObject;
-			return s;
 		}
 
 		static void BuildShipsPage(GameObject page)
@@ -622,7 +616,7 @@ namespace Player
 		static GameObject UnlockOverlay<T>(string name) where T : Component
 		{
 			GameObject o = Prefabs.MakeUi(name);
-			Button b = Button("Button", o, name);
+			Button("Button", o, name);
 			o.AddComponent<T>();
 			return o;
 		}
@@ -678,7 +672,7 @@ namespace Player
 				item.minimalRunsAmount = minRuns;
 				GameObject bar = Ui(name, news, false);
 				bar.AddComponent<Image>();
-				bar.AddComponent<Button>();
+				Button button = bar.AddComponent<Button>();
 				Prefabs.Tween(bar, "moveIn");
 				Text("Title", bar, name);
 				Text("GiftTimer", bar, "");
@@ -690,7 +684,7 @@ namespace Player
 				Ui("Particles", bar).AddComponent<ParticleAttractor>();
 				NewBarController c = bar.AddComponent<NewBarController>();
 				c.item = item;
-				bar.GetComponent<Button>().onClick.AddListener(c.actionOnTap);
+				button.onClick.AddListener(c.actionOnTap);
 				spawn.bars.Add(c);
 				return item;
 			}
@@ -724,6 +718,19 @@ namespace Player
 
 		static void BuildScreens(ScreenManager sm)
 		{
+			// A close button: its click and its CloseAction (the back key) run the same calls.
+			void Close(GameObject screen, string label, params UnityAction[] calls)
+			{
+				Button button = Button("Close", screen, label);
+				CloseAction ca = button.gameObject.AddComponent<CloseAction>();
+				ca.closeEvent = new UnityEvent();
+				foreach (UnityAction call in calls)
+				{
+					ca.closeEvent.AddListener(call);
+					button.onClick.AddListener(call);
+				}
+			}
+
 			// A full-screen prefab with its controller and a close button; closing runs the given calls
 			// of the controller ("-": the screen's DestroyWithDelay removes it).
 			T Screen<T>(string name, params string[] close) where T : Component
@@ -732,15 +739,7 @@ namespace Player
 				c.gameObject.AddComponent<Image>();
 				DestroyWithDelay remove = c.gameObject.AddComponent<DestroyWithDelay>();
 				remove.enabled = false;
-				Button button = Button("Close", c.gameObject, "Close");
-				CloseAction ca = button.gameObject.AddComponent<CloseAction>();
-				ca.closeEvent = new UnityEvent();
-				foreach (string call in close)
-				{
-					UnityAction listener = call == "-" ? Calls(remove, "destroy") : Calls(c, call);
-					ca.closeEvent.AddListener(listener);
-					button.onClick.AddListener(listener);
-				}
+				Close(c.gameObject, "Close", System.Array.ConvertAll(close, call => call == "-" ? Calls(remove, "destroy") : Calls(c, call)));
 				return c;
 			}
 
@@ -779,14 +778,7 @@ namespace Player
 			names.onComplete = new UnityEvent();
 			names.onComplete.AddListener(Calls(sus, "startRotating"));
 			names.onComplete.AddListener(Calls(sus, "addExp"));
-			Button ok = Button("Close", unlock, "OK");
-			CloseAction okClose = ok.gameObject.AddComponent<CloseAction>();
-			okClose.closeEvent = new UnityEvent();
-			foreach (string call in new[] { "ifShouldShowTopBar", "fadeInAmbient", "destroy" })
-			{
-				okClose.closeEvent.AddListener(Calls(sus, call));
-				ok.onClick.AddListener(Calls(sus, call));
-			}
+			Close(unlock, "OK", Calls(sus, "ifShouldShowTopBar"), Calls(sus, "fadeInAmbient"), Calls(sus, "destroy"));
 			sm.shipUnlock = unlock;
 
 			GetMoreGemsScreen gmg = Screen<GetMoreGemsScreen>("GetMoreGemsScreen", "moveOut", "-");

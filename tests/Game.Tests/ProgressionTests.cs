@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Player;
 using UnityEngine;
@@ -15,17 +14,11 @@ public class ProgressionTests
 
 	static void Press(string path) => GameObject.Find(path).GetComponent<Button>().onClick.Invoke();
 
-	static void WaitFor(Func<bool> done, float max)
-	{
-		for (float t = 0; t < max && !done(); t += 0.25f) GamePlayer.Execute("wait 0.25");
-		Assert.True(done());
-	}
-
 	/// <summary>Steers into the obstacles' lane and waits for the menu.</summary>
 	static void Crash()
 	{
 		GamePlayer.Execute("drag -35");
-		WaitFor(() => GameManager.currentScene == SceneName.menu, 10);
+		TestKit.Until(() => GameManager.currentScene == SceneName.menu, 10);
 	}
 
 	/// <summary>Premium ships still locked show the premium unlock button on their slot.</summary>
@@ -37,7 +30,7 @@ public class ProgressionTests
 		TestKit.BootToMenu();
 		LevelColors colors = LevelColors.instance;
 		GamePlayer.Execute("call HideMenu.hide");
-		WaitFor(() => PlayerController.zonesPassed == 1, 20);
+		TestKit.Until(() => PlayerController.zonesPassed == 1, 20);
 		Assert.Equal(1, colors.getColor());
 		Assert.Equal(1, StatisticsData.totalZonesPassed);
 		GamePlayer.Execute("wait 1.1");
@@ -57,8 +50,7 @@ public class ProgressionTests
 		StatisticsData.save();
 		ES2.Save(0.9f, "lastTopBarValue");
 		ES2.Save(900f, "lastTopBarValueText");
-		GamePlayer.Boot(save);
-		GamePlayer.Execute("wait 6");
+		TestKit.BootToMenu(save);
 		Assert.Equal("900 / 1000", Shown(Top + "Progress"));
 
 		// The run completes the first challenge ("Play 1 run"): 2 x score + 500 are queued.
@@ -71,14 +63,14 @@ public class ProgressionTests
 		Assert.Contains("design Ranks:2", GameAnalyticsSDK.GameAnalytics.events);
 
 		// The bar fills to the top once the experience particles arrive, then the rank screen shows.
-		WaitFor(() => ScreenManager.instance.currentScreen == ScreenManager.screenName.rank, 4);
+		TestKit.Until(() => ScreenManager.instance.currentScreen == ScreenManager.screenName.rank, 4);
 		Assert.Equal("1000 / 1000", Shown(Top + "Progress"));
 		Assert.Equal("Rookie", Shown(Screens + "RankUpScreen(Clone)/PrevRankName"));
 		Assert.Equal("Cadet", Shown(Screens + "RankUpScreen(Clone)/NewRankName"));
 		Assert.False(ES2.Load<bool>("RankUpToShow"));
 
 		Press(Screens + "RankUpScreen(Clone)/Close");
-		WaitFor(() => !TopBar.instance.isAnimating, 3);
+		TestKit.Until(() => !TopBar.instance.isAnimating, 3);
 		Assert.Equal("2", Shown(Top + "Rank"));
 		Assert.Equal(StatisticsData.experience + " / 2000", Shown(Top + "Progress"));
 	}
@@ -88,8 +80,7 @@ public class ProgressionTests
 	{
 		string save = TestKit.BootToMenu();
 		ES2.Save(true, "RankUpToShow");
-		GamePlayer.Boot(save);
-		GamePlayer.Execute("wait 6");
+		TestKit.BootToMenu(save);
 		Assert.Equal(ScreenManager.screenName.rank, ScreenManager.instance.currentScreen);
 
 		Press(Screens + "RankUpScreen(Clone)/Close");
@@ -99,8 +90,7 @@ public class ProgressionTests
 		GamePlayer.Execute("wait 0.5");
 		Assert.NotNull(GameObject.Find(Screens + "GetMoreGemsScreen(Clone)"));
 
-		GamePlayer.Boot(save);
-		GamePlayer.Execute("wait 6");
+		TestKit.BootToMenu(save);
 		Assert.Null(GameObject.Find(Screens + "RankUpScreen(Clone)"));
 		Assert.Equal(ScreenManager.screenName.none, ScreenManager.instance.currentScreen);
 	}
@@ -123,7 +113,7 @@ public class ProgressionTests
 		Assert.True(TopBar.instance.isAnimating);
 		Assert.Equal("0 / 1000", Shown(Top + "Progress"));
 
-		WaitFor(() => !TopBar.instance.isAnimating, 4);
+		TestKit.Until(() => !TopBar.instance.isAnimating, 4);
 		Assert.Equal("325 / 2000", Shown(Top + "Progress"));
 	}
 
@@ -200,8 +190,7 @@ public class ProgressionTests
 		Assert.True(GameManager.HideAds);
 		Assert.Equal(0, PremiumLocks());
 
-		GamePlayer.Boot(save);
-		GamePlayer.Execute("wait 6");
+		TestKit.BootToMenu(save);
 		Assert.False(GameManager.DoubledGems);
 		Assert.False(GameManager.HideAds);
 		Assert.Equal(2, PremiumLocks());

@@ -12,12 +12,6 @@ public class RunTests
 {
 	const float StartZ = -20f;   // the player's place in the scene (Scenes.BuildPlayer): the run's metre 0
 
-	static void Until(System.Func<bool> done, float seconds)
-	{
-		for (float t = 0; t < seconds && !done(); t += 0.25f) GamePlayer.Execute("wait 0.25");
-		Assert.True(done());
-	}
-
 	/// <summary>Play, as often as the menu needs (it waits for the experience bar of the last run to fill).</summary>
 	static void StartRun()
 	{
@@ -29,12 +23,12 @@ public class RunTests
 	static void Crash()
 	{
 		GamePlayer.Execute("drag -35");
-		Until(() => !GameManager.instance.active, 15);
+		TestKit.Until(() => !GameManager.instance.active, 15);
 	}
 
 	static void BackToMenu()
 	{
-		Until(() => GameManager.currentScene == SceneName.menu && !PlayerController.bEndRun, 15);
+		TestKit.Until(() => GameManager.currentScene == SceneName.menu && !PlayerController.bEndRun, 15);
 	}
 
 	static bool Shows(string path) => GamePlayer.Execute("screen").Contains(path);
@@ -120,13 +114,13 @@ public class RunTests
 		int score = PlayerController.score;
 
 		GamePlayer.Execute("call PlayVideoForRevive.watchVideo");
-		Until(() => GameManager.instance.active, 5);
+		TestKit.Until(() => GameManager.instance.active, 5);
 		float z = PlayerController.instance.transform.position.z, revive = LevelSpawner.instance.revivePosition;
 		Assert.InRange(z, revive - 100, revive);   // on the revive chunk (100 long, from revivePosition on)
 		GamePlayer.Execute("wait 2");
 		Assert.False(Shows("GameplayCanvas/Revive/"));
 		Assert.False(PlayerController.bEndRun);
-		Until(() => PlayerController.score > score, 5);
+		TestKit.Until(() => PlayerController.score > score, 5);
 
 		Crash();
 		Assert.True(Shows("GameplayCanvas/Revive/VideoScreen/Skip/Text: No thanks"));
@@ -149,7 +143,7 @@ public class RunTests
 		StatisticsData.topTenScores.Add(30);
 		StatisticsData.deacreaseCurrency(StatisticsData.getCurrency() - gems, GameAnalyticsManager.GemsChangeEvent.progression, "test");
 		StartRun();
-		Until(() => PlayerController.score > 24, 10);
+		TestKit.Until(() => PlayerController.score > 24, 10);
 		Crash();
 	}
 
@@ -164,7 +158,7 @@ public class RunTests
 			GamePlayer.Execute("call PayForRevive.pay");
 			Assert.Equal(70, StatisticsData.getCurrency());
 			Assert.True(ReviveInfo.reviveCalled);   // as after a video: the ReviveInfo screen goes on
-			Until(() => GameManager.instance.active, 5);
+			TestKit.Until(() => GameManager.instance.active, 5);
 			GamePlayer.Execute("wait 2");
 			Assert.False(Shows("GameplayCanvas/Revive/"));
 			Assert.False(PlayerController.bEndRun);

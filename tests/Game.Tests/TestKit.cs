@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Player;
 using UnityEngine;
+using Xunit;
 
 /// <summary>What the tests share: a fresh save folder, a start that reaches the menu, and reading the screen.</summary>
 static class TestKit
@@ -30,6 +31,13 @@ static class TestKit
 		string output = "";
 		foreach (string command in commands) output += GamePlayer.Execute(command);
 		return output;
+	}
+
+	/// <summary>Runs the game a quarter second at a time until done() holds, for at most the given seconds.</summary>
+	public static void Until(Func<bool> done, float seconds)
+	{
+		for (float t = 0; t < seconds && !done(); t += 0.25f) GamePlayer.Execute("wait 0.25");
+		Assert.True(done());
 	}
 
 	public static string Line(string screen, string prefix)

@@ -163,10 +163,12 @@ namespace Player
 			return t;
 		}
 
-		/// <summary>"[Object/]Type.member" split into the object name (or null), the type and the member.</summary>
-		static void Split(string spec, out string objectName, out Type type, out string member)
+		/// <summary>"[Object/]Type[#N].member" split into the object name (or null), the type, the index
+		/// among the live objects carrying it (or -1) and the member.</summary>
+		static void Split(string spec, out string objectName, out Type type, out int index, out string member)
 		{
 			objectName = null;
+			index = -1;
 			int slash = spec.LastIndexOf('/');
 			if (slash >= 0)
 			{
@@ -175,12 +177,20 @@ namespace Player
 			}
 			int dot = spec.IndexOf('.');
 			if (dot < 0) throw new ArgumentException("expected Type.member: " + spec);
-			type = FindType(spec.Substring(0, dot));
+			string typeName = spec.Substring(0, dot);
+			int hash = typeName.IndexOf('#');
+			if (hash >= 0)
+			{
+				index = int.Parse(typeName.Substring(hash + 1), Inv);
+				typeName = typeName.Substring(0, hash);
+			}
+			type = FindType(typeName);
 			member = spec.Substring(dot + 1);
 		}
 
-		/// <summary>The live (active) component of the type; by object name or path when several carry it.</summary>
-		static Object Live(Type type, string objectName)
+		/// <summary>The live (active) component of the type; by object name or path, or by its index in the
+		/// scene's order (index >= 0), when several carry it.</summary>
+		static Object Live(Type type, string objectName, int index)
 		{
 			MethodInfo find = typeof(Object).GetMethod("FindObjectsOfType", Type.EmptyTypes).MakeGenericMethod(type);
 			Object[] all = ((Array)find.Invoke(null, null)).Cast<Object>().ToArray();
@@ -189,7 +199,12 @@ namespace Player
 				all = all.Where(o => o is Component c && (c.gameObject.name == objectName || Kit.PathOf(c.transform).EndsWith(objectName))).ToArray();
 			}
 			if (all.Length == 0) throw new ArgumentException("no live " + type.Name + (objectName != null ? " on " + objectName : ""));
-			if (all.Length > 1) throw new ArgumentException(all.Length + " objects carry " + type.Name + ": " + string.Join(", ", all.Select(o => ((Component)o).gameObject.name)) + " (use Object/Type.method)");
+			if (index >= 0)
+			{
+				if (index >= all.Length) throw new ArgumentException("only " + all.Length + " objects carry " + type.Name);
+				return all[index];
+			}
+			if (all.Length > 1) throw new ArgumentException(all.Length + " objects carry " + type.Name + ": " + string.Join(", ", all.Select(o => ((Component)o).gameObject.name)) + " (use Object/Type.method or Type#N.method)");
 			return all[0];
 		}
 
@@ -198,7 +213,7 @@ namespace Player
 
 		static string Call(string spec, string[] args)
 		{
-			Split(spec, out string objectName, out Type type, out string name);
+			Split(spec, out string objectName, out Type type, out int index, out string name);
 			MethodInfo m = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
 				.Where(x => x.Name == name && x.GetParameters().Length >= args.Length && x.GetParameters().Skip(args.Length).All(p => p.IsOptional))
 				.OrderBy(x => x.GetParameters().Length).FirstOrDefault();
@@ -210,7 +225,7 @@ namespace Player
 			{
 				values[i] = i < args.Length ? Convert(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
 			}
-			object target = m.IsStatic ? null : Live(type, objectName);
+			object target = m.IsStatic ? null : Live(type, objectName, index);
 			object result = m.Invoke(target, values);
 			if (result is IEnumerator routine && target is MonoBehaviour mb)
 			{
@@ -222,12 +237,12 @@ namespace Player
 
 		static string Get(string spec)
 		{
-			Split(spec, out string objectName, out Type type, out string path);
+			Split(spec, out string objectName, out Type type, out int index, out string path);
 			string[] names = path.Split('.');
 			object value = null;
 			MemberInfo first = Member(type, names[0]);
 			bool isStatic = first is FieldInfo f0 ? f0.IsStatic : ((PropertyInfo)first).GetGetMethod(true).IsStatic;
-			value = Read(first, isStatic ? null : Live(type, objectName));
+			value = Read(first, isStatic ? null : Live(type, objectName, index));
 			for (int i = 1; i < names.Length; i++)
 			{
 				if (value == null) throw new NullReferenceException(string.Join(".", names.Take(i)) + " is null");
@@ -242,10 +257,10 @@ namespace Player
 		/// </summary>
 		static void Set(string spec, string text)
 		{
-			Split(spec, out string objectName, out Type type, out string name);
+			Split(spec, out string objectName, out Type type, out int index, out string name);
 			FieldInfo f = type.GetField(name, BindingFlags.Public | BindingFlags.Instance);
 			if (type.Assembly != Game || f == null) throw new ArgumentException("set takes a public field of a game component, not " + spec);
-			f.SetValue(Live(type, objectName), Convert(text, f.FieldType));
+			f.SetValue(Live(type, objectName, index), Convert(text, f.FieldType));
 		}
 
 		static MemberInfo Member(Type type, string name)

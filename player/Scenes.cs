@@ -216,6 +216,7 @@ namespace Player
 			gm.framerate = 60;
 			gm.defaultBannerHeight = 150;
 			gm.premiumRewardGems = 500;
+			gm.defaultUnlockedCharacterIndex = 2;
 			gm.filler = filler;
 			gm.currencyMeshObject = Prefabs.GemMesh;
 			gm.currencyMirrorMeshObject = Prefabs.GemMirrorMesh;
@@ -277,16 +278,21 @@ namespace Player
 				g.charactersList = new List<GameObject>(ships);
 				return g;
 			}
+			// The premium pair first, so the free default ship is list index 2 (group 1, ship 0).
 			return new[]
 			{
-				Group("free", Color.white, false,
+				Group("premium", new Color(1f, 0.3f, 0.5f), false,
+					Prefabs.Ship("Royal", "premium ship", false, premium: true),
+					Prefabs.Ship("Crown", "premium ship", false, premium: true)),
+				Group("common", Color.white, true,
 					Prefabs.Ship("Dart", "free", true),
 					Prefabs.Ship("Like", "like us to unlock", false, like: true),
-					Prefabs.Ship("Follow", "follow us to unlock", false, follow: true)),
-				Group("classic", new Color(0.3f, 0.7f, 1f), true,
-					Prefabs.Ship("Arrow", "win it with gems", true),
-					Prefabs.Ship("Comet", "win it with gems", false),
-					Prefabs.Ship("Falcon", "win it with gems", false),
+					Prefabs.Ship("Follow", "follow us to unlock", false, follow: true),
+					Prefabs.Ship("Arrow", "win it with gems", false),
+					Prefabs.Ship("Comet", "win it with gems", false)),
+				Group("rare", new Color(0.3f, 0.7f, 1f), true,
+					Prefabs.Ship("Falcon", "win it with gems", false)),
+				Group("epic", new Color(1f, 0.6f, 0.1f), true,
 					Prefabs.Ship("Nova", "win it with gems", false)),
 				Group("ranks", new Color(1f, 0.8f, 0.2f), false,
 					Prefabs.Ship("Cadet", "reach rank 5", false),
@@ -294,9 +300,6 @@ namespace Player
 				Group("secrets", new Color(0.6f, 0.3f, 1f), false,
 					Prefabs.Ship("Ghost", "secret", false),
 					Prefabs.Ship("Shadow", "secret", false)),
-				Group("premium", new Color(1f, 0.3f, 0.5f), false,
-					Prefabs.Ship("Royal", "premium ship", false, premium: true),
-					Prefabs.Ship("Crown", "premium ship", false, premium: true)),
 			};
 		}
 
@@ -438,16 +441,16 @@ namespace Player
 			bg.AddComponent<Image>();
 			bg.AddComponent<BackgroundSet>();
 
-			// pages of the menu, scrolled by the nav bar: 0 stats, 1 settings, 2 main, 3 ships, 4 trails
+			// pages of the menu, scrolled by the nav bar (menuScreen): 0 trails, 1 ships, 2 main, 3 stats, 4 settings
 			GameObject menuObj = Ui("Menu", canvas);
 			GameMenu menu = menuObj.AddComponent<GameMenu>();
 			menuObj.AddComponent<ShowBanner>();
 			GameObject pages = Ui("Pages", menuObj);
+			GameObject trailsPage = Ui("Trails", pages);
+			GameObject ships = Ui("Ships", pages);
+			GameObject main = Ui("Main", pages);
 			BuildStatsPage(Ui("Stats", pages));
 			BuildSettingsPage(Ui("Settings", pages));
-			GameObject main = Ui("Main", pages);
-			GameObject ships = Ui("Ships", pages);
-			GameObject trailsPage = Ui("Trails", pages);
 
 			menu.lastScore = Text("LastScore", main, "0");
 			menu.bestScore = Text("BestScore", main, "0");
@@ -494,9 +497,10 @@ namespace Player
 
 			// nav bar
 			GameObject nav = Ui("NavBar", menuObj);
-			nav.AddComponent<Scrollbar>();
+			// The bar rests on the main page (2 of 4 steps).
+			nav.AddComponent<Scrollbar>().value = 0.5f;
 			nav.AddComponent<ScrollViewLocker>().numberOfSteps = 4;
-			string[] pageNames = { "Stats", "Settings", "Main", "Ships", "Trails" };
+			string[] pageNames = { "Trails", "Ships", "Main", "Stats", "Settings" };
 			for (int i = 0; i < pageNames.Length; i++)
 			{
 				int page = i;
@@ -588,21 +592,31 @@ namespace Player
 			viewport.sizeDelta = new Vector2(1080, 1400);
 			RectTransform content = Ui("Content", viewport.gameObject).GetComponent<RectTransform>();
 			scroll.viewport = viewport;
+			scroll.content = content;
+			content.gameObject.AddComponent<VerticalLayoutGroup>();
+			content.gameObject.AddComponent<ContentSizeFitter>();
 			CharacterSelectionManager csm = page.AddComponent<CharacterSelectionManager>();
+			scroll.onValueChanged.AddListener(csm.onMoved);
 			csm.content = content;
 			csm.center = Ui("Center", page).GetComponent<RectTransform>();
 			csm.randomToggle = Ui<Toggle>("Random", page);
 			csm.shipsCounter = Text("ShipsCounter", page);
 			csm.groupName = Text("GroupName", page);
 			csm.firstShipsUnlockOrder = new[] { shipGroups[1] };
-			csm.premiumGroupId = 4;
+			csm.premiumGroupId = 0;
+
+			// buy: the next ship's price; hidden once every buyable ship is owned
+			Button buy = Button("Buy", page);
+			buy.onClick.AddListener(() => GameMenu.instance.buyCharacter());
+			buy.gameObject.AddComponent<PriceUpdater>().price = Text("Price", buy.gameObject);
+			buy.gameObject.AddComponent<HideBuyButton>();
 
 			GameObject slot = Prefabs.MakeUi("ShipSlot");
 			slot.AddComponent<LayoutElement>().minHeight = 200;
 			Text("Caption", slot);
 			Ui("SelectionIndicator", slot, false).AddComponent<Image>();
 			Button tap = Button("Tap", slot);
-			tap.gameObject.AddComponent<TapOnCharacter>();
+			tap.onClick.AddListener(tap.gameObject.AddComponent<TapOnCharacter>().selectCharacter);
 			csm.slotPrefab = slot;
 			GameObject sep = Prefabs.MakeUi("GroupSeparator");
 			sep.AddComponent<LayoutElement>().minHeight = 40;
@@ -616,8 +630,9 @@ namespace Player
 		static GameObject UnlockOverlay<T>(string name) where T : Component
 		{
 			GameObject o = Prefabs.MakeUi(name);
-			Button("Button", o, name);
-			o.AddComponent<T>();
+			T c = o.AddComponent<T>();
+			Set(c, "anims", new DOTweenAnimation[0]);
+			Button("Button", o, name).onClick.AddListener(Calls(c, "OnMouseUp"));
 			return o;
 		}
 
@@ -630,6 +645,7 @@ namespace Player
 			viewport.sizeDelta = new Vector2(1080, 1400);
 			RectTransform content = Ui("Content", viewport.gameObject).GetComponent<RectTransform>();
 			scroll.viewport = viewport;
+			scroll.content = content;
 
 			GameObject previewObj = Ui("Preview", page);
 			Ui("PreviewImage", previewObj, false);

@@ -162,9 +162,7 @@ public class SlipTests
 	public void ShipsUnlockAndCount()
 	{
 		string save = TestKit.BootToMenu();
-		// Only the current ship unlocked: the first in the list is locked (in the game's own list it
-		// is a premium ship).
-		CharactersHolder.staticCharGroups[0].charactersList[0].GetComponent<CharacterData>().bUnlocked = false;
+		// Only the current ship (the free default) is unlocked.
 		TestKit.Run("call CharacterSelectionManager.setRandom true");
 		Assert.True(CharactersHolder.getSelectedCharacter().GetComponent<CharacterData>().bUnlocked);
 

@@ -1,5 +1,8 @@
-// Stand-in for Unity's UnityEngine.UI ScrollRect, LayoutElement, GraphicRaycaster, ICanvasElement and
-// CanvasUpdate (not Unity). Data holders: no layout is computed and nothing scrolls by itself.
+// Stand-in for Unity's UnityEngine.UI ScrollRect, LayoutElement, VerticalLayoutGroup, ContentSizeFitter,
+// GraphicRaycaster, ICanvasElement and CanvasUpdate (not Unity). The ScrollRect scrolls vertically only:
+// it lays its content out before reading it (Unity's forced canvas update), moves it by its velocity
+// with inertia and reports each move (the x of the position is 0).
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -17,14 +20,91 @@ namespace UnityEngine.UI
 
 	public class ScrollRect : UIBehaviour
 	{
+		public class ScrollRectEvent : UnityEvent<Vector2> { }
+
+		public RectTransform content { get; set; }
 		public RectTransform viewport { get; set; }
 		public Vector2 velocity { get; set; }
-		public float verticalNormalizedPosition { get; set; }
+		public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
+
+		const float DecelerationRate = 0.135f;   // Unity's default
+		Vector2 m_PrevPosition;
+
+		// The content's height beyond the viewport's, and how far the viewport's bottom is above the content's.
+		float Hidden(out float above)
+		{
+			VerticalLayoutGroup group = content.GetComponent<VerticalLayoutGroup>();
+			if (group != null) group.Rebuild();
+			above = viewport.rect.y - content.localPosition.y - content.rect.y;
+			return content.rect.height - viewport.rect.height;
+		}
+
+		public float verticalNormalizedPosition
+		{
+			get
+			{
+				float hidden = Hidden(out float above);
+				return hidden <= 0f ? (above > 0f ? 1f : 0f) : above / hidden;
+			}
+			set
+			{
+				float hidden = Hidden(out float above);
+				if (Mathf.Abs(above - value * hidden) <= 0.01f) return;
+				content.anchoredPosition += Vector2.up * (above - value * hidden);
+				velocity = Vector2.zero;
+			}
+		}
+
+		void LateUpdate()
+		{
+			if (content == null) return;
+			float dt = Time.unscaledDeltaTime;
+			Vector2 v = velocity * Mathf.Pow(DecelerationRate, dt);
+			velocity = Mathf.Abs(v.y) < 1f ? Vector2.zero : v;
+			content.anchoredPosition += velocity * dt;
+			if (content.anchoredPosition == m_PrevPosition) return;
+			m_PrevPosition = content.anchoredPosition;
+			onValueChanged.Invoke(new Vector2(0f, verticalNormalizedPosition));
+		}
 	}
 
 	public class LayoutElement : UIBehaviour
 	{
 		public float minHeight { get; set; } = -1f;
+	}
+
+	// Stacks the active children from its top down in sibling order, each as tall as its LayoutElement's
+	// minHeight; with a ContentSizeFitter beside it, its own height becomes their total.
+	public class VerticalLayoutGroup : UIBehaviour
+	{
+		static float Height(Transform t)
+		{
+			LayoutElement e = t.GetComponent<LayoutElement>();
+			return e != null && e.minHeight > 0f ? e.minHeight : 0f;
+		}
+
+		internal void Rebuild()
+		{
+			RectTransform rt = (RectTransform)transform;
+			float y = 0f;
+			foreach (Transform c in transform) if (c.gameObject.activeSelf) y += Height(c);
+			if (GetComponent<ContentSizeFitter>() != null) rt.sizeDelta = new Vector2(rt.sizeDelta.x, y);
+			y = rt.rect.y + rt.rect.height;
+			foreach (Transform c in transform)
+			{
+				if (!c.gameObject.activeSelf) continue;
+				RectTransform r = (RectTransform)c;
+				float h = Height(c);
+				r.sizeDelta = new Vector2(r.sizeDelta.x, h);
+				r.localPosition = new Vector3(r.localPosition.x, y - h / 2f, r.localPosition.z);
+				y -= h;
+			}
+		}
+	}
+
+	// Fits its object's height to the preferred height of the layout group beside it (which applies it).
+	public class ContentSizeFitter : UIBehaviour
+	{
 	}
 
 	public class GraphicRaycaster : UIBehaviour

@@ -1,0 +1,75 @@
+using System.Linq;
+using Heyzap;
+using Player;
+using VoxelBusters.NativePlugins;
+using Xunit;
+
+/// <summary>The news bar's pick, the ads and the leaderboards, as the menu and the runs drive them.</summary>
+public class ServicesTests
+{
+	/// <summary>Play from the menu and steer into the obstacles' lane; waits for the menu again.</summary>
+	static void PlayARun()
+	{
+		for (int i = 0; i < 20 && !GameManager.instance.active; i++) TestKit.Run("call HideMenu.hide", "wait 0.5");
+		TestKit.Run("wait 1", "drag -35");
+		TestKit.Until(() => GameManager.currentScene == SceneName.menu && !PlayerController.bEndRun, 20);
+	}
+
+	static long[] Reported(GameCenterBase.leaderboards board) =>
+		NPBinding.GameServices.ReportedScores.Where(s => s.LeaderboardGlobalID == board.ToString()).Select(s => s.Value).ToArray();
+
+	/// <summary>
+	/// The banner shows in the menu once loaded. The tutorial run counts no round for the interstitial;
+	/// after it, every fourth finished run shows one (ShowInterstitial.interstitialDelay).
+	/// </summary>
+	[Fact]
+	public void BannerInTheMenuAndAnInterstitialEveryFourthRunAfterTheTutorial()
+	{
+		GamePlayer.Boot(TestKit.FreshSave());
+		TestKit.Run("wait 10", "tap", "wait 15", "drag -35");
+		TestKit.Until(() => GameManager.currentScene == SceneName.menu, 15);
+		Assert.Equal(0, ShowInterstitial.counter);
+		TestKit.Run("wait 2");
+		Assert.True(HZBannerAd.loaded && HZBannerAd.visible);
+
+		for (int run = 1; run <= 4; run++)
+		{
+			PlayARun();
+			Assert.Equal(run == 4, ShowInterstitial.bShowed);
+		}
+		Assert.Equal(0, ShowInterstitial.counter);
+	}
+
+	/// <summary>
+	/// Signed in once the menu is reached: a finished run reports its score, the completed first
+	/// challenge the challenge number, the rank-up the rank, each with the progress (a trail unlocked by the rank too): a third each of
+	/// challenges done, ships and trails unlocked (GameCenterBase.reportTotalProgressIncrease).
+	/// </summary>
+	[Fact]
+	public void RunChallengeAndRankUpAreReportedWithTheProgress()
+	{
+		TestKit.BootToMenu();
+		StatisticsData.experience = 900;
+		PlayARun();
+		Assert.Equal(new long[] { StatisticsData.lastRunScore }, Reported(GameCenterBase.leaderboards.highscore));
+		Assert.Equal(new long[] { 1 }, Reported(GameCenterBase.leaderboards.challenges));
+		Assert.Equal(new long[] { 2 }, Reported(GameCenterBase.leaderboards.ranks));
+		// The completed challenge reports before the iterator moves on; the rank-up unlocks a trail, then reports the rank.
+		int trails = TrailSystem.instance.unlockedTrails;
+		long Progress(int challengesDone, int trailsUnlocked) => (long)System.Math.Floor(((float)challengesDone / GameMenu.instance.challengeAmount / 3f
+			+ (float)CharactersHolder.unlocked / (CharactersHolder.countAll + 1) / 3f
+			+ (float)trailsUnlocked / TrailSystem.instance.trailsCount / 3f) * 100);
+		Assert.Equal(new long[] { Progress(0, trails - 1), Progress(1, trails), Progress(1, trails) }, Reported(GameCenterBase.leaderboards.progress));
+	}
+
+	/// <summary>Before the menu (the tutorial of a first start) the game services are not set up: a report is refused.</summary>
+	[Fact]
+	public void AReportBeforeSignInIsRefused()
+	{
+		GamePlayer.Boot(TestKit.FreshSave());
+		GamePlayer.Execute("wait 4");
+		Assert.Equal("False\n", GamePlayer.Execute("call GameCenterController.reportHighScore 42"));
+		GamePlayer.Execute("wait 1");
+		Assert.Empty(NPBinding.GameServices.ReportedScores);
+	}
+}

@@ -19,6 +19,28 @@ public class ServicesTests
 		NPBinding.GameServices.ReportedScores.Where(s => s.LeaderboardGlobalID == board.ToString()).Select(s => s.Value).ToArray();
 
 	/// <summary>
+	/// A clean install's menu news bar after each run, with no new best (the share bar would win): the
+	/// first available in priority order whose interval and minimal runs are met; the bar then waits its
+	/// interval again. A tap on the rewarded video bar shows the video and pays its gems.
+	/// </summary>
+	[Fact]
+	public void NewsBarFollowsThePrioritiesAndTheVideoBarPays()
+	{
+		TestKit.BootToMenu();
+		StatisticsData.topTenScores.Add(100000);
+		string[] expected = { "NewSphereProgress", "GiftTimer", "RewardedVideo", "DoubleGems", "RateUs" };
+		for (int run = 0; run < expected.Length; run++)
+		{
+			PlayARun();
+			Assert.Equal(expected[run], NewsSpawn.instance.currentBar.name);
+			if (expected[run] != "RewardedVideo") continue;
+			int gems = StatisticsData.getCurrency();
+			TestKit.Run("wait 1", "call RewardedVideo/NewBarController.actionOnTap", "wait 3");
+			Assert.Equal(gems + NewsSpawn.instance.adReward, StatisticsData.getCurrency());
+		}
+	}
+
+	/// <summary>
 	/// The banner shows in the menu once loaded. The tutorial run counts no round for the interstitial;
 	/// after it, every fourth finished run shows one (ShowInterstitial.interstitialDelay).
 	/// </summary>

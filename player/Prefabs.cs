@@ -87,6 +87,18 @@ namespace Player
 			{
 				GameObject obstacle = Box("Obstacle", chunk, new Vector3(obstacleX, 1.5f, -length / 2), new Vector3(6, 3, 20), "obstacle");
 				obstacle.AddComponent<BoxCollider>();
+				obstacle.AddComponent<AudioSource>();
+				obstacle.AddComponent<SoundController>();
+				if (name == "Chunk_1_02")
+				{
+					// Passing beside this obstacle plays its sound; a trigger ahead of it replays its animation.
+					obstacle.AddComponent<PlayAudioOnTrigger>().bounds = new Bounds(Vector3.zero, new Vector3(16, 6, 24));
+					Tween(obstacle, "move").autoKill = false;
+					GameObject mover = Go("Mover", chunk);
+					mover.transform.localPosition = new Vector3(0, 1.5f, 40 - length / 2);
+					Trigger(mover, new Vector3(40, 40, 1));
+					mover.AddComponent<MultipleObjectsMover>().objectsToTrigger = new[] { obstacle.transform };
+				}
 			}
 			if (gate)
 			{

@@ -148,6 +148,7 @@ namespace Player
 			camObj.tag = "MainCamera";
 			camObj.transform.localPosition = new Vector3(0, 6, 12);
 			Camera cam = camObj.AddComponent<Camera>();
+			camObj.AddComponent<BackroundToFogColor>();
 			camObj.AddComponent<ScreenshotSaver>();
 			FollowPlayer follow = rig.AddComponent<FollowPlayer>();
 			pc.followCamera = follow;
@@ -204,6 +205,8 @@ namespace Player
 			// ---- the menu canvas
 			GameObject canvas = R("Canvas");
 			BuildMenu(canvas, cam, camObj);
+			GameObject events = R("EventSystem");
+			events.AddComponent<OnAnyUIClicked>().touchHandler = events.AddComponent<UnityEngine.EventSystems.EventSystem>();
 
 			// ---- the game manager (woken last: its Awake asks TutorialManager and PlayerController)
 			GameObject gmObj = R("GameManager");
@@ -250,7 +253,7 @@ namespace Player
 			a.sfxAudioScoreIndicator = Source("SfxScoreIndicator");
 			a.reviveSound = Source("Revive");
 			a.reviveSound.clip = Clip("revive", 3f);
-			string[] menuKeys = { "menusweep", "mainmenusweepin", "xpbar", "ticker", "characterunlocking", "rankup", "click", "gift" };
+			string[] menuKeys = { "menusweep", "mainmenusweepin", "xpbar", "ticker", "characterunlocking", "rankup", "click", "gift", "buttonpress", "shuffleon", "shuffleoff" };
 			string[] gameKeys = { "currencypickup", "challengenotifier", "crash", "zone" };
 			foreach (string k in menuKeys) a.sfxsMenu.Add(Sfx(k));
 			foreach (string k in gameKeys) a.sfxsGameplay.Add(Sfx(k));
@@ -263,6 +266,8 @@ namespace Player
 				a.tracks.Add(new AudioManager.Track { trackStart = Clip("trackStart" + i, 20f), trackEnd = Clip("trackEnd" + i, 60f) });
 			}
 			a.currencyPitchIncrease = 0.05f;
+			// The obstacles' SoundControllers (movingObstacle) take these when their chunk is laid.
+			a.gameplaySoundsSettings.Add(new AudioManager.SoundSettings { mixerGroup = group, minDistance = 5, maxDistance = 60, pitchMin = 0.9f, pitchMax = 1.1f, useSpatialBlendCurve = true, spatialBlendCurve = Curve(), volumeCurve = Curve(), randomSounds = new List<AudioClip> { Clip("obstacle0", 1f), Clip("obstacle1", 1f) } });
 		}
 
 		static CharacterGroup[] BuildShips()
@@ -390,17 +395,22 @@ namespace Player
 			rc.countdownObject = Screen("Countdown");
 			Text("Text", rc.countdownObject, "3");
 
+			SetChallengeBar challengeBar = rc.challengeScreen.AddComponent<SetChallengeBar>();
+			challengeBar.description = Text("Challenge", rc.challengeScreen);
+			challengeBar.progress = Slider("ChallengeProgress", rc.challengeScreen);
+			UnityAction Revive(Component button, int option) { ReviveObject o = button.gameObject.AddComponent<ReviveObject>(); o.reviveOption = option; return o.changeState; }
+
 			PlayVideoForRevive video = Button("WatchVideo", rc.videoScreen, "Revive").gameObject.AddComponent<PlayVideoForRevive>();
 			video.videoIcon = Ui("VideoIcon", video.gameObject);
 			video.afterVideoSeen = new UnityEvent();
-			video.afterVideoSeen.AddListener(() => rc.changeState(2));
+			video.afterVideoSeen.AddListener(Revive(video, 2));
 			video.afterVideoSeen.AddListener(rc.hideScreen);
 			Button videoButton = video.GetComponent<Button>();
 			videoButton.onClick.AddListener(video.watchVideo);
 
 			PayForRevive pay = Button("Pay", rc.currencyScreen, rc.revivePrice + " gems").gameObject.AddComponent<PayForRevive>();
 			pay.onPayed = new UnityEvent();
-			pay.onPayed.AddListener(() => rc.changeState(2));
+			pay.onPayed.AddListener(Revive(pay, 2));
 			pay.onPayed.AddListener(rc.hideScreen);
 			pay.GetComponent<Button>().onClick.AddListener(pay.pay);
 
@@ -408,7 +418,7 @@ namespace Player
 			{
 				Button skip = Button("Skip", s, "No thanks");
 				skip.gameObject.AddComponent<ReviveSkipButton>();
-				skip.onClick.AddListener(() => rc.changeState(1));
+				skip.onClick.AddListener(Revive(skip, 1));
 				skip.onClick.AddListener(rc.hideScreen);
 			}
 			foreach (GameObject s in new[] { rc.scoreScreen, rc.challengeScreen })
@@ -512,10 +522,14 @@ namespace Player
 			topAnim.AddComponent<Canvas>();
 			topAnim.AddComponent<TopBarProgressBar>();
 			topAnim.AddComponent<AnimateAnchoredUI>();
+			PlaySound sweep = topAnim.AddComponent<PlaySound>();
+			sweep.trigger = true;
+			sweep.soundKey = "menusweep";
 			tb.currency = Text("Gems", topAnim, "0");
 			tb.gemsIcon = Ui("GemsIcon", topAnim).transform;
 			tb.experience = Slider("Experience", topAnim);
 			tb.expHandle = Ui("Handle", tb.experience.gameObject).transform;
+			tb.experience.gameObject.AddComponent<HideHandle>().images = new[] { tb.expHandle.gameObject.AddComponent<Image>() };
 			tb.rank = Text("Rank", topAnim, "1");
 			tb.progress = Text("Progress", topAnim, "0 / 1000");
 			GameObject particles = Ui("ScoreParticles", topAnim);
@@ -674,6 +688,9 @@ namespace Player
 				bar.AddComponent<Image>();
 				Button button = bar.AddComponent<Button>();
 				Prefabs.Tween(bar, "moveIn");
+				ColorNewsBarBackground colorBg = bar.AddComponent<ColorNewsBarBackground>();
+				colorBg.bg = Ui<Image>("Background", bar);
+				colorBg.gradient = Ui<Image>("Gradient", bar);
 				Text("Title", bar, name);
 				Text("GiftTimer", bar, "");
 				GameObject reward = Ui("Reward", bar);

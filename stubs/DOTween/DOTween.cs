@@ -86,6 +86,7 @@ namespace DG.Tweening
 		internal float duration;
 		internal bool active = true;
 		internal bool isPlaying = true;
+		internal bool autoKill = true;
 		internal bool isBackwards;
 		internal bool isComplete;
 		internal bool startupDone;
@@ -102,7 +103,7 @@ namespace DG.Tweening
 			Goto(isBackwards ? position - dt : position + dt, true);
 		}
 
-		/// <summary>Moves to a position on the OutQuad curve; reaching the end completes and kills the tween.</summary>
+		/// <summary>Moves to a position on the OutQuad curve; reaching the end completes the tween and kills it if autoKill.</summary>
 		internal void Goto(float to, bool fromUpdate)
 		{
 			if (!startupDone) { Startup(); startupDone = true; }
@@ -119,7 +120,7 @@ namespace DG.Tweening
 			{
 				isPlaying = false;
 				if (onComplete != null) onComplete();
-				Kill();
+				if (autoKill) Kill();
 			}
 			else if (to <= 0f && isBackwards && fromUpdate)
 			{

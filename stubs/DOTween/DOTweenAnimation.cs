@@ -9,6 +9,7 @@ namespace DG.Tweening
 	{
 		public float duration = 1f;
 		public string id = "";
+		public bool autoKill = true;
 
 		public UnityEvent onComplete = new UnityEvent();
 
@@ -22,6 +23,7 @@ namespace DG.Tweening
 			float none = 0f;
 			Tween t = ShortcutExtensions.FloatTween(gameObject, () => none, v => none = v, 1f, duration);
 			if (!string.IsNullOrEmpty(id)) t.id = id;
+			t.autoKill = autoKill;
 			t.onComplete = () => onComplete.Invoke();
 			t.onKill = () => { if (tween == t) tween = null; };
 			tween = t;

@@ -95,6 +95,7 @@ namespace Player
 					case "set": Set(args[0], args[1]); return "";
 					case "drag": Drag(float.Parse(args[0], Inv)); return "";
 					case "tap": Tap(); return "";
+					case "press": Press(string.Join(" ", args)); return "";
 					case "pause": EngineLoop.SetPaused(true); return "";
 					case "resume": EngineLoop.SetPaused(false); return "";
 					case "answer": return NPBinding.AnswerDialog(string.Join(" ", args)) ? "" : "no open dialog has the button " + string.Join(" ", args) + "\n";
@@ -137,6 +138,14 @@ namespace Player
 			Input.SetTouch(TouchPhase.Ended, Centre);
 			EngineLoop.Frame();
 			Input.ClearTouch();
+		}
+
+		/// <summary>A tap on the active button at the object path (as `screen` shows paths).</summary>
+		static void Press(string path)
+		{
+			GameObject go = GameObject.Find(path);
+			if (go == null) throw new ArgumentException("no active object " + path);
+			go.GetComponent<Button>().OnPointerClick(null);
 		}
 
 		// ---------------------------------------------------------------- screen

@@ -101,13 +101,15 @@ namespace Player
 			Sys<IAPPurchaser>("IAPPurchaser");
 			DowngradeGraphics dg = Sys<DowngradeGraphics>("DowngradeGraphics");
 			dg.settings = new GraphicSettings[5];
+			// A higher index is a lower-cost profile.
+			string[] profiles = { "Ultra", "High", "Medium", "Low", "Very low" };
 			for (int i = 0; i < 5; i++)
 			{
-				GraphicSettings g = Asset<GraphicSettings>("Profile" + i);
+				GraphicSettings g = Asset<GraphicSettings>(profiles[i]);
 				g.minFPS = 20 + 8 * i;
-				g.renderDistance = 300 + 150 * i;
+				g.renderDistance = 900 - 150 * i;
 				g.targetFrameRate = 60;
-				g.resolutionMultiplier = new Vector2(0.5f + 0.125f * i, 0.5f + 0.125f * i);
+				g.resolutionMultiplier = new Vector2(1f - 0.125f * i, 1f - 0.125f * i);
 				dg.settings[i] = g;
 			}
 			Sys<GameAnalyticsManager>("GameAnalyticsManager");
@@ -532,6 +534,7 @@ namespace Player
 			screens.fullScreenSlot = Ui("FullScreenSlot", canvas).transform;
 			screens.menuManager = mm;
 			BuildScreens(screens);
+			BuildGemShop(screens, tb);
 		}
 
 		static SaveScreenshot BuildShare(GameObject main, GameObject camObj)
@@ -556,6 +559,16 @@ namespace Player
 			}
 			GameObject graph = Ui("AverageScoreGraph", page);
 			screen.averageScoreGraph = graph;
+			// LineGraphController spreads the runs over the width by their count less one: it needs two.
+			screen.minimalRunsAmountForAverageScoreGraph = 2;
+			LineGraphController lg = graph.AddComponent<LineGraphController>();
+			Ui<UnityEngine.UI.Extensions.UILineRenderer>("Line", graph).rectTransform.sizeDelta = new Vector2(800, 400);
+			DotsSpawn dots = Ui<DotsSpawn>("Dots", graph);
+			dots.dotPrefab = Prefabs.MakeUi("Dot");
+			dots.dotPrefab.AddComponent<Image>();
+			lg.highest = dots.highest = Text("Highest", graph);
+			lg.avgLine = Ui<Image>("AverageLine", graph).rectTransform;
+			lg.avgText = Text("Average", lg.avgLine.gameObject);
 			GameObject summary = Ui("Summary", page);
 			summary.AddComponent<SummaryProgress>().percent = Text("Percent", summary, "0%");
 		}
@@ -579,6 +592,19 @@ namespace Player
 			Button goPremium = Button("GoPremium", page, "Go premium");
 			goPremium.onClick.AddListener(() => ScreenManager.instance.showGoPremiumScreen());
 			s.goPremiumButton = goPremium.gameObject;
+
+			DowngradeGraphicsController graphics = Ui<DowngradeGraphicsController>("Graphics", page);
+			graphics.currentText = Text("Text", graphics.gameObject);
+			Button("Up", graphics.gameObject, "Up").onClick.AddListener(graphics.upgradeGraphics);
+			Button("Down", graphics.gameObject, "Down").onClick.AddListener(graphics.downgradeGraphics);
+			// A button for each language of Resources/I2Languages.json.
+			GameObject languages = Ui("Language", page);
+			foreach (string language in new[] { "English", "German" })
+			{
+				I2.Loc.SetLanguage set = Button(language, languages, language).gameObject.AddComponent<I2.Loc.SetLanguage>();
+				set._Language = language;
+				set.GetComponent<Button>().onClick.AddListener(set.ApplyLanguage);
+			}
 		}
 
 		static void BuildShipsPage(GameObject page)
@@ -658,6 +684,37 @@ namespace Player
 			tms.trailSys = trailSystem;
 			tms.scrollview = scroll;
 			return mm;
+		}
+
+		/// <summary>The gem shop: a tap on the top bar's gems puts it in the full-screen slot (Back closes
+		/// what is there); its panel's GemScreen takes it away.</summary>
+		static void BuildGemShop(ScreenManager sm, TopBar tb)
+		{
+			GemScreenController shop = Prefabs.Screen<GemScreenController>("GemShop");
+			GameObject panel = Ui("Panel", shop.gameObject);
+			Prefabs.Tween(panel, "moveIn");
+			GemScreen gs = panel.AddComponent<GemScreen>();
+			shop.priceText = new Text[5];
+			for (int i = 0; i < 5; i++)
+			{
+				int pack = i;
+				Button buy = Button("Pack" + i, panel);
+				shop.priceText[i] = Text("Price", buy.gameObject);
+				buy.onClick.AddListener(() => IAPPurchaser.instance.BuyGems(pack));
+			}
+			Button doubleGems = Button("DoubleGems", panel, "Double gems");
+			doubleGems.onClick.AddListener(gs.close);
+			doubleGems.onClick.AddListener(() => ScreenManager.instance.showPremiumScreen());
+			shop.doubleGemsButton = doubleGems.gameObject;
+			shop.doubleGemsCheckmark = Ui<Image>("DoubledGems", panel, false).gameObject;
+			Button("Video", panel, "Watch a video").onClick.AddListener(shop.showAd);
+			shop.particles = Ui<ParticleAttractor>("Particles", shop.gameObject);
+			Button close = Button("Close", panel, "Close");
+			close.onClick.AddListener(gs.close);
+			CloseAction ca = close.gameObject.AddComponent<CloseAction>();
+			ca.closeEvent = new UnityEvent();
+			ca.closeEvent.AddListener(gs.close);
+			tb.gemsIcon.gameObject.AddComponent<Button>().onClick.AddListener(() => Object.Instantiate(shop.gameObject, sm.fullScreenSlot, false));
 		}
 
 		static void BuildNews(NewsSpawn spawn, GameObject news)

@@ -9,7 +9,8 @@ public class DowngradeGraphicsController : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        currentText.text = DowngradeGraphics.instance.settings[DowngradeGraphics.instance.currentGraphicsProfile].name;
+        // The profile index is -1 until a run's init() picks one; the text then names the fallback profile.
+        currentText.text = DowngradeGraphics.instance.getCurrentGraphicSettings().name;
     }
 
     public void upgradeGraphics() {
@@ -38,6 +39,6 @@ public class DowngradeGraphicsController : MonoBehaviour
             DowngradeGraphics.instance.setGraphicProfile(DowngradeGraphics.instance.settings[DowngradeGraphics.instance.currentGraphicsProfile], true);
         }
 
-        currentText.text = DowngradeGraphics.instance.settings[DowngradeGraphics.instance.currentGraphicsProfile].name;
+        currentText.text = DowngradeGraphics.instance.getCurrentGraphicSettings().name;
     }
 }

@@ -143,9 +143,7 @@ public class GameMenu : MonoBehaviour
 
 
     void quitGame(string val) {
-        // Compares with the literal button title "Quit", so it must match the localized title
-        // passed to the dialog.
-        if (val == "Quit") {
+        if (val == ScriptLocalization.quit) {
             Application.Quit();
         }
     }

@@ -1,4 +1,5 @@
 // Stand-in for I2 Localization's LocalizationManager (not I2): terms read from Resources/I2Languages.json; an unknown term returns the term.
+// The chosen language is kept in PlayerPrefs ("I2 Language") and taken again at the next start.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text.Json;
@@ -17,9 +18,16 @@ namespace I2.Loc
 		static int languageIndex;
 		static bool changeCultureInfo;
 
-		/// <summary>Reads the language source once: {"languages":[...],"codes":[...],"terms":{"term":[text per language]}}.</summary>
+		static LocalizationManager()
+		{
+			StandIns.FrameQueue.EngineReset += () => terms = null;
+		}
+
+		/// <summary>Reads the language source once a start: {"languages":[...],"codes":[...],"terms":{"term":[text per language]}},
+		/// then starts in the saved language, else the first.</summary>
 		static void Load()
 		{
+			StandIns.FrameQueue.CheckReset();
 			if (terms != null) return;
 			languages = new List<string>();
 			codes = new List<string>();
@@ -37,6 +45,8 @@ namespace I2.Loc
 					terms[p.Name] = texts.ToArray();
 				}
 			}
+			languageIndex = System.Math.Max(0, FindLanguage(PlayerPrefs.GetString("I2 Language", ""), true));
+			IsRight2Left = IsRTL(CurrentLanguageCode);
 		}
 
 		public static string CurrentLanguage
@@ -51,6 +61,7 @@ namespace I2.Loc
 				int i = FindLanguage(value, true);
 				if (i < 0 || i == languageIndex) return;
 				languageIndex = i;
+				PlayerPrefs.SetString("I2 Language", languages[i]);
 				IsRight2Left = IsRTL(CurrentLanguageCode);
 				if (changeCultureInfo) SetCurrentCultureInfo();
 				LocalizeAll(true);

@@ -8,28 +8,28 @@ namespace UnityEngine
 {
 	public static class PlayerPrefs
 	{
-		static Dictionary<string, int> s_Ints;
+		static Dictionary<string, JsonElement> s_Values;
 		static string s_LoadedFrom;
 
 		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
 
-		static Dictionary<string, int> Values
+		static Dictionary<string, JsonElement> Values
 		{
 			get
 			{
 				string path = FilePath;
-				if (s_Ints == null || s_LoadedFrom != path)
+				if (s_Values == null || s_LoadedFrom != path)
 				{
 					s_LoadedFrom = path;
-					s_Ints = File.Exists(path)
-						? JsonSerializer.Deserialize<Dictionary<string, int>>(File.ReadAllText(path)) ?? new Dictionary<string, int>()
-						: new Dictionary<string, int>();
+					s_Values = File.Exists(path)
+						? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(path)) ?? new Dictionary<string, JsonElement>()
+						: new Dictionary<string, JsonElement>();
 				}
-				return s_Ints;
+				return s_Values;
 			}
 		}
 
-		internal static void Reset() { s_Ints = null; s_LoadedFrom = null; }
+		internal static void Reset() { s_Values = null; s_LoadedFrom = null; }
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
@@ -37,12 +37,23 @@ namespace UnityEngine
 
 		public static int GetInt(string key, int defaultValue)
 		{
-			return Values.TryGetValue(key, out int v) ? v : defaultValue;
+			return Values.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.Number ? v.GetInt32() : defaultValue;
 		}
 
 		public static void SetInt(string key, int value)
 		{
-			Values[key] = value;
+			Values[key] = JsonSerializer.SerializeToElement(value);
+			Save();
+		}
+
+		public static string GetString(string key, string defaultValue)
+		{
+			return Values.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
+		}
+
+		public static void SetString(string key, string value)
+		{
+			Values[key] = JsonSerializer.SerializeToElement(value);
 			Save();
 		}
 

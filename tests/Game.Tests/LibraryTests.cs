@@ -8,14 +8,6 @@ public class LibraryTests
 {
 	static GameObject Fade() => (GameObject)typeof(GameplayCanvasController).GetField("fade", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameplayCanvasController.instance);
 
-	static void Escape()
-	{
-		Input.SetKey(KeyCode.Escape, true);
-		EngineLoop.Frame();
-		Input.SetKey(KeyCode.Escape, false);
-		EngineLoop.Frame();
-	}
-
 	/// <summary>
 	/// At a run's end the menu comes back only when the fade's fadeIn tween completes (its onComplete
 	/// clears GameMenu.halted), and the fadeOut tween's onComplete puts the fade away for the next run.
@@ -75,16 +67,16 @@ public class LibraryTests
 		Assert.Equal(100, StatisticsData.getCurrency());
 		Assert.Equal(challenge, ChallengesManager.challengeIterator);
 
-		Escape();
+		TestKit.Escape();
 		Assert.Null(NPBinding.OpenDialogTitle);
 		TestKit.Run("wait 1");
 		Assert.True(ScreenManager.instance.isManagerEmpty());
 
-		Escape();
+		TestKit.Escape();
 		Assert.Equal("Quit game?", NPBinding.OpenDialogTitle);
 		TestKit.Run("answer Cancel");
 		Assert.False(EngineLoop.QuitRequested);
-		Escape();
+		TestKit.Escape();
 		TestKit.Run("answer Quit");
 		Assert.True(EngineLoop.QuitRequested);
 	}

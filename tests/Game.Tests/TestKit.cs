@@ -40,6 +40,15 @@ static class TestKit
 		Assert.True(done());
 	}
 
+	/// <summary>The Back key, pressed for a frame.</summary>
+	public static void Escape()
+	{
+		Input.SetKey(KeyCode.Escape, true);
+		EngineLoop.Frame();
+		Input.SetKey(KeyCode.Escape, false);
+		EngineLoop.Frame();
+	}
+
 	public static string Line(string screen, string prefix)
 	{
 		foreach (string line in screen.Split('\n'))

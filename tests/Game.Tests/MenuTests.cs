@@ -1,0 +1,83 @@
+using Player;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI.Extensions;
+using Xunit;
+
+/// <summary>The menu's statistics graph, gem shop and settings (graphics, language).</summary>
+public class MenuTests
+{
+	const string Graph = "Canvas/Menu/Pages/Stats/AverageScoreGraph/", Shop = "Canvas/FullScreenSlot/GemShop(Clone)/Panel/", Settings = "Canvas/Menu/Pages/Settings/";
+
+	static string Shown(string path) => TestKit.Line(GamePlayer.Execute("screen"), path + ": ");
+
+	static void PlayRun()
+	{
+		TestKit.Run("call HideMenu.hide", "wait 2", "drag -35");
+		TestKit.Until(() => GameManager.currentScene == SceneName.menu, 10);
+		TestKit.Run("wait 2");
+	}
+
+	/// <summary>The graph needs two runs (it spreads them over the width by their count less one); then each run is a dot, scaled to the best.</summary>
+	[Fact]
+	public void AverageScoreGraphDrawsTheRunsFromTheSecondRun()
+	{
+		TestKit.BootToMenu();
+		PlayRun();
+		Assert.Null(GameObject.Find(Graph + "Line"));
+
+		PlayRun();
+		int[] runs = StatisticsData.scoreHistory.ToArray();
+		float top = System.Math.Max(runs[0], runs[1]);
+		Assert.Equal(new[] { new Vector2(0, runs[0] / top * 400), new Vector2(800, runs[1] / top * 400) }, GameObject.Find(Graph + "Line").GetComponent<UILineRenderer>().Points);
+		Assert.Equal(2, GameObject.Find(Graph + "Dots").transform.childCount);
+		Assert.Equal(top.ToString("0.0"), Shown(Graph + "Highest"));
+		Assert.Equal(StatisticsData.averageScore.ToString(".0"), Shown(Graph + "AverageLine/Average"));
+	}
+
+	/// <summary>The top bar's gems open the shop: the store's prices, a pack the store refuses, gems for a video; double gems leads to the premium screen.</summary>
+	[Fact]
+	public void GemShopShowsThePricesAndGivesGemsOnlyForTheVideoWhenUnpaid()
+	{
+		TestKit.BootToMenu();
+		int gems = StatisticsData.getCurrency();
+		TestKit.Run("press Canvas/TopBar/Content/GemsIcon", "wait 0.5");
+		for (int i = 0; i < 5; i++) Assert.Equal("$0.01", Shown(Shop + "Pack" + i + "/Price"));
+
+		TestKit.Run("press " + Shop + "Pack4", "wait 0.1");
+		Assert.Equal(new[] { "gems_pack_5" }, StandInStore.purchaseRequests);
+		Assert.Equal(gems, StatisticsData.getCurrency());
+		TestKit.Run("press " + Shop + "Video", "wait 3");
+		Assert.Equal(gems + NewsSpawn.instance.adReward, StatisticsData.getCurrency());
+
+		TestKit.Run("press " + Shop + "DoubleGems", "wait 1");
+		Assert.Null(GameObject.Find(Shop));
+		Assert.Equal(ScreenManager.screenName.premium, ScreenManager.instance.currentScreen);
+	}
+
+	/// <summary>
+	/// Up and Down step through the graphics profiles (from the fallback while no run has picked one) and
+	/// save the choice; a language button changes the game's texts, and the language stays after a restart.
+	/// </summary>
+	[Fact]
+	public void SettingsPickTheGraphicsProfileAndTheLanguage()
+	{
+		string save = TestKit.BootToMenu();
+		Assert.Equal("Ultra", Shown(Settings + "Graphics/Text"));
+		TestKit.Run("press " + Settings + "Graphics/Up", "press " + Settings + "Graphics/Up", "press " + Settings + "Graphics/Up", "press " + Settings + "Graphics/Down");
+		Assert.Equal("High", Shown(Settings + "Graphics/Text"));
+		Assert.Equal(750, Camera.main.farClipPlane);
+		Assert.Equal(1, ES2.Load<int>("graphicsProfile"));
+
+		TestKit.Run("press " + Settings + "Language/German");
+		TestKit.Escape();
+		Assert.Equal("Spiel beenden?", NPBinding.OpenDialogTitle);
+		TestKit.Run("answer Abbrechen");
+
+		TestKit.BootToMenu(save);
+		TestKit.Escape();
+		Assert.Equal("Spiel beenden?", NPBinding.OpenDialogTitle);
+		TestKit.Run("answer Beenden");
+		Assert.True(EngineLoop.QuitRequested);
+	}
+}

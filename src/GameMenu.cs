@@ -191,7 +191,7 @@ public class GameMenu : MonoBehaviour
     private void skipChallenge(string _buttonPressed)
     {
         // check if user pressed 'Yes'
-        if (_buttonPressed.Equals("Buy"))
+        if (_buttonPressed.Equals(ScriptLocalization.buy))
         {
             // Needs strictly more gems than the price; a balance equal to the price is refused.
             if (StatisticsData.getCurrency() > skipChallengePrice)

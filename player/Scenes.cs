@@ -187,6 +187,8 @@ namespace Player
 			Box("FillerFloor", filler, new Vector3(0, -0.5f, 50), new Vector3(24, 1, 100), "floor");
 
 			GameObject indicators = R("ScoreIndicators");
+			// Markers stand score × scoreInterval behind it, and the score counts from the player's start.
+			indicators.transform.position = new Vector3(0, 0, player.transform.position.z);
 			ScoreIndicatorsManager sim = indicators.AddComponent<ScoreIndicatorsManager>();
 			sim.prefab = Prefabs.ScoreIndicator;
 
@@ -197,6 +199,12 @@ namespace Player
 			Text scoreCounter = Text("ScoreCounter", gameplay, "0", false);
 			Prefabs.Tween(scoreCounter.gameObject, "moveIn");
 			sim.scoreIndicatorText = Text("ScoreIndicatorText", gameplay, "", false);
+			// The label fades out each time a marker shows it, then switches itself off.
+			FadeUI labelFade = sim.scoreIndicatorText.gameObject.AddComponent<FadeUI>();
+			labelFade.duration = 2f;
+			labelFade.doOnComplete = new UnityEvent();
+			labelFade.doOnComplete.AddListener(() => labelFade.gameObject.SetActive(false));
+			labelFade.doOnReversedComplete = new UnityEvent();
 			GameplayCanvasController gcc = gameplay.AddComponent<GameplayCanvasController>();
 			BuildPopups(gcc);
 			BuildRevive(Ui("Revive", gameplay));

@@ -7,8 +7,12 @@ public class PayForRevive : MonoBehaviour {
 
     bool doOnce = true;
 
+    void OnEnable() {
+        doOnce = true;
+    }
+
     /// <summary>
-    /// Charges revivePrice gems once; later presses do nothing because doOnce is cleared.
+    /// Charges revivePrice gems once an offer; later presses do nothing because doOnce is cleared.
     /// </summary>
     public void pay() {
         

@@ -7,14 +7,15 @@ public class PlayVideoForRevive : MonoBehaviour {
 
     bool doOnce = true;
 
-    private void Start()
+    private void OnEnable()
     {
+        doOnce = true;
         if(GameManager.DoubledGems)
             videoIcon.SetActive(false);
     }
 
     /// <summary>
-    /// Works once. Gem-doubling players revive straight away without an ad; otherwise the game
+    /// Works once an offer. Gem-doubling players revive straight away without an ad; otherwise the game
     /// pauses until the ad callback returns.
     /// </summary>
     public void watchVideo()

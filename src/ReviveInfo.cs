@@ -11,7 +11,8 @@ public class ReviveInfo : MonoBehaviour {
     public static bool reviveCalled = false;
     public GraphicRaycaster raycast;
 
-    void Start () {
+    // The screen is switched on for each offer.
+    void OnEnable () {
         for (int i = 0; i < score.Length; i++)
         {
             score[i].text = PlayerController.score.ToString();

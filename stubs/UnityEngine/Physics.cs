@@ -1,7 +1,9 @@
 // Stand-in for Unity's physics (not Unity), plain: colliders are boxes or spheres in world space from
 // the transform's position and lossy scale (rotation ignored). After Update, overlapping pairs where
 // one side has a Rigidbody get OnTriggerEnter/OnCollisionEnter once per contact, OnTriggerExit when
-// they part. Rigidbodies move by their velocity in the fixed steps (no gravity).
+// they part. Rigidbodies move by their velocity in the fixed steps (no gravity); as with continuous
+// collision detection, a body is tested along the whole path it moved (velocity, MovePosition) since
+// the last test, so it cannot pass through a thin collider between two frames.
 using System;
 using System.Collections.Generic;
 
@@ -95,7 +97,10 @@ namespace UnityEngine
 	{
 		public Vector3 velocity { get; set; } = Vector3.zero;
 
-		public void MovePosition(Vector3 position) { transform.position = position; }
+		// The path moved since the last contact test (teleports by transform.position are not swept).
+		internal Vector3 m_Moved;
+
+		public void MovePosition(Vector3 position) { m_Moved += position - transform.position; transform.position = position; }
 
 		public void WakeUp() { }
 
@@ -141,11 +146,16 @@ namespace UnityEngine
 			return list;
 		}
 
-		static bool Overlap(Collider a, Collider b)
+		// a moved by 'moved' relative to b: tested in steps no longer than the shapes' smallest combined half size.
+		static bool Overlap(Collider a, Collider b, Vector3 moved)
 		{
 			a.WorldShape(out Vector3 ca, out Vector3 ha, out bool sa);
 			b.WorldShape(out Vector3 cb, out Vector3 hb, out bool sb);
-			return Overlap(ca, ha, sa, cb, hb, sb);
+			float step = Math.Min(ha.x + hb.x, Math.Min(ha.y + hb.y, ha.z + hb.z));
+			int n = step > 0f ? (int)Math.Ceiling(moved.magnitude / step) : 0;
+			for (int i = 0; i <= n; i++)
+				if (Overlap(ca - moved * (n == 0 ? 0f : (float)i / n), ha, sa, cb, hb, sb)) return true;
+			return false;
 		}
 
 		static bool Overlap(Vector3 ca, Vector3 ha, bool sa, Vector3 cb, Vector3 hb, bool sb)
@@ -175,7 +185,7 @@ namespace UnityEngine
 				if (c is Rigidbody rb)
 				{
 					Vector3 v = rb.velocity;
-					if (v.x != 0f || v.y != 0f || v.z != 0f) rb.transform.position = rb.transform.position + v * dt;
+					if (v.x != 0f || v.y != 0f || v.z != 0f) rb.MovePosition(rb.transform.position + v * dt);
 				}
 			}
 		}
@@ -200,12 +210,13 @@ namespace UnityEngine
 				{
 					if (b == a || rbOf[b] == body.Value) continue;
 					long key = Key(a, b);
-					if (now.ContainsKey(key) || !Overlap(a, b)) continue;
+					if (now.ContainsKey(key) || !Overlap(a, b, body.Value.m_Moved - (rbOf[b] != null ? rbOf[b].m_Moved : Vector3.zero))) continue;
 					var contact = new Contact { a = a, b = b, trigger = a.isTrigger || b.isTrigger };
 					now[key] = contact;
 					if (!s_Contacts.ContainsKey(key)) entered.Add(contact);
 				}
 			}
+			foreach (Component c in EngineLoop.LiveComponents()) if (c is Rigidbody rb) rb.m_Moved = Vector3.zero;
 			var exited = new List<Contact>();
 			foreach (var pair in s_Contacts)
 				if (!now.ContainsKey(pair.Key) && pair.Value.trigger && Usable(pair.Value.a) && Usable(pair.Value.b)) exited.Add(pair.Value);

@@ -132,6 +132,48 @@ public class RunTests
 	}
 
 	/// <summary>
+	/// The revive screens are the same objects for every offer: a second offer shows the score of its own
+	/// crash, and its video revives too.
+	/// </summary>
+	[Fact]
+	public void ASecondReviveWorksAndShowsItsOwnScore()
+	{
+		TestKit.BootToMenu();
+		StatisticsData.topTenScores.Add(500);
+		GamePlayer.Execute("set GameManager.alwaysShowRevive true");
+		StartRun();
+		int score = -1;
+		for (int i = 0; i < 2; i++)
+		{
+			TestKit.Until(() => PlayerController.score > score, 10);
+			Crash();
+			score = PlayerController.score;
+			Assert.True(Shows("GameplayCanvas/Revive/ChallengeScreen/Score: " + score + "\n"));
+			GamePlayer.Execute("call PlayVideoForRevive.watchVideo");
+			TestKit.Until(() => GameManager.instance.active, 5);
+		}
+	}
+
+	/// <summary>
+	/// A score marker at speed (400 m/s, 6.7 m a frame: more than the 3 m its trigger and the ship's
+	/// overlap): the best's marker shows its label one point past the record (counted from the run's
+	/// start), and the label goes away again.
+	/// </summary>
+	[Fact]
+	public void TheBestScoreMarkerFiresOnePointPastItAtSpeed()
+	{
+		TestKit.BootToMenu();
+		StatisticsData.topTenScores.Add(40);
+		StartRun();
+		PlayerController.speed = -400f;
+		GameObject label = ScoreIndicatorsManager.instance.scoreIndicatorText.gameObject;
+		for (int i = 0; i < 120 && !label.activeInHierarchy; i++) EngineLoop.Frame();
+		Assert.True(Shows("GameplayCanvas/ScoreIndicatorText: New highscore!"));
+		Assert.InRange(PlayerController.score, 41, 42);
+		TestKit.Until(() => !label.activeInHierarchy, 5);
+	}
+
+	/// <summary>
 	/// The revive ReviveController offers by itself (3 challenges done, a score above 80% of a best of at
 	/// least 30), with no video to show: for gems, when the balance is above the price.
 	/// </summary>

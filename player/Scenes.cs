@@ -147,7 +147,7 @@ namespace Player
 			GameObject camObj = Go("Main Camera", rig);
 			camObj.tag = "MainCamera";
 			camObj.transform.localPosition = new Vector3(0, 6, 12);
-			Camera cam = camObj.AddComponent<Camera>();
+			camObj.AddComponent<Camera>();
 			camObj.AddComponent<ScreenshotSaver>();
 			FollowPlayer follow = rig.AddComponent<FollowPlayer>();
 			pc.followCamera = follow;
@@ -203,7 +203,7 @@ namespace Player
 
 			// ---- the menu canvas
 			GameObject canvas = R("Canvas");
-			BuildMenu(canvas, cam, camObj);
+			BuildMenu(canvas, camObj);
 
 			// ---- the game manager (woken last: its Awake asks TutorialManager and PlayerController)
 			GameObject gmObj = R("GameManager");
@@ -306,7 +306,7 @@ namespace Player
 			Color[] c = { Color.white, new Color(0f, 1f, 1f), new Color(1f, 0f, 1f), new Color(1f, 0.92f, 0.016f), Color.green, Color.red, Color.blue, new Color(1f, 0.5f, 0f) };
 			for (int i = 0; i < c.Length; i++)
 			{
-				g.list.Add(new TrailsGroup.TrailStruct { trailPrefab = Prefabs.Trail("Trail" + i, c[i]), icon = Tex("trailIcon" + i), unlocked = i < 2, premium = i >= c.Length - 2 });
+				g.list.Add(new TrailsGroup.TrailStruct { trailPrefab = Prefabs.Trail("Trail" + i, c[i]), icon = Tex("trailIcon" + i), unlocked = i == 1, premium = i == 0 });
 			}
 			return g;
 		}
@@ -428,7 +428,7 @@ namespace Player
 			});
 		}
 
-		static void BuildMenu(GameObject canvas, Camera cam, GameObject camObj)
+		static void BuildMenu(GameObject canvas, GameObject camObj)
 		{
 			canvas.AddComponent<Canvas>();
 			canvas.AddComponent<GraphicRaycaster>();
@@ -490,7 +490,7 @@ namespace Player
 
 			// ships and trails pages
 			BuildShipsPage(ships);
-			MenuManager mm = BuildTrailsPage(trailsPage, cam);
+			MenuManager mm = BuildTrailsPage(trailsPage);
 
 			// nav bar
 			GameObject nav = Ui("NavBar", menuObj);
@@ -621,7 +621,7 @@ namespace Player
 			return o;
 		}
 
-		static MenuManager BuildTrailsPage(GameObject page, Camera cam)
+		static MenuManager BuildTrailsPage(GameObject page)
 		{
 			MenuManager mm = page.AddComponent<MenuManager>();
 			mm.trailScreen = page;
@@ -631,11 +631,16 @@ namespace Player
 			RectTransform content = Ui("Content", viewport.gameObject).GetComponent<RectTransform>();
 			scroll.viewport = viewport;
 
+			// The preview: its image (child 0, shown with the page) shows what the preview camera renders; the
+			// ship sits before that camera, which drifts so the ship's trails stream.
 			GameObject previewObj = Ui("Preview", page);
-			Ui("PreviewImage", previewObj, false);
-			TrailPreview preview = previewObj.AddComponent<TrailPreview>();
-			preview.shipSlot = Go("ShipSlot", previewObj).transform;
-			preview.camera = cam.transform;
+			AttachRender render = Ui<AttachRender>("PreviewImage", previewObj, false);
+			TrailPreview preview = render.preview = previewObj.AddComponent<TrailPreview>();
+			render.cam = Go("PreviewCamera", previewObj).AddComponent<Camera>();
+			preview.camera = render.cam.transform;
+			preview.shipSlot = Go("ShipSlot", render.cam.gameObject).transform;
+			preview.shipSlot.localPosition = new Vector3(0, -1, 6);
+			preview.movementSpeed = new Vector3(0, 0, 40);
 
 			GameObject template = Prefabs.MakeUi("TrailItem");
 			template.AddComponent<LayoutElement>();
@@ -654,6 +659,7 @@ namespace Player
 			tms.viewport = viewport;
 			tms.trailCounter = Text("TrailCounter", page);
 			tms.toggle = Ui<Toggle>("Random", page);
+			tms.toggle.onValueChanged.AddListener(tms.switchState);
 			tms.preview = preview;
 			tms.trailSys = trailSystem;
 			tms.scrollview = scroll;

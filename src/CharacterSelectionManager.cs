@@ -119,8 +119,6 @@ public class CharacterSelectionManager : MonoBehaviour
 
     private void Start()
     {
-        CharactersHolder.instance.init();
-
         int position = 0;
 
         for (int i = 0; i < CharactersHolder.staticCharGroups.Length; i++)

@@ -79,6 +79,7 @@ public class CharactersHolder : MonoBehaviour
         // instance.
         staticCharGroups = charGroups;
         instance = this;
+        init();
     }
 
     /// <summary>

@@ -32,11 +32,6 @@ public class TrailMaterialSpawner : MonoBehaviour {
 
     public List<trailItem> trailItems = new List<trailItem>();
 
-    private void Awake() {
-        instance = this;
-        trailSys.Init();
-    }
-
     private void OnEnable() {
         if(content) {
             contentHeight = (trailSys.trailsGroup.trails.Count + 1) * space + space * .5f - (content.GetComponentInParent<RectTransform>().rect.height - contentHeight);
@@ -52,7 +47,9 @@ public class TrailMaterialSpawner : MonoBehaviour {
         preview.disable();
     }
     // Use this for initialization
-    void Start() {
+    private void Awake() {
+        instance = this;
+        trailSys.Init();
         if(ES2.Exists("CurrentTrail"))
             TrailMaterialElement.selectedID = ES2.Load<int>("CurrentTrail");
 
@@ -74,7 +71,9 @@ public class TrailMaterialSpawner : MonoBehaviour {
         trailSys.InitUnlocks();
 
         randomRoad();
+    }
 
+    void Start() {
         // Window start: with 20 trails and selection 10 it covers ids 6 to 11; the loop needs at
         // least index + 6 trails.
         int index = Mathf.Clamp(TrailMaterialElement.selectedID + 2, 0, trailItems.Count - 1) - roadItemsAmount;

@@ -239,7 +239,8 @@ namespace UnityEngine
 
 		static void Visit(GameObject go, GameObject root, bool active)
 		{
-			if (go != root && !go.m_ActiveSelf) return;
+			// Going inactive, a child that an OnDisable above it switched off still gets its own OnDisable.
+			if (go != root && !go.m_ActiveSelf && active) return;
 			foreach (Component c in go.m_Components.ToArray())
 			{
 				if (active) { if (go.activeInHierarchy) AwakeEnable(c); }

@@ -176,8 +176,8 @@ public class SlipTests
 			foreach (GameObject ship in g.charactersList) ship.GetComponent<CharacterData>().unlock();
 		NPBinding.GameServices.ReportedScores.Clear();
 		TestKit.Run("call GameCenterController.reportProgress", "call GameAnalyticsManager.tryToSendProgress", "wait 0.1");
-		// A whole third for the ships and a third of 2 of 8 trails: 33.3 + 8.3.
-		Assert.Equal(41, NPBinding.GameServices.ReportedScores.Single(s => s.LeaderboardGlobalID == "progress").Value);
-		Assert.Equal(41, SummaryProgress.targetValue);
+		// A whole third for the ships and a third of 1 of 8 trails: 33.3 + 4.2.
+		Assert.Equal(37, NPBinding.GameServices.ReportedScores.Single(s => s.LeaderboardGlobalID == "progress").Value);
+		Assert.Equal(37, SummaryProgress.targetValue);
 	}
 }

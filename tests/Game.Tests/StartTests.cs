@@ -43,4 +43,20 @@ public class StartTests
 		Assert.Equal(last, TestKit.Line(screen, "Canvas/Menu/Pages/Main/LastScore: "));
 		Assert.Equal(last, TestKit.Line(screen, "Canvas/Menu/Pages/Main/BestScore: "));
 	}
+
+	/// <summary>
+	/// A later start, before any run, shows the saved unlocks on the counters at once (the texts are
+	/// filled in OnEnable, so the counts must be made in an Awake).
+	/// </summary>
+	[Fact]
+	public void ALaterStartCountsTheUnlockedShipsAndTrails()
+	{
+		TestKit.BootToMenu();
+		string screen = GamePlayer.Execute("screen");
+		string ships = CharactersHolder.unlocked + "</color>/" + (CharactersHolder.countAll + 1);
+		Assert.NotEqual(0, CharactersHolder.unlocked);
+		Assert.Equal("<color=#ffffffff>" + ships, TestKit.Line(screen, "Canvas/Menu/Pages/Ships/ShipsCounter: "));
+		Assert.Equal(ships.Replace("</color>", ""), TestKit.Line(screen, "Canvas/Menu/Pages/Stats/Pie_ships: "));
+		Assert.Equal("<color=#ffffffff>1</color>/8", TestKit.Line(screen, "Canvas/Menu/Pages/Trails/TrailCounter: "));
+	}
 }

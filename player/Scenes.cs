@@ -465,10 +465,17 @@ namespace Player
 			panel.number = Text("Number", menu.challengePanel);
 			ChallengeProgressBar cpb = menu.challengePanel.AddComponent<ChallengeProgressBar>();
 			cpb.challengeProgress = Slider("Progress", menu.challengePanel);
-			cpb.moveInEnded = true;
+			// The panel slides in (and out on Play, within HideMenu's delay); the bar animates once the move-in has ended.
+			AnimateAnchoredUI panelIn = menu.challengePanel.AddComponent<AnimateAnchoredUI>();
+			panelIn.startPosition = new Vector3(0, -600, 0);
+			panelIn.duration = 0.5f;
+			panelIn.useOnComplete = true;
+			panelIn.onComplete = new UnityEvent();
+			panelIn.onComplete.AddListener(() => cpb.setMoveInEnded(true));
 			Button skipChallenge = Button("SkipChallenge", menu.challengePanel, "Skip");
 			skipChallenge.onClick.AddListener(menu.progressChallenges);
-			skipChallenge.gameObject.AddComponent<SkipButton>().skipButton = skipChallenge.gameObject;
+			// On the panel, which stays active: it shows or hides the button every frame.
+			menu.challengePanel.AddComponent<SkipButton>().skipButton = skipChallenge.gameObject;
 			menu.doneChallengePanel = Ui("DoneChallengePanel", main, false);
 			Text("Text", menu.doneChallengePanel, "All challenges completed");
 
@@ -484,7 +491,7 @@ namespace Player
 			play.onClick.AddListener(hide.hide);
 			hide.hideNews = hideNews;
 			hide.openGift = FindBar(spawn, NewsBarBehaviourType.OpenGift).GetComponent<Button>();
-			hide.animationsToRewind = new AnimateAnchoredUI[0];
+			hide.animationsToRewind = new[] { panelIn };
 			hide.dotweensToRewind = new DOTweenAnimation[0];
 			hide.gameObjects = new GameObject[0];
 

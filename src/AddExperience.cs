@@ -65,6 +65,13 @@ public class AddExperience : MonoBehaviour
 		}
 
 		TopBar.instance.startAnimProgress();
+		// TopBar opens the rank screen only when the bar's fraction drops; when it rises, the screen
+		// and the new rank number are shown here.
+		if (rankUp && !TopBar.instance.IsOpeningRankScreen)
+		{
+			TopBar.instance.rank.text = StatisticsData.rank.ToString();
+			ScreenManager.instance.showScreen(ScreenManager.screenName.rank);
+		}
 
 		if (particlesAmount > 0)
 		{

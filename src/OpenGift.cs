@@ -107,6 +107,9 @@ public class OpenGift : NewsBarBehaviour
 
 		} else if (bTapped && !FreeGiftSystem.anyMoreGifts ()) {	
 			hideAll (go);
+		} else {
+			// The next gift comes back on the same bar, so its button takes taps again.
+			((GameObject)go).GetComponent<Button> ().enabled = true;
 		}
 	}
 

@@ -1,14 +1,15 @@
 using System.Linq;
+using System.Reflection;
 using Player;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Zone colours, experience and ranks, and the store (gem packs, subscription).</summary>
+/// <summary>Zone colours, experience and ranks, challenge skips, free gifts and the store (gem packs, subscription).</summary>
 public class ProgressionTests
 {
-	const string Top = "Canvas/TopBar/Content/", Screens = "Canvas/ScreenManager/";
+	const string Top = "Canvas/TopBar/Content/", Screens = "Canvas/ScreenManager/", Main = "Canvas/Menu/Pages/Main/";
 
 	static string Shown(string path) => TestKit.Line(GamePlayer.Execute("screen"), path + ": ");
 
@@ -98,7 +99,8 @@ public class ProgressionTests
 	/// <summary>
 	/// Kind 0 is a run's score (2 per point), 1 a completed challenge (475 + 25 n), 2 a bought ship
 	/// (200 n): 200 + 525 + 600 = 1325 is one rank (1000) and 325. The bar moves only when the
-	/// experience particles arrive (ParticleAttractor calls TopBar.updateExp).
+	/// experience particles arrive (ParticleAttractor calls TopBar.updateExp). The new bar (0.16) is
+	/// above the old (0), so the bar fills plainly: the rank screen and number come at once.
 	/// </summary>
 	[Fact]
 	public void QueuedExperienceFeedsEachKindsRewardAndTheBarWaitsForTheParticles()
@@ -112,9 +114,49 @@ public class ProgressionTests
 		Assert.Equal(325, StatisticsData.experience);
 		Assert.True(TopBar.instance.isAnimating);
 		Assert.Equal("0 / 1000", Shown(Top + "Progress"));
+		Assert.Equal("2", Shown(Top + "Rank"));
+		Assert.Equal("Cadet", Shown(Screens + "RankUpScreen(Clone)/NewRankName"));
 
 		TestKit.Until(() => !TopBar.instance.isAnimating, 4);
 		Assert.Equal("325 / 2000", Shown(Top + "Progress"));
+		Assert.False(ES2.Load<bool>("RankUpToShow"));
+	}
+
+	/// <summary>
+	/// The skip button shows once GameMenu's tries or runs threshold is met (here none are needed);
+	/// its tap offers the skip. The challenge bar animates once the panel's move-in has ended.
+	/// </summary>
+	[Fact]
+	public void SkipButtonShowsOnceTheTriesAreMetAndOffersTheSkip()
+	{
+		TestKit.BootToMenu();
+		Assert.True(ChallengeProgressBar.instance.moveInEnded);
+		Assert.Null(Shown(Main + "ChallengePanel/SkipChallenge/Text"));
+		TestKit.Run("set GameMenu.triesMin 0", "wait 0.1");
+		Assert.Equal("Skip", Shown(Main + "ChallengePanel/SkipChallenge/Text"));
+		Press(Main + "ChallengePanel/SkipChallenge");
+		Assert.Equal("Skip challenge 1", NPBinding.OpenDialogTitle);
+	}
+
+	/// <summary>
+	/// A claimed gift's bar counts down to the next gift and comes back claimable: Play claims it.
+	/// The gift's clock is the device's, so the test moves the next gift's time to now.
+	/// </summary>
+	[Fact]
+	public void AGiftReadyAgainInTheSameSessionIsClaimedByPlay()
+	{
+		TestKit.BootToMenu();
+		void Due() => typeof(FreeGiftSystem).GetField("timer", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, System.DateTime.Now);
+		Due();
+		GamePlayer.Execute("wait 0.5");
+		Press(Main + "NewsBar/OpenGift");
+		GamePlayer.Execute("wait 0.5");
+		Assert.Equal(150, StatisticsData.getCurrency());
+
+		Due();
+		TestKit.Run("wait 0.5", "call HideMenu.hide", "wait 0.5");
+		Assert.Equal(210, StatisticsData.getCurrency());
+		Assert.Equal(2, FreeGiftSystem.freeGiftID);
 	}
 
 	[Fact]

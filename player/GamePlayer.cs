@@ -35,6 +35,8 @@ namespace Player
 			ResetGameStatics();
 			Directory.CreateDirectory(saveDir);
 			Application.persistentDataPath = Path.GetFullPath(saveDir);
+			// The native plugin's settings asset: the store id is the game's package name (RateUsBar names it).
+			VoxelBusters.NativePlugins.NPSettings.Application.StoreIdentifier = "com.telbetor.gravityswitch";
 
 			Prefabs.Build();
 			Scenes.Register();
@@ -99,7 +101,7 @@ namespace Player
 					case "resume": EngineLoop.SetPaused(false); return "";
 					case "answer": return NPBinding.AnswerDialog(string.Join(" ", args)) ? "" : "no open dialog has the button " + string.Join(" ", args) + "\n";
 					case "screen": return Screen();
-					case "quit": PlayerPrefs.Save(); Quit = true; return "";
+					case "quit": EngineLoop.Quit(); PlayerPrefs.Save(); Quit = true; return "";
 					default: return "unknown command: " + cmd + "\n";
 				}
 			}

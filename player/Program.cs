@@ -26,7 +26,7 @@ namespace Player
 				Console.Write(GamePlayer.Execute(line));
 			}
 			// Application.Quit ends the app, as the quit command does.
-			if (UnityEngine.EngineLoop.QuitRequested) UnityEngine.PlayerPrefs.Save();
+			if (UnityEngine.EngineLoop.QuitRequested) GamePlayer.Execute("quit");
 			return 0;
 		}
 	}

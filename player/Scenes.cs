@@ -203,7 +203,7 @@ namespace Player
 
 			// ---- the menu canvas
 			GameObject canvas = R("Canvas");
-			BuildMenu(canvas, cam, camObj);
+			BuildMenu(canvas, cam);
 
 			// ---- the game manager (woken last: its Awake asks TutorialManager and PlayerController)
 			GameObject gmObj = R("GameManager");
@@ -428,7 +428,7 @@ namespace Player
 			});
 		}
 
-		static void BuildMenu(GameObject canvas, Camera cam, GameObject camObj)
+		static void BuildMenu(GameObject canvas, Camera cam)
 		{
 			canvas.AddComponent<Canvas>();
 			canvas.AddComponent<GraphicRaycaster>();
@@ -456,7 +456,7 @@ namespace Player
 			newBest.AddComponent<ParticleSystem>();
 			menu.newBestParticles = newBest;
 			menu.fade = Ui("Fade", main, false);
-			menu.screenSh = BuildShare(main, camObj);
+			menu.screenSh = BuildShare(main);
 
 			// challenge panel
 			menu.challengePanel = Ui("ChallengePanel", main);
@@ -534,10 +534,11 @@ namespace Player
 			BuildScreens(screens);
 		}
 
-		static SaveScreenshot BuildShare(GameObject main, GameObject camObj)
+		static SaveScreenshot BuildShare(GameObject main)
 		{
 			GameObject share = Ui("Share", main, false);
-			SaveScreenshot save = camObj.AddComponent<SaveScreenshot>();
+			// Its own camera (RequireComponent), on only while it renders the share picture.
+			SaveScreenshot save = Root("ShareCamera").AddComponent<SaveScreenshot>();
 			save.screenshotSlot = Ui<RawImage>("Screenshot", share);
 			save.score = Text("Score", share);
 			return save;
@@ -679,8 +680,9 @@ namespace Player
 				GameObject reward = Ui("Reward", bar);
 				Text("Text", reward, "");
 				Text timer = Text("Timer", bar, "");
-				timer.tag = "NewsBarTarget";
-				Ui<RawImage>("Image", bar);
+				RawImage image = Ui<RawImage>("Image", bar);
+				// The share bar puts the screenshot in its tagged image, the others write in the tagged text.
+				(type == NewsBarBehaviourType.ShareBar ? (Component)image : timer).tag = "NewsBarTarget";
 				Ui("Particles", bar).AddComponent<ParticleAttractor>();
 				NewBarController c = bar.AddComponent<NewBarController>();
 				c.item = item;

@@ -42,6 +42,10 @@ namespace UnityEngine
 					return new AndroidJavaObject("android.content.pm.PackageManager");
 				case "android.content.pm.PackageManager.getLaunchIntentForPackage":
 					return installedPackages.Contains((string)args[0]) ? new AndroidJavaObject("android.content.Intent") : null;
+				case "com.telbetor.promotion.Unity3d.Unity3dHelper.loadPromotion":
+				case "com.telbetor.promotion.Unity3d.Unity3dHelper.showPromotion":
+					StandIns.PromotionPlugin.Call(member);
+					return null;
 			}
 			Debug.Log("[Android] " + className + "." + member + "(" + string.Join(", ", args) + ")");
 			return null;

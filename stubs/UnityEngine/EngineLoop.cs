@@ -128,6 +128,15 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>The app quitting: OnApplicationQuit to the live objects, then every object is destroyed (OnDisable, OnDestroy).</summary>
+		public static void Quit()
+		{
+			SendToAll("OnApplicationQuit", null, false);
+			foreach (GameObject go in SceneObjects())
+				if (go.transform.m_Parent == null) DestroyNow(go);
+			Compact();
+		}
+
 		/// <summary>A prefab root: not in the scene, gets no messages; objects parented under it are
 		/// prefab parts too. Instantiate makes live copies.</summary>
 		public static GameObject NewPrefab(string name)

@@ -182,6 +182,26 @@ public class RunTests
 	}
 
 	/// <summary>
+	/// DowngradeGraphics steps the profile when the app quits (OnDestroy): a session's runs at 60 fps are above
+	/// upgradeFPSLimit, so the first launch's profile goes one up, is saved, and the next session's run applies it.
+	/// </summary>
+	[Fact]
+	public void QuitSavesAGraphicsStepTheNextSessionApplies()
+	{
+		string save = TestKit.BootToMenu();
+		int first = DowngradeGraphics.instance.firstLaunchGraphicsProfile;
+		StartRun();
+		TestKit.Run("wait 2", "quit");
+		Assert.Equal(first - 1, ES2.Load<int>("graphicsProfile"));
+
+		TestKit.BootToMenu(save);
+		StartRun();
+		Assert.Equal(DowngradeGraphics.instance.settings[first - 1].renderDistance, Camera.main.farClipPlane);
+		TestKit.Run("wait 2", "quit");
+		Assert.Equal(first - 2, ES2.Load<int>("graphicsProfile"));
+	}
+
+	/// <summary>
 	/// A slow drag steers (the ship's x follows, no roll); one fast frame of a sweep (200 px, above
 	/// MinXSpeed) is one barrel roll, counted for the run and in StatisticsData.
 	/// </summary>

@@ -39,6 +39,8 @@ public class StartTests
 		screen = GamePlayer.Execute("screen");
 		Assert.DoesNotContain("LoadingCanvas", screen);
 		Assert.DoesNotContain("TutorialUI", screen);
+		// A later start loads the promotion, shows it and goes on when it closes.
+		Assert.True(TelbetorPromoDelegate.isReady && TelbetorPromoDelegate.bHide);
 		Assert.Equal("menu\n", GamePlayer.Execute("get GameManager.currentScene"));
 		Assert.Equal(last, TestKit.Line(screen, "Canvas/Menu/Pages/Main/LastScore: "));
 		Assert.Equal(last, TestKit.Line(screen, "Canvas/Menu/Pages/Main/BestScore: "));

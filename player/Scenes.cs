@@ -214,7 +214,7 @@ namespace Player
 
 			// ---- the menu canvas
 			GameObject canvas = R("Canvas");
-			BuildMenu(canvas, camObj);
+			BuildMenu(canvas);
 			GameObject events = R("EventSystem");
 			events.AddComponent<OnAnyUIClicked>().touchHandler = events.AddComponent<UnityEngine.EventSystems.EventSystem>();
 
@@ -451,7 +451,7 @@ namespace Player
 			});
 		}
 
-		static void BuildMenu(GameObject canvas, GameObject camObj)
+		static void BuildMenu(GameObject canvas)
 		{
 			canvas.AddComponent<Canvas>();
 			canvas.AddComponent<GraphicRaycaster>();
@@ -479,7 +479,7 @@ namespace Player
 			newBest.AddComponent<ParticleSystem>();
 			menu.newBestParticles = newBest;
 			menu.fade = Ui("Fade", main, false);
-			menu.screenSh = BuildShare(main, camObj);
+			menu.screenSh = BuildShare(main);
 
 			// challenge panel
 			menu.challengePanel = Ui("ChallengePanel", main);
@@ -570,10 +570,11 @@ namespace Player
 			BuildGemShop(screens, tb);
 		}
 
-		static SaveScreenshot BuildShare(GameObject main, GameObject camObj)
+		static SaveScreenshot BuildShare(GameObject main)
 		{
 			GameObject share = Ui("Share", main, false);
-			SaveScreenshot save = camObj.AddComponent<SaveScreenshot>();
+			// Its own camera (RequireComponent), on only while it renders the share picture.
+			SaveScreenshot save = Root("ShareCamera").AddComponent<SaveScreenshot>();
 			save.screenshotSlot = Ui<RawImage>("Screenshot", share);
 			save.score = Text("Score", share);
 			return save;
@@ -790,8 +791,9 @@ namespace Player
 				GameObject reward = Ui("Reward", bar);
 				Text("Text", reward, "");
 				Text timer = Text("Timer", bar, "");
-				timer.tag = "NewsBarTarget";
-				Ui<RawImage>("Image", bar);
+				RawImage image = Ui<RawImage>("Image", bar);
+				// The share bar puts the screenshot in its tagged image, the others write in the tagged text.
+				(type == NewsBarBehaviourType.ShareBar ? (Component)image : timer).tag = "NewsBarTarget";
 				Ui("Particles", bar).AddComponent<ParticleAttractor>();
 				NewBarController c = bar.AddComponent<NewBarController>();
 				c.item = item;

@@ -53,6 +53,7 @@ public class ServicesTests
 		Assert.Equal(0, ShowInterstitial.counter);
 		TestKit.Run("wait 2");
 		Assert.True(HZBannerAd.loaded && HZBannerAd.visible);
+		TestKit.Run("press Canvas/ScreenManager/RankUpScreen(Clone)/Close", "wait 1");   // the tutorial run's rank-up
 
 		for (int run = 1; run <= 4; run++)
 		{

@@ -656,6 +656,9 @@ namespace Player
 			csm.content = content;
 			csm.center = Ui("Center", page).GetComponent<RectTransform>();
 			csm.randomToggle = Ui<Toggle>("Random", page);
+			csm.randomToggle.onValueChanged.AddListener(csm.setRandom);
+			csm.minlocalCharacterScale = 0.6f;
+			csm.maxlocalCharacterScale = 1f;
 			csm.shipsCounter = Text("ShipsCounter", page);
 			csm.groupName = Text("GroupName", page);
 			csm.firstShipsUnlockOrder = new[] { shipGroups[1] };
@@ -735,6 +738,7 @@ namespace Player
 			tms.preview = preview;
 			tms.trailSys = trailSystem;
 			tms.scrollview = scroll;
+			scroll.onValueChanged.AddListener(tms.setMovement);
 			return mm;
 		}
 

@@ -505,6 +505,8 @@ public class CharacterSelectionManager : MonoBehaviour
 
     public void tapOnCharacter(int index)
     {
+        // Random goes off first: its listener moves back to the old selection, and the tapped ship's move must come last.
+        randomToggle.isOn = false;
         if (selectedCharacter == index)
         {
             // Tapping the selected ship again only rewrites the ScrollViewLocker value.
@@ -515,8 +517,6 @@ public class CharacterSelectionManager : MonoBehaviour
             deselectCharacter(selectedCharacter);
             StartCoroutine(moveto(index));
         }
-
-        randomToggle.isOn = false;
     }
 
     private void setToCharacter(int index)

@@ -64,6 +64,44 @@ public class ShipsTests
 	}
 
 	/// <summary>
+	/// The random toggle picks another unlocked ship at once and after each run, and is kept across a
+	/// restart; a tapped ship switches it off and stays selected.
+	/// </summary>
+	[Fact]
+	public void RandomShipChangesEachRunUntilAShipIsTapped()
+	{
+		string save = TestKit.BootToMenu();
+		Ship(1, 3).unlock();
+		Ship(1, 4).unlock();
+		Press(Menu + "NavBar/ShipsButton");
+		Toggle random = CharacterSelectionManager.instance.randomToggle;
+		random.isOn = true;
+		TestKit.Run("wait 2");
+		Assert.NotEqual("Dart", CharactersHolder.getSelectedCharacter().GetComponent<CharacterData>().name);
+		var picks = new System.Collections.Generic.HashSet<string>();
+		for (int run = 0; run < 4; run++)
+		{
+			string before = CharactersHolder.getSelectedCharacter().GetComponent<CharacterData>().name;
+			Press(Menu + "NavBar/MainButton");
+			TestKit.Run("wait 2", "call HideMenu.hide", "wait 2", "drag -35");
+			TestKit.Until(() => GameManager.currentScene == SceneName.menu && !PlayerController.bEndRun, 15);
+			string after = CharactersHolder.getSelectedCharacter().GetComponent<CharacterData>().name;
+			Assert.NotEqual(before, after);
+			Assert.Equal(after, Flown());
+			picks.Add(after);
+		}
+		Assert.Equal(3, picks.Count);
+
+		TestKit.BootToMenu(save);
+		Assert.True(CharacterSelectionManager.instance.randomToggle.isOn);
+		Press(Menu + "NavBar/ShipsButton");
+		Tap(2);
+		TestKit.Run("wait 2");
+		Assert.False(CharacterSelectionManager.instance.randomToggle.isOn);
+		Assert.Equal("Dart", CharactersHolder.getSelectedCharacter().GetComponent<CharacterData>().name);
+	}
+
+	/// <summary>
 	/// Buy with too few gems opens the get-more-gems screen; with enough it charges the price, selects the new
 	/// ship and shows the next price. Once every buyable ship is owned the button hides.
 	/// </summary>

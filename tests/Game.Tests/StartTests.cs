@@ -60,5 +60,7 @@ public class StartTests
 		Assert.Equal("<color=#ffffffff>" + ships, TestKit.Line(screen, "Canvas/Menu/Pages/Ships/ShipsCounter: "));
 		Assert.Equal(ships.Replace("</color>", ""), TestKit.Line(screen, "Canvas/Menu/Pages/Stats/Pie_ships: "));
 		Assert.Equal("<color=#ffffffff>1</color>/8", TestKit.Line(screen, "Canvas/Menu/Pages/Trails/TrailCounter: "));
+		Assert.Equal("1/8", TestKit.Line(screen, "Canvas/Menu/Pages/Stats/Pie_trails: "));
+		Assert.NotEqual("0%", TestKit.Line(screen, "Canvas/Menu/Pages/Stats/Summary/Percent: "));
 	}
 }

@@ -147,7 +147,11 @@ namespace Player
 		{
 			GameObject go = GameObject.Find(path);
 			if (go == null) throw new ArgumentException("no active object " + path);
-			go.GetComponent<Button>().OnPointerClick(null);
+			Button button = go.GetComponent<Button>();
+			// The finger selects it going down (a frame sees the touch) and clicks it coming up.
+			button.OnPointerDown(null);
+			Tap();
+			button.OnPointerClick(null);
 		}
 
 		// ---------------------------------------------------------------- screen

@@ -190,10 +190,9 @@ namespace Player
 			Box("FillerFloor", filler, new Vector3(0, -0.5f, 50), new Vector3(24, 1, 100), "floor");
 
 			GameObject indicators = R("ScoreIndicators");
-			// Markers stand (score + offsetToScore) × scoreInterval behind it; it stands where the score counts from (the player's start), so no offset.
+			// Markers stand score × scoreInterval behind it, and the score counts from the player's start.
 			indicators.transform.position = new Vector3(0, 0, player.transform.position.z);
 			ScoreIndicatorsManager sim = indicators.AddComponent<ScoreIndicatorsManager>();
-			sim.offsetToScore = 0;
 			sim.prefab = Prefabs.ScoreIndicator;
 
 			// ---- gameplay canvas: score counter, pop-ups, revive screens

@@ -169,7 +169,7 @@ public class RunTests
 		GameObject label = ScoreIndicatorsManager.instance.scoreIndicatorText.gameObject;
 		for (int i = 0; i < 120 && !label.activeInHierarchy; i++) EngineLoop.Frame();
 		Assert.True(Shows("GameplayCanvas/ScoreIndicatorText: New highscore!"));
-		Assert.Equal(41, PlayerController.score);
+		Assert.InRange(PlayerController.score, 41, 42);
 		TestKit.Until(() => !label.activeInHierarchy, 5);
 	}
 

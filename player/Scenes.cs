@@ -721,6 +721,7 @@ namespace Player
 			template.AddComponent<LayoutElement>();
 			TrailMaterialElement tme = template.AddComponent<TrailMaterialElement>();
 			Button button = Button("Button", template);
+			button.onClick.AddListener(tme.setThisMaterialButton);
 			tme.buttonImage = button.gameObject.AddComponent<RawImage>();
 			tme.icon = Ui<RawImage>("Icon", template);
 			tme.frame = Ui("Frame", template).GetComponent<RectTransform>();

@@ -10,11 +10,11 @@ public class TrailsTests
 
 	static string Previewed() => TrailMaterialSpawner.instance.preview.shipSlot.GetComponentInChildren<TrailRenderer>().name;
 
-	/// <summary>Taps the pooled element showing trail id, as its button does.</summary>
+	/// <summary>Taps the button of the pooled element showing trail id.</summary>
 	static void Tap(int id)
 	{
-		int n = Array.FindIndex(UnityEngine.Object.FindObjectsOfType<TrailMaterialElement>(), e => e.id == id);
-		TestKit.Run("call TrailMaterialElement#" + n + ".setThisMaterialButton", "wait 1");
+		Array.Find(UnityEngine.Object.FindObjectsOfType<TrailMaterialElement>(), e => e.id == id).GetComponentInChildren<UnityEngine.UI.Button>().OnPointerClick(null);
+		TestKit.Run("wait 1");
 	}
 
 	static void AllShow(int id)

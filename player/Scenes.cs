@@ -823,6 +823,8 @@ namespace Player
 			// The CPS bar holds the promoted game's animation or video: AttachCPS clones it in when the bar first shows.
 			Ui<AttachCPS>("Promo", FindBar(spawn, NewsBarBehaviourType.CPS));
 			spawn.sharebar = Item("ShareBar", NewsBarBehaviourType.ShareBar, NewsBarUnlockType.SpecialTrigger, 0, 1);
+			// The share bar's tap shares the screenshot it shows (ShareBar.actionOnTap leaves that to the scene).
+			FindBar(spawn, NewsBarBehaviourType.ShareBar).GetComponent<Button>().onClick.AddListener(() => GameMenu.instance.sendScreenshot());
 		}
 
 		static GameObject FindBar(NewsSpawn spawn, NewsBarBehaviourType type)

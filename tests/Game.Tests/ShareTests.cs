@@ -13,7 +13,7 @@ public class ShareTests
 	}
 
 	/// <summary>
-	/// A new best brings the share bar holding the run's screenshot (in its tagged RawImage). Sharing renders
+	/// A new best brings the share bar holding the run's screenshot (in its tagged RawImage); its tap shares it. Sharing renders
 	/// with its own camera and switches that off, so the main camera stays and the next run starts
 	/// (DowngradeGraphics sets Camera.main's profile) with the menu gone.
 	/// </summary>
@@ -25,7 +25,7 @@ public class ShareTests
 		PlayAndCrash(6);
 		TestKit.Until(() => GamePlayer.Execute("get ShareBar/Image/RawImage.texture.width") == GameManager.screenshot.width + "\n", 3);
 
-		TestKit.Run("call GameMenu.sendScreenshot", "wait 0.5");
+		TestKit.Run("press Canvas/Menu/Pages/Main/NewsBar/ShareBar", "wait 0.5");
 		Assert.Single(NPBinding.Sharing.Shared);
 		for (int i = 0; i < 20 && !GameManager.instance.active; i++) TestKit.Run("call HideMenu.hide", "wait 0.5");
 		GamePlayer.Execute("wait 1.5");

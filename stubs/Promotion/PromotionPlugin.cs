@@ -9,10 +9,7 @@ namespace StandIns
 		{
 			Debug.Log("[Promotion] " + method);
 			bool load = method == "loadPromotion";
-			FrameQueue.Later(load ? 120 : 1, () =>
-			{
-				foreach (Component c in EngineLoop.LiveComponents()) EngineLoop.CallMessage(c, "OnNativeMessage", load ? "PromotionDidLoad" : "PromotionDidClose");
-			});
+			FrameQueue.Later(load ? 120 : 1, () => EngineLoop.SendToAll("OnNativeMessage", load ? "PromotionDidLoad" : "PromotionDidClose", false));
 		}
 	}
 }

@@ -276,11 +276,10 @@ namespace UnityEngine
 		}
 
 		/// The update messages go only to enabled, started components; the app messages to every live one.
-		static void SendToAll(string message, object arg, bool startedOnly)
+		internal static void SendToAll(string message, object arg, bool startedOnly)
 		{
-			foreach (Component c in s_Components.ToArray())
+			foreach (Component c in LiveComponents())
 			{
-				if (c.m_Destroyed || !c.m_GameObject.IsLive || !c.m_GameObject.activeInHierarchy) continue;
 				if (startedOnly && (!c.IsEnabled || !c.m_Started)) continue;
 				CallMessage(c, message, arg);
 			}

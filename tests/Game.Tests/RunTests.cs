@@ -12,13 +12,6 @@ public class RunTests
 {
 	const float StartZ = -20f;   // the player's place in the scene (Scenes.BuildPlayer): the run's metre 0
 
-	/// <summary>Play, as often as the menu needs (it waits for the experience bar of the last run to fill).</summary>
-	static void StartRun()
-	{
-		for (int i = 0; i < 20 && !GameManager.instance.active; i++) TestKit.Run("call HideMenu.hide", "wait 0.5");
-		Assert.True(GameManager.instance.active);
-	}
-
 	/// <summary>Into the lane of the obstacles on the right (x 1..7) until the ship hits one.</summary>
 	static void Crash()
 	{
@@ -70,7 +63,7 @@ public class RunTests
 	{
 		TestKit.BootToMenu();
 		int gems = StatisticsData.getCurrency(), picked = StatisticsData.totalCurrency;
-		StartRun();
+		TestKit.StartRun();
 		for (int i = 0; i < 32; i++)
 		{
 			GamePlayer.Execute("wait 0.25");
@@ -89,7 +82,7 @@ public class RunTests
 		Assert.Equal(gems + StatisticsData.totalCurrency - picked, StatisticsData.getCurrency());
 		Assert.Contains("Canvas/Menu/Pages/Main/BestScore: " + score + "\n", GamePlayer.Execute("screen"));
 
-		StartRun();
+		TestKit.StartRun();
 		Assert.InRange(PlayerController.score, 0, score - 1);
 		for (int i = 0; i < 8; i++)
 		{
@@ -108,7 +101,7 @@ public class RunTests
 	{
 		TestKit.BootToMenu();
 		GamePlayer.Execute("set GameManager.alwaysShowRevive true");
-		StartRun();
+		TestKit.StartRun();
 		Crash();
 		Assert.True(Shows("GameplayCanvas/Revive/VideoScreen/WatchVideo/Text: Revive"));
 		int score = PlayerController.score;
@@ -141,7 +134,7 @@ public class RunTests
 		TestKit.BootToMenu();
 		StatisticsData.topTenScores.Add(500);
 		GamePlayer.Execute("set GameManager.alwaysShowRevive true");
-		StartRun();
+		TestKit.StartRun();
 		int score = -1;
 		for (int i = 0; i < 2; i++)
 		{
@@ -164,7 +157,7 @@ public class RunTests
 	{
 		TestKit.BootToMenu();
 		StatisticsData.topTenScores.Add(40);
-		StartRun();
+		TestKit.StartRun();
 		PlayerController.speed = -400f;
 		GameObject label = ScoreIndicatorsManager.instance.scoreIndicatorText.gameObject;
 		for (int i = 0; i < 120 && !label.activeInHierarchy; i++) EngineLoop.Frame();
@@ -184,7 +177,7 @@ public class RunTests
 		StatisticsData.topTenScores.Clear();
 		StatisticsData.topTenScores.Add(30);
 		StatisticsData.deacreaseCurrency(StatisticsData.getCurrency() - gems, GameAnalyticsManager.GemsChangeEvent.progression, "test");
-		StartRun();
+		TestKit.StartRun();
 		TestKit.Until(() => PlayerController.score > 24, 10);
 		Crash();
 	}
@@ -232,12 +225,12 @@ public class RunTests
 	{
 		string save = TestKit.BootToMenu();
 		int first = DowngradeGraphics.instance.firstLaunchGraphicsProfile;
-		StartRun();
+		TestKit.StartRun();
 		TestKit.Run("wait 2", "quit");
 		Assert.Equal(first - 1, ES2.Load<int>("graphicsProfile"));
 
 		TestKit.BootToMenu(save);
-		StartRun();
+		TestKit.StartRun();
 		Assert.Equal(DowngradeGraphics.instance.settings[first - 1].renderDistance, Camera.main.farClipPlane);
 		TestKit.Run("wait 2", "quit");
 		Assert.Equal(first - 2, ES2.Load<int>("graphicsProfile"));
@@ -251,7 +244,7 @@ public class RunTests
 	public void DragSteersAndAFastSweepRolls()
 	{
 		TestKit.BootToMenu();
-		StartRun();
+		TestKit.StartRun();
 		GamePlayer.Execute("drag 20");
 		GamePlayer.Execute("wait 1");
 		Assert.InRange(PlayerController.instance.transform.position.x, -2.3f, -1f);

@@ -10,7 +10,7 @@ public class ServicesTests
 	/// <summary>Play from the menu and steer into the obstacles' lane; waits for the menu again.</summary>
 	static void PlayARun()
 	{
-		for (int i = 0; i < 20 && !GameManager.instance.active; i++) TestKit.Run("call HideMenu.hide", "wait 0.5");
+		TestKit.StartRun();
 		TestKit.Run("wait 1", "drag -35");
 		TestKit.Until(() => GameManager.currentScene == SceneName.menu && !PlayerController.bEndRun, 20);
 	}

@@ -7,7 +7,7 @@ public class ShareTests
 {
 	static void PlayAndCrash(int seconds)
 	{
-		for (int i = 0; i < 20 && !GameManager.instance.active; i++) TestKit.Run("call HideMenu.hide", "wait 0.5");
+		TestKit.StartRun();
 		TestKit.Run("wait " + seconds, "drag -35");
 		TestKit.Until(() => GameManager.currentScene == SceneName.menu && !PlayerController.bEndRun, 15);
 	}
@@ -27,7 +27,7 @@ public class ShareTests
 
 		TestKit.Run("press Canvas/Menu/Pages/Main/NewsBar/ShareBar", "wait 0.5");
 		Assert.Single(NPBinding.Sharing.Shared);
-		for (int i = 0; i < 20 && !GameManager.instance.active; i++) TestKit.Run("call HideMenu.hide", "wait 0.5");
+		TestKit.StartRun();
 		GamePlayer.Execute("wait 1.5");
 		Assert.NotNull(Camera.main);
 		Assert.DoesNotContain("Canvas/Menu/Pages/Main/", GamePlayer.Execute("screen"));

@@ -33,6 +33,13 @@ static class TestKit
 		return output;
 	}
 
+	/// <summary>Play, as often as the menu needs (it waits for the experience bar of the last run to fill).</summary>
+	public static void StartRun()
+	{
+		for (int i = 0; i < 20 && !GameManager.instance.active; i++) Run("call HideMenu.hide", "wait 0.5");
+		Assert.True(GameManager.instance.active);
+	}
+
 	/// <summary>Runs the game a quarter second at a time until done() holds, for at most the given seconds.</summary>
 	public static void Until(Func<bool> done, float seconds)
 	{

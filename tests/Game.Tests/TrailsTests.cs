@@ -56,7 +56,7 @@ public class TrailsTests
 		int pick = 3 - TrailMaterialElement.selectedID;
 		Tap(pick);
 		Assert.False(TrailMaterialSpawner.instance.toggle.isOn);
-		for (int i = 0; i < 20 && !GameManager.instance.active; i++) TestKit.Run("call HideMenu.hide", "wait 0.5");
+		TestKit.StartRun();
 		GamePlayer.Execute("drag -35");
 		TestKit.Until(() => GameManager.currentScene == SceneName.menu && !PlayerController.bEndRun, 20);
 		AllShow(pick);

@@ -9,6 +9,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
@@ -98,6 +99,8 @@ namespace Player
 					case "drag": Drag(float.Parse(args[0], Inv)); return "";
 					case "tap": Tap(); return "";
 					case "press": Press(string.Join(" ", args)); return "";
+					case "slide": Slide(string.Join(" ", args.Take(args.Length - 1)), float.Parse(args.Last(), Inv)); return "";
+					case "key": Key((KeyCode)Convert(args[0], typeof(KeyCode))); return "";
 					case "pause": EngineLoop.SetPaused(true); return "";
 					case "resume": EngineLoop.SetPaused(false); return "";
 					case "answer": return NPBinding.AnswerDialog(string.Join(" ", args)) ? "" : "no open dialog has the button " + string.Join(" ", args) + "\n";
@@ -117,14 +120,15 @@ namespace Player
 
 		static readonly Vector2 Centre = new Vector2(540, 960);
 
-		/// <summary>A one-finger horizontal drag of dx pixels over ten frames.</summary>
-		static void Drag(float dx)
+		/// <summary>A one-finger horizontal drag of dx pixels over ten frames; step gets the part of the way gone before each move.</summary>
+		static void Drag(float dx, Action<float> step = null)
 		{
 			const int steps = 10;
 			Input.SetTouch(TouchPhase.Began, Centre);
 			EngineLoop.Frame();
 			for (int i = 1; i <= steps; i++)
 			{
+				step?.Invoke((float)i / steps);
 				Input.SetTouch(TouchPhase.Moved, Centre + new Vector2(dx * i / steps, 0));
 				EngineLoop.Frame();
 			}
@@ -142,16 +146,48 @@ namespace Player
 			Input.ClearTouch();
 		}
 
-		/// <summary>A tap on the active button at the object path (as `screen` shows paths).</summary>
+		/// <summary>The active object at the path (as `screen` shows paths); "Name#N" takes the Nth active child of that name, counting from 0.</summary>
+		static GameObject Find(string path)
+		{
+			IEnumerable<Transform> level = Object.FindObjectsOfType<Transform>().Where(t => t.parent == null);
+			Transform found = null;
+			foreach (string part in path.Split('/'))
+			{
+				int hash = part.LastIndexOf('#');
+				string name = hash < 0 ? part : part.Substring(0, hash);
+				found = level.Where(t => t.name == name && t.gameObject.activeInHierarchy).ElementAtOrDefault(hash < 0 ? 0 : int.Parse(part.Substring(hash + 1), Inv));
+				if (found == null) throw new ArgumentException("no active object " + path);
+				level = found.Cast<Transform>();
+			}
+			return found.gameObject;
+		}
+
+		/// <summary>A tap on the active button or toggle at the path.</summary>
 		static void Press(string path)
 		{
-			GameObject go = GameObject.Find(path);
-			if (go == null) throw new ArgumentException("no active object " + path);
-			Button button = go.GetComponent<Button>();
+			Selectable control = Find(path).GetComponent<Selectable>();
 			// The finger selects it going down (a frame sees the touch) and clicks it coming up.
-			button.OnPointerDown(null);
+			control.OnPointerDown(null);
 			Tap();
-			button.OnPointerClick(null);
+			((IPointerClickHandler)control).OnPointerClick(null);
+		}
+
+		/// <summary>A finger moving the slider at the path to the value, over the frames of a drag.</summary>
+		static void Slide(string path, float value)
+		{
+			Slider slider = Find(path).GetComponent<Slider>();
+			float from = slider.value;
+			slider.OnPointerDown(null);
+			Drag(0, part => slider.value = from + (value - from) * part);
+		}
+
+		/// <summary>The key held for one frame (down in it, up in the next).</summary>
+		static void Key(KeyCode key)
+		{
+			Input.SetKey(key, true);
+			EngineLoop.Frame();
+			Input.SetKey(key, false);
+			EngineLoop.Frame();
 		}
 
 		// ---------------------------------------------------------------- screen
@@ -224,7 +260,8 @@ namespace Player
 		}
 
 		/// <summary>What only a paid purchase unlocks (IAPPurchaser); no command may do it.</summary>
-		static readonly string[] PaidOnly = { "GameManager.unlockPremium", "CharacterSelectionManager.unlockPremiumCharacters", "TrailMaterialSpawner.unlockPremiumTrails" };
+		static readonly string[] PaidOnly = { "GameManager.unlockPremium", "CharacterSelectionManager.unlockPremiumCharacters", "TrailMaterialSpawner.unlockPremiumTrails",
+			"ScreenManager.showPremiumReward", "PremiumMembershipReward.claimReward" };
 
 		static string Call(string spec, string[] args)
 		{

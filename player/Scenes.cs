@@ -605,6 +605,7 @@ namespace Player
 			lg.avgText = Text("Average", lg.avgLine.gameObject);
 			GameObject summary = Ui("Summary", page);
 			summary.AddComponent<SummaryProgress>().percent = Text("Percent", summary, "0%");
+			Button("Leaderboard", page, "Leaderboard").onClick.AddListener(() => GameMenu.instance.showLeaderboard());
 		}
 
 		static void BuildSettingsPage(GameObject page)
@@ -626,6 +627,7 @@ namespace Player
 			Button goPremium = Button("GoPremium", page, "Go premium");
 			goPremium.onClick.AddListener(() => ScreenManager.instance.showGoPremiumScreen());
 			s.goPremiumButton = goPremium.gameObject;
+			Button("RestorePurchases", page, "Restore purchases").onClick.AddListener(s.restorePurchases);
 
 			DowngradeGraphicsController graphics = Ui<DowngradeGraphicsController>("Graphics", page);
 			graphics.currentText = Text("Text", graphics.gameObject);

@@ -24,12 +24,7 @@ public class CpsTests
 	{
 		TestKit.Run("pause", "resume", "wait 0.5");
 		Assert.Equal("CPS\n", GamePlayer.Execute("get NewsSpawn.currentBar.nameOfGameObject"));
-		TextWriter console = Console.Out;
-		StringWriter output = new StringWriter();
-		Console.SetOut(output);
-		try { GamePlayer.Execute("call CPS/NewBarController.actionOnTap"); }
-		finally { Console.SetOut(console); }
-		return output.ToString();
+		return TestKit.Printed("call CPS/NewBarController.actionOnTap");
 	}
 
 	static Transform Promo() => UnityEngine.Object.FindObjectOfType<AttachCPS>().transform;

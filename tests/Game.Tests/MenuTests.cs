@@ -80,4 +80,13 @@ public class MenuTests
 		TestKit.Run("answer Beenden");
 		Assert.True(EngineLoop.QuitRequested);
 	}
+
+	/// <summary>Restore purchases asks the store for the owned purchases; the unpaid store has none, so premium stays locked.</summary>
+	[Fact]
+	public void RestorePurchasesFindsNothingOnAnUnpaidStore()
+	{
+		TestKit.BootToMenu();
+		Assert.Contains("RestorePurchases continuing: True\n", TestKit.Printed("press " + Settings + "RestorePurchases", "wait 0.5"));
+		Assert.False(GameManager.DoubledGems);
+	}
 }

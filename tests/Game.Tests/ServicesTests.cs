@@ -85,6 +85,15 @@ public class ServicesTests
 		Assert.Equal(new long[] { Progress(0, trails - 1), Progress(1, trails), Progress(1, trails) }, Reported(GameCenterBase.leaderboards.progress));
 	}
 
+	/// <summary>The statistics page's Leaderboard button shows every board to the signed-in player.</summary>
+	[Fact]
+	public void LeaderboardButtonShowsTheBoardsAfterSignIn()
+	{
+		TestKit.BootToMenu();
+		Assert.Contains("[GameServices] leaderboard UI (all) ALL_TIME\n", TestKit.Printed("press Canvas/Menu/Pages/Stats/Leaderboard", "wait 0.5"));
+		Assert.True(NPBinding.GameServices.LocalUser.IsAuthenticated);
+	}
+
 	/// <summary>Before the menu (the tutorial of a first start) the game services are not set up: a report is refused.</summary>
 	[Fact]
 	public void AReportBeforeSignInIsRefused()

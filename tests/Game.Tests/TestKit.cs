@@ -48,12 +48,17 @@ static class TestKit
 	}
 
 	/// <summary>The Back key, pressed for a frame.</summary>
-	public static void Escape()
+	public static void Escape() => Run("key Escape");
+
+	/// <summary>What the commands printed, the game's and the stand-ins' logs with it.</summary>
+	public static string Printed(params string[] commands)
 	{
-		Input.SetKey(KeyCode.Escape, true);
-		EngineLoop.Frame();
-		Input.SetKey(KeyCode.Escape, false);
-		EngineLoop.Frame();
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try { output.Write(Run(commands)); }
+		finally { Console.SetOut(console); }
+		return output.ToString();
 	}
 
 	public static string Line(string screen, string prefix)

@@ -32,6 +32,7 @@ public class LineGraphController : MonoBehaviour {
         size = lineRend.GetComponent<RectTransform>().sizeDelta;
 
         dotsRend = GetComponentInChildren<DotsSpawn> ();
+        topScore = 0;
 
 		// Clamp(10, minimalRuns, ∞) is 10 unless minimalRuns exceeds 10, so fewer runs give one
 		// point per run.

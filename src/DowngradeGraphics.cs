@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// One quality level in the settings array: a higher index is a lower-cost profile.
@@ -45,6 +44,8 @@ public class DowngradeGraphics : MonoBehaviour
 
     private void Awake() {
         instance = this;
+        // The saved profile is current from the start, so the settings row names it before any run.
+        currentGraphicsProfile = ES2.Exists("graphicsProfile") ? ES2.Load<int>("graphicsProfile") : firstLaunchGraphicsProfile;
     }
 
     /// <summary>
@@ -115,13 +116,12 @@ public class DowngradeGraphics : MonoBehaviour
     }
 
     void calculateGraphicProfileToUse() {
-        // No measurement is taken when the menu scene is the one being destroyed.
-        if(SceneManager.GetActiveScene().name == "Menu") {
+        // No measurement is taken when no frames were counted (a session with no run).
+        if(numberOfFrames == 0) {
             return;
         }
 
-        // Average fps over the run: 1500 frames in 30 s gives 50. If no time was counted, this
-        // divides by zero.
+        // Average fps over the run: 1500 frames in 30 s gives 50.
         float numberOfFrameAverage = numberOfFrames / gameplayDuration;
 
         if(lockdownGraphicsProfile > -1) {

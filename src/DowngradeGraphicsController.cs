@@ -9,8 +9,7 @@ public class DowngradeGraphicsController : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // The profile index is -1 until a run's init() picks one; the text then names the fallback profile.
-        currentText.text = DowngradeGraphics.instance.getCurrentGraphicSettings().name;
+        currentText.text = DowngradeGraphics.instance.settings[DowngradeGraphics.instance.currentGraphicsProfile].name;
     }
 
     public void upgradeGraphics() {
@@ -39,6 +38,6 @@ public class DowngradeGraphicsController : MonoBehaviour
             DowngradeGraphics.instance.setGraphicProfile(DowngradeGraphics.instance.settings[DowngradeGraphics.instance.currentGraphicsProfile], true);
         }
 
-        currentText.text = DowngradeGraphics.instance.getCurrentGraphicSettings().name;
+        currentText.text = DowngradeGraphics.instance.settings[DowngradeGraphics.instance.currentGraphicsProfile].name;
     }
 }

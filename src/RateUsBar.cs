@@ -8,21 +8,21 @@ public class RateUsBar : NewsBarBehaviour
     public string googlePlayPackageName = "com.telbetor.gravityswitch";
     public string appStoreID = string.Empty;
 
-    /// <summary>
-    /// Loads the stored click flag so a player who has already rated never sees the bar again.
-    /// </summary>
     public RateUsBar()
     {
         instance = this;
+    }
 
+    /// <summary>
+    /// Loads the stored click flag (the rate screen saves it too) so a player who has already rated
+    /// never sees the bar again.
+    /// </summary>
+    public bool requirements()
+	{
         if (ES2.Exists("RateUsClicked"))
         {
             barClicked = ES2.Load<bool>("RateUsClicked");
         }
-    }
-
-    public bool requirements()
-	{
 	    return !barClicked;
 	}
 

@@ -35,6 +35,19 @@ public class MenuTests
 		Assert.Equal(StatisticsData.averageScore.ToString(".0"), Shown(Graph + "AverageLine/Average"));
 	}
 
+	/// <summary>Reopened later in the session (back from a run), the graph scales by the current runs' top, as a fresh start of the same save does.</summary>
+	[Fact]
+	public void ReopenedGraphScalesByTheCurrentTop()
+	{
+		string save = TestKit.BootToMenu();
+		StatisticsData.scoreHistory.AddRange(new[] { 1000, 0, 0, 0, 0, 0, 0, 0, 0 });
+		PlayRun();
+		PlayRun();
+		string reopened = Shown(Graph + "Highest");
+		TestKit.BootToMenu(save);
+		Assert.Equal(Shown(Graph + "Highest"), reopened);
+	}
+
 	/// <summary>The top bar's gems open the shop: the store's prices, a pack the store refuses, gems for a video; double gems leads to the premium screen.</summary>
 	[Fact]
 	public void GemShopShowsThePricesAndGivesGemsOnlyForTheVideoWhenUnpaid()
@@ -56,15 +69,15 @@ public class MenuTests
 	}
 
 	/// <summary>
-	/// Up and Down step through the graphics profiles (from the fallback while no run has picked one) and
-	/// save the choice; a language button changes the game's texts, and the language stays after a restart.
+	/// Up and Down step through the graphics profiles (from the first launch's profile, the one a run would
+	/// use) and save the choice; a language button changes the game's texts, and the language stays after a restart.
 	/// </summary>
 	[Fact]
 	public void SettingsPickTheGraphicsProfileAndTheLanguage()
 	{
 		string save = TestKit.BootToMenu();
-		Assert.Equal("Ultra", Shown(Settings + "Graphics/Text"));
-		TestKit.Run("press " + Settings + "Graphics/Up", "press " + Settings + "Graphics/Up", "press " + Settings + "Graphics/Up", "press " + Settings + "Graphics/Down");
+		Assert.Equal("Very low", Shown(Settings + "Graphics/Text"));
+		TestKit.Run("press " + Settings + "Graphics/Down", "press " + Settings + "Graphics/Down", "press " + Settings + "Graphics/Down", "press " + Settings + "Graphics/Down", "press " + Settings + "Graphics/Up");
 		Assert.Equal("High", Shown(Settings + "Graphics/Text"));
 		Assert.Equal(750, Camera.main.farClipPlane);
 		Assert.Equal(1, ES2.Load<int>("graphicsProfile"));
@@ -79,5 +92,20 @@ public class MenuTests
 		Assert.Equal("Spiel beenden?", NPBinding.OpenDialogTitle);
 		TestKit.Run("answer Beenden");
 		Assert.True(EngineLoop.QuitRequested);
+	}
+
+	/// <summary>A session with no run keeps the saved graphics step: the settings row names it, and the quit saves nothing over it.</summary>
+	[Fact]
+	public void ASessionWithNoRunKeepsTheSavedGraphicsStep()
+	{
+		string save = TestKit.FreshSave();
+		Application.persistentDataPath = save;
+		ES2.Save(2, "graphicsProfile");
+		ES2.Save(true, "upgradedGraphicProfile");
+		TestKit.BootToMenu(save);
+		Assert.Equal("Medium", Shown(Settings + "Graphics/Text"));
+		TestKit.Run("quit");
+		Assert.Equal(2, ES2.Load<int>("graphicsProfile"));
+		Assert.True(ES2.Load<bool>("upgradedGraphicProfile"));
 	}
 }

@@ -21,7 +21,8 @@ public class ServicesTests
 	/// <summary>
 	/// A clean install's menu news bar after each run, with no new best (the share bar would win): the
 	/// first available in priority order whose interval and minimal runs are met; the bar then waits its
-	/// interval again. A tap on the rewarded video bar shows the video and pays its gems.
+	/// interval again. A tap on the rewarded video bar shows the video and pays its gems. Rate on the rate
+	/// screen (it opens with the rate bar's run) keeps the rate bar from asking again.
 	/// </summary>
 	[Fact]
 	public void NewsBarFollowsThePrioritiesAndTheVideoBarPays()
@@ -38,6 +39,8 @@ public class ServicesTests
 			TestKit.Run("wait 1", "call RewardedVideo/NewBarController.actionOnTap", "wait 3");
 			Assert.Equal(gems + NewsSpawn.instance.adReward, StatisticsData.getCurrency());
 		}
+		TestKit.Run("press Canvas/ScreenManager/RateUsScreen(Clone)/Rate");
+		Assert.False(NewsSpawn.instance.currentBar.checkRequirments());
 	}
 
 	/// <summary>

@@ -9,6 +9,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
@@ -96,6 +97,7 @@ namespace Player
 					case "get": return Get(args[0]);
 					case "set": Set(args[0], args[1]); return "";
 					case "drag": Drag(float.Parse(args[0], Inv)); return "";
+					case "scroll": Drag(0, float.Parse(args[1], Inv), GameObject.Find(args[0])?.GetComponent<ScrollRect>() ?? throw new ArgumentException("no active list " + args[0])); return "";
 					case "tap": Tap(); return "";
 					case "press": Press(string.Join(" ", args)); return "";
 					case "pause": EngineLoop.SetPaused(true); return "";
@@ -117,18 +119,24 @@ namespace Player
 
 		static readonly Vector2 Centre = new Vector2(540, 960);
 
-		/// <summary>A one-finger horizontal drag of dx pixels over ten frames.</summary>
-		static void Drag(float dx)
+		/// <summary>A one-finger drag of (dx, dy) pixels over ten frames; a list under the finger takes it as
+		/// its drag (begin, drag, end) and is let go.</summary>
+		static void Drag(float dx, float dy = 0, ScrollRect list = null)
 		{
 			const int steps = 10;
+			PointerEventData e = new PointerEventData(EventSystem.current) { position = Centre, delta = new Vector2(dx, dy) / steps };
 			Input.SetTouch(TouchPhase.Began, Centre);
+			list?.OnBeginDrag(e);
 			EngineLoop.Frame();
 			for (int i = 1; i <= steps; i++)
 			{
-				Input.SetTouch(TouchPhase.Moved, Centre + new Vector2(dx * i / steps, 0));
+				e.position = Centre + new Vector2(dx, dy) * i / steps;
+				Input.SetTouch(TouchPhase.Moved, e.position);
+				list?.OnDrag(e);
 				EngineLoop.Frame();
 			}
-			Input.SetTouch(TouchPhase.Ended, Centre + new Vector2(dx, 0));
+			Input.SetTouch(TouchPhase.Ended, e.position);
+			list?.OnEndDrag(e);
 			EngineLoop.Frame();
 			Input.ClearTouch();
 		}

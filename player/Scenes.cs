@@ -659,6 +659,8 @@ namespace Player
 			csm.randomToggle.onValueChanged.AddListener(csm.setRandom);
 			csm.minlocalCharacterScale = 0.6f;
 			csm.maxlocalCharacterScale = 1f;
+			// the snap reaches half a slot (in the canvas' pixels): the list comes to rest on the nearest ship
+			csm.snappingRange = csm.absoluteSnappingRange = 100f;
 			csm.shipsCounter = Text("ShipsCounter", page);
 			csm.groupName = Text("GroupName", page);
 			csm.firstShipsUnlockOrder = new[] { shipGroups[1] };
@@ -703,6 +705,10 @@ namespace Player
 			RectTransform viewport = Ui("Viewport", scroll.gameObject).GetComponent<RectTransform>();
 			viewport.sizeDelta = new Vector2(1080, 1400);
 			RectTransform content = Ui("Content", viewport.gameObject).GetComponent<RectTransform>();
+			// stretched over the viewport: TrailMaterialSpawner sizes it by its offsets and lays trail i (i + 1) * 210 above its bottom
+			content.anchorMin = Vector2.zero;
+			content.anchorMax = Vector2.one;
+			content.sizeDelta = Vector2.zero;
 			scroll.viewport = viewport;
 			scroll.content = content;
 
@@ -718,6 +724,7 @@ namespace Player
 			preview.movementSpeed = new Vector3(0, 0, 40);
 
 			GameObject template = Prefabs.MakeUi("TrailItem");
+			((RectTransform)template.transform).anchorMin = ((RectTransform)template.transform).anchorMax = new Vector2(0.5f, 0f);
 			template.AddComponent<LayoutElement>();
 			TrailMaterialElement tme = template.AddComponent<TrailMaterialElement>();
 			Button button = Button("Button", template);

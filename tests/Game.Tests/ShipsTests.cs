@@ -63,6 +63,18 @@ public class ShipsTests
 		Assert.Equal(CharacterSelectionManager.instance.getVerticalPosition(5), CharacterSelectionManager.instance.GetComponent<ScrollRect>().verticalNormalizedPosition, 4);
 	}
 
+	/// <summary>A drag on the list lets it glide on; it snaps to the ship where it slows down and selects it.</summary>
+	[Fact]
+	public void DraggedListSnapsToAShipAndSelectsIt()
+	{
+		TestKit.BootToMenu();
+		Ship(1, 1).unlock();
+		Press(Menu + "NavBar/ShipsButton");
+		TestKit.Run("wait 2", "scroll " + Menu + "Pages/Ships -45", "wait 3");
+		Assert.Equal(CharacterSelectionManager.instance.getVerticalPosition(3), CharacterSelectionManager.instance.GetComponent<ScrollRect>().verticalNormalizedPosition, 3);
+		Assert.Equal("Like", CharactersHolder.getSelectedCharacter().GetComponent<CharacterData>().name);
+	}
+
 	/// <summary>
 	/// The random toggle picks another unlocked ship at once and after each run, and is kept across a
 	/// restart; a tapped ship switches it off and stays selected.

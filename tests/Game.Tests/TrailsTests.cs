@@ -25,6 +25,19 @@ public class TrailsTests
 		Assert.Equal("Trail" + id + "(Clone)", Previewed());
 	}
 
+	/// <summary>The list starts at its bottom and scrolls to its end, where the pool shows the last trails.</summary>
+	[Fact]
+	public void ScrollingReachesTheLastTrails()
+	{
+		TestKit.BootToMenu();
+		UnityEngine.UI.ScrollRect list = TrailMaterialSpawner.instance.scrollview;
+		Assert.Equal(0f, list.verticalNormalizedPosition);
+		TestKit.Run("scroll Canvas/Menu/Pages/Trails/Scroll -200", "wait 3");
+		Assert.Equal(1f, list.verticalNormalizedPosition);
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType<TrailMaterialElement>(), e => e.id == 6);
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType<TrailMaterialElement>(), e => e.id == 7);
+	}
+
 	[Fact]
 	public void TrailsAreChosenLockedPreviewedAndRandomAcrossRestarts()
 	{

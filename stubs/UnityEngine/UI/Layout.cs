@@ -1,7 +1,8 @@
 // Stand-in for Unity's UnityEngine.UI ScrollRect, LayoutElement, VerticalLayoutGroup, ContentSizeFitter,
 // GraphicRaycaster, ICanvasElement and CanvasUpdate (not Unity). The ScrollRect scrolls vertically only:
-// it lays its content out before reading it (Unity's forced canvas update), moves it by its velocity
-// with inertia and reports each move (the x of the position is 0).
+// it lays its content out before reading it (Unity's forced canvas update), follows a drag (the last
+// drag speed becoming its velocity on release), moves it by its velocity with inertia, stops it at its
+// ends and reports each move (the x of the position is 0).
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -18,7 +19,7 @@ namespace UnityEngine.UI
 		bool IsDestroyed();
 	}
 
-	public class ScrollRect : UIBehaviour
+	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
 		public class ScrollRectEvent : UnityEvent<Vector2> { }
 
@@ -29,6 +30,7 @@ namespace UnityEngine.UI
 
 		const float DecelerationRate = 0.135f;   // Unity's default
 		Vector2 m_PrevPosition;
+		bool m_Dragging;
 
 		// The content's height beyond the viewport's, and how far the viewport's bottom is above the content's.
 		float Hidden(out float above)
@@ -55,14 +57,33 @@ namespace UnityEngine.UI
 			}
 		}
 
+		public void OnBeginDrag(PointerEventData eventData)
+		{
+			m_Dragging = true;
+			velocity = Vector2.zero;
+		}
+
+		public void OnDrag(PointerEventData eventData)
+		{
+			content.anchoredPosition += Vector2.up * eventData.delta.y;
+			velocity = Vector2.up * eventData.delta.y / Time.unscaledDeltaTime;
+		}
+
+		public void OnEndDrag(PointerEventData eventData)
+		{
+			m_Dragging = false;
+		}
+
 		void LateUpdate()
 		{
 			if (content == null) return;
-			float dt = Time.unscaledDeltaTime;
+			float dt = m_Dragging ? 0f : Time.unscaledDeltaTime;   // no glide while the finger holds it
 			Vector2 v = velocity * Mathf.Pow(DecelerationRate, dt);
 			velocity = Mathf.Abs(v.y) < 1f ? Vector2.zero : v;
 			content.anchoredPosition += velocity * dt;
 			if (content.anchoredPosition == m_PrevPosition) return;
+			float n = verticalNormalizedPosition;
+			if (n < 0f || n > 1f) verticalNormalizedPosition = Mathf.Clamp01(n);   // it stops at its ends
 			m_PrevPosition = content.anchoredPosition;
 			onValueChanged.Invoke(new Vector2(0f, verticalNormalizedPosition));
 		}

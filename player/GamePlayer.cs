@@ -97,6 +97,7 @@ namespace Player
 					case "get": return Get(args[0]);
 					case "set": Set(args[0], args[1]); return "";
 					case "drag": Drag(float.Parse(args[0], Inv)); return "";
+					case "scroll": Drag(0, float.Parse(args[1], Inv), Find(args[0]).GetComponent<ScrollRect>()); return "";
 					case "tap": Tap(); return "";
 					case "press": Press(string.Join(" ", args)); return "";
 					case "slide": Slide(string.Join(" ", args.Take(args.Length - 1)), float.Parse(args.Last(), Inv)); return "";
@@ -120,19 +121,25 @@ namespace Player
 
 		static readonly Vector2 Centre = new Vector2(540, 960);
 
-		/// <summary>A one-finger horizontal drag of dx pixels over ten frames; step gets the part of the way gone before each move.</summary>
-		static void Drag(float dx, Action<float> step = null)
+		/// <summary>A one-finger drag of (dx, dy) pixels over ten frames; a list under the finger takes it as
+		/// its drag (begin, drag, end) and is let go; step gets the part of the way gone before each move.</summary>
+		static void Drag(float dx, float dy = 0, ScrollRect list = null, Action<float> step = null)
 		{
 			const int steps = 10;
+			PointerEventData e = new PointerEventData(EventSystem.current) { position = Centre, delta = new Vector2(dx, dy) / steps };
 			Input.SetTouch(TouchPhase.Began, Centre);
+			list?.OnBeginDrag(e);
 			EngineLoop.Frame();
 			for (int i = 1; i <= steps; i++)
 			{
 				step?.Invoke((float)i / steps);
-				Input.SetTouch(TouchPhase.Moved, Centre + new Vector2(dx * i / steps, 0));
+				e.position = Centre + new Vector2(dx, dy) * i / steps;
+				Input.SetTouch(TouchPhase.Moved, e.position);
+				list?.OnDrag(e);
 				EngineLoop.Frame();
 			}
-			Input.SetTouch(TouchPhase.Ended, Centre + new Vector2(dx, 0));
+			Input.SetTouch(TouchPhase.Ended, e.position);
+			list?.OnEndDrag(e);
 			EngineLoop.Frame();
 			Input.ClearTouch();
 		}
@@ -146,18 +153,18 @@ namespace Player
 			Input.ClearTouch();
 		}
 
-		/// <summary>The active object at the path (as `screen` shows paths); "Name#N" takes the Nth active child of that name, counting from 0.</summary>
+		/// <summary>The active object at the path (as `screen` shows paths); "Name#N" takes the Nth active child of that name
+		/// in the scene's order (as `screen` lists them), counting from 0.</summary>
 		static GameObject Find(string path)
 		{
-			IEnumerable<Transform> level = Object.FindObjectsOfType<Transform>().Where(t => t.parent == null);
+			Transform[] all = Object.FindObjectsOfType<Transform>();
 			Transform found = null;
 			foreach (string part in path.Split('/'))
 			{
 				int hash = part.LastIndexOf('#');
 				string name = hash < 0 ? part : part.Substring(0, hash);
-				found = level.Where(t => t.name == name && t.gameObject.activeInHierarchy).ElementAtOrDefault(hash < 0 ? 0 : int.Parse(part.Substring(hash + 1), Inv));
+				found = all.Where(t => t.parent == found && t.name == name && t.gameObject.activeInHierarchy).ElementAtOrDefault(hash < 0 ? 0 : int.Parse(part.Substring(hash + 1), Inv));
 				if (found == null) throw new ArgumentException("no active object " + path);
-				level = found.Cast<Transform>();
 			}
 			return found.gameObject;
 		}
@@ -178,7 +185,7 @@ namespace Player
 			Slider slider = Find(path).GetComponent<Slider>();
 			float from = slider.value;
 			slider.OnPointerDown(null);
-			Drag(0, part => slider.value = from + (value - from) * part);
+			Drag(0, step: part => slider.value = from + (value - from) * part);
 		}
 
 		/// <summary>The key held for one frame (down in it, up in the next).</summary>

@@ -14,6 +14,7 @@ public class ChunkController : MonoBehaviour {
 
     public int zone = 0;
     public int idx = 0; //For checking which chunk that belongs to a zone was instantiated
+    public int slot = 0; // its place in the pool's list when taken, which it frees
     public bool isPrepared = false;
     public bool tutorialConditions = false;
 
@@ -27,7 +28,7 @@ public class ChunkController : MonoBehaviour {
         set {
             currentlyActive = value;
             if (!name.ToLower().Contains("transition") && !name.ToLower().Contains("revive") && !name.ToLower().Contains("start")) {
-                LevelSpawner.instance.setChunkActive(currentlyActive, zone, idx);
+                LevelSpawner.instance.setChunkActive(currentlyActive, zone, slot);
             }
         }
         get {

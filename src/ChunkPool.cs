@@ -29,6 +29,7 @@ public class ChunkPool {
     public GameObject get(int difficulty, int chosenOne) {
         if (!chunks[difficulty][chosenOne]) {
             setChunkActive(true, difficulty, chosenOne);
+            objects[difficulty][chosenOne].GetComponent<ChunkController>().slot = chosenOne;
             return objects[difficulty][chosenOne];
         }
 
@@ -42,6 +43,7 @@ public class ChunkPool {
         Utilities.Shuffle(availableChunks);
         chosenOne = availableChunks[0];
         setChunkActive(true, difficulty, chosenOne);
+        objects[difficulty][chosenOne].GetComponent<ChunkController>().slot = chosenOne;
         return objects[difficulty][chosenOne];
     }
 
@@ -71,9 +73,8 @@ public class ChunkPool {
     }
 
     /// <summary>
-    /// When reuse is off, the spawner walks slots in order. Shuffling the lists would make each run's
-    /// sequence different, but the slots (and LevelSpawner's chunk sizes) go by each chunk's idx, its
-    /// place before a shuffle, so nothing calls it.
+    /// When reuse is off, the spawner walks slots in order. Shuffling the lists makes each run's
+    /// sequence different, while each chunk's idx still records its original slot.
     /// </summary>
     public void onStartShuffle() {
         if (!LevelSpawner.instance.allowChunkReuse) {

@@ -108,6 +108,8 @@ public class LevelSpawner : MonoBehaviour {
             // chunks below are placed.
             StartCoroutine(prepareChunks());
             prepareGates();
+        } else {
+            chunkPool.onStartShuffle();
         }
 
         // A counter of 0 tells code elsewhere that the initial spawn has finished.

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Player;
 using UnityEngine;
@@ -28,14 +29,15 @@ public class RunTests
 
 	/// <summary>
 	/// The chunk pool's slots against the track: every pooled chunk on the track holds its slot (else it
-	/// could be laid a second time), and no other slot is taken but the one LevelSpawner.insertChunk's
-	/// gate fit takes and drops when it lays the last chunk of a zone.
+	/// could be laid a second time). Returns, per zone, the slots taken with no chunk of them on the
+	/// track: those LevelSpawner.insertChunk's gate fit takes and drops when it lays the end of a zone.
 	/// </summary>
-	static void AssertPoolMatchesTrack()
+	static int[] SlotsOffTrack()
 	{
 		ChunkPool pool = LevelSpawner.instance.chunkPool;
 		var objects = (List<List<GameObject>>)typeof(ChunkPool).GetField("objects", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pool);
 		var taken = (List<bool[]>)typeof(ChunkPool).GetField("chunks", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pool);
+		int[] offTrack = new int[objects.Count];
 		for (int d = 0; d < objects.Count; d++)
 		{
 			int onTrack = 0, takenCount = 0;
@@ -44,19 +46,19 @@ public class RunTests
 				ChunkController c = o.GetComponent<ChunkController>();
 				if (!c.CurrentlyActive) continue;
 				onTrack++;
-				Assert.True(taken[d][c.idx], o.name + " is on the track, its slot is free");
+				Assert.True(taken[d][c.slot], o.name + " is on the track, its slot is free");
 			}
 			foreach (bool t in taken[d]) if (t) takenCount++;
-			Assert.InRange(takenCount - onTrack, 0, 1);
+			offTrack[d] = takenCount - onTrack;
 		}
+		return offTrack;
 	}
 
 	/// <summary>
 	/// No revive offered: the run ends, StatisticsData records it (a run, its score as the best, the gems
 	/// picked up added to the balance), the menu comes back and starts the next run. Along the way: one
 	/// point per scoreInterval (10) metres from the start, and the pool's slots follow the chunks on the
-	/// track, also in the second run (ChunkController reports only pooled chunks; the pool's lists keep
-	/// their order, as the slots are the chunks' idx).
+	/// track, the gate fit's one aside (ChunkController reports only pooled chunks).
 	/// </summary>
 	[Fact]
 	public void WithoutReviveTheRunEndsIsRecordedAndTheNextStarts()
@@ -67,7 +69,7 @@ public class RunTests
 		for (int i = 0; i < 32; i++)
 		{
 			GamePlayer.Execute("wait 0.25");
-			AssertPoolMatchesTrack();
+			Assert.All(SlotsOffTrack(), n => Assert.InRange(n, 0, 1));
 			float z = PlayerController.instance.transform.position.z;
 			Assert.Equal(Mathf.FloorToInt((StartZ - z) / 10), PlayerController.score);
 			Assert.Equal(PlayerController.score.ToString(), GameManager.instance.scoreCounter.text);
@@ -84,11 +86,31 @@ public class RunTests
 
 		TestKit.StartRun();
 		Assert.InRange(PlayerController.score, 0, score - 1);
-		for (int i = 0; i < 8; i++)
-		{
-			GamePlayer.Execute("wait 0.25");
-			AssertPoolMatchesTrack();
-		}
+	}
+
+	/// <summary>The pooled chunks on the track, in the order the ship meets them.</summary>
+	static string LaidChunks() => string.Join(" ", LevelSpawner.instance.GetComponentsInChildren<ChunkController>().Where(c => c.CurrentlyActive).OrderByDescending(c => c.transform.position.z).Select(c => c.name));
+
+	/// <summary>
+	/// A run after the first shuffles the pool's lists (ChunkPool.onStartShuffle), so it lays another
+	/// order of chunks; each chunk frees the slot it was taken from, so while chunks are laid and leave
+	/// the track (the next zone's end is not laid yet) the slots taken off the track stay as many, and
+	/// none runs out.
+	/// </summary>
+	[Fact]
+	public void TheNextRunLaysAnotherChunkOrderAndThePoolFollowsIt()
+	{
+		TestKit.BootToMenu();
+		TestKit.StartRun();
+		string first = LaidChunks();
+		Crash();
+		BackToMenu();
+		TestKit.StartRun();
+		Assert.NotEqual(first, LaidChunks());
+		int[] offTrack = SlotsOffTrack();
+		GamePlayer.Execute("wait 8");
+		Assert.Equal(offTrack, SlotsOffTrack());
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 
 	/// <summary>

@@ -909,7 +909,9 @@ namespace Player
 			gmg.getMoreButton = free.gameObject;
 			sm.getMoreGems = gmg.gameObject;
 
-			sm.daily = Screen<DailyRewardController>("DailyScreen", "hideScreen").gameObject;
+			DailyRewardController daily = Screen<DailyRewardController>("DailyScreen", "hideScreen");
+			Button("Claim", daily.gameObject, "Claim").onClick.AddListener(Calls(daily, "claim"));
+			sm.daily = daily.gameObject;
 
 			RateUsScreen rus = Screen<RateUsScreen>("RateUsScreen", "close");
 			rus.runsInterval = 10;

@@ -3,38 +3,28 @@ using UnityEngine;
 
 /// <summary>
 /// Queue of experience awards: x is the amount, y the kind (0 a run's score, 1 a completed
-/// challenge, 2 a bought ship). Awards wait until the menu is back, then go to RankSystem and the
+/// challenge, 2 a bought ship, 3 days of the daily reward). Awards wait until the menu is back, then go to RankSystem and the
 /// top bar animates them. A rank-up is saved as "RankUpToShow" until its screen shows, so a rank-up
 /// not yet seen is shown at the next start (ScreenManager).
 /// </summary>
 public class AddExperience : MonoBehaviour
 {
-	public static AddExperience instance;
-
 	static List<Vector2> list = new List<Vector2>();
 	static bool rankUpToShow;
 
-	/// <summary>
-	/// Creates the queue's object when the scene has none.
-	/// </summary>
 	public static void addToList(Vector2 entry)
 	{
 		list.Add(entry);
-		if (instance == null)
-		{
-			new GameObject("AddExperience").AddComponent<AddExperience>();
-		}
 	}
 
 	void Awake()
 	{
-		instance = this;
 		rankUpToShow = ES2.Exists("RankUpToShow") && ES2.Load<bool>("RankUpToShow");
 	}
 
 	void Update()
 	{
-		if (rankUpToShow && ScreenManager.instance != null && ScreenManager.instance.currentScreen == ScreenManager.screenName.rank)
+		if (rankUpToShow && ScreenManager.instance.currentScreen == ScreenManager.screenName.rank)
 		{
 			rankUpToShow = false;
 			ES2.Save(false, "RankUpToShow");
@@ -75,24 +65,16 @@ public class AddExperience : MonoBehaviour
 
 		if (particlesAmount > 0)
 		{
-			if (ScoreParticleController.instance != null && ScoreParticleController.instance.GetComponentsInChildren<ParticleAttractor>().Length > 0)
-			{
-				ScoreParticleController.expAmount = particlesAmount;
-				ScoreParticleController.instance.SetReady();
-				ScoreParticleController.instance.EmitParticle();
-			}
-			else
-			{
-				TopBar.instance.updateExp(particlesAmount);
-			}
+			ScoreParticleController.expAmount = particlesAmount;
+			ScoreParticleController.instance.SetReady();
+			ScoreParticleController.instance.EmitParticle();
 		}
 	}
 
 	bool isMenuBack()
 	{
-		return GameManager.instance != null && !GameManager.instance.active && GameManager.currentScene == SceneName.menu
-			&& RankSystem.instance != null && TopBar.instance != null && TopBar.instance.gameObject.activeInHierarchy
-			&& !TopBar.instance.isAnimating;
+		return !GameManager.instance.active && GameManager.currentScene == SceneName.menu
+			&& TopBar.instance.gameObject.activeInHierarchy && !TopBar.instance.isAnimating;
 	}
 
 	static reward getReward(int kind)
@@ -103,6 +85,8 @@ public class AddExperience : MonoBehaviour
 				return reward.runReward;
 			case 1:
 				return reward.challengeReward;
+			case 3:
+				return reward.dailyReward;
 			default:
 				return reward.buyNewSphere;
 		}

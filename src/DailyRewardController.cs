@@ -24,4 +24,13 @@ public class DailyRewardController : MonoBehaviour
 	{
 		Destroy(gameObject);
 	}
+
+	/// <summary>
+	/// Awards one day of the daily reward through AddExperience's queue, then closes the screen.
+	/// </summary>
+	public void claim()
+	{
+		AddExperience.addToList(new Vector2(1, 3));
+		hideScreen();
+	}
 }

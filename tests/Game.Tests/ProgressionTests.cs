@@ -123,6 +123,23 @@ public class ProgressionTests
 	}
 
 	/// <summary>
+	/// Back after a long absence (here any), the daily screen opens; its claim queues one day's reward
+	/// (500) with AddExperience and closes the screen, and the bar fills with it.
+	/// </summary>
+	[Fact]
+	public void DailyScreensClaimAddsItsExperience()
+	{
+		TestKit.BootToMenu();
+		TestKit.Run("set GameManager.minimalSuspensionTimeInMinutes -1", "pause", "resume", "wait 0.5");
+		Press(Screens + "DailyScreen(Clone)/Claim");
+		GamePlayer.Execute("wait 0.5");
+		Assert.Equal(500, StatisticsData.experience);
+		Assert.Null(GameObject.Find(Screens + "DailyScreen(Clone)"));
+		TestKit.Until(() => !TopBar.instance.isAnimating, 4);
+		Assert.Equal("500 / 1000", Shown(Top + "Progress"));
+	}
+
+	/// <summary>
 	/// The skip button shows once GameMenu's tries or runs threshold is met (here none are needed);
 	/// its tap offers the skip. The challenge bar animates once the panel's move-in has ended.
 	/// </summary>

@@ -505,7 +505,8 @@ public class CharacterSelectionManager : MonoBehaviour
 
     public void tapOnCharacter(int index)
     {
-        // Random goes off first: its listener moves back to the old selection, and the tapped ship's move must come last.
+        // Random goes off first: its listener moves back to the old selection, and the tapped
+        // ship's move must come last.
         randomToggle.isOn = false;
         if (selectedCharacter == index)
         {

@@ -190,7 +190,7 @@ public class GameMenu : MonoBehaviour
 
     private void skipChallenge(string _buttonPressed)
     {
-        // check if user pressed 'Yes'
+        // check if user pressed the localized 'Buy'
         if (_buttonPressed.Equals(ScriptLocalization.buy))
         {
             // Needs strictly more gems than the price; a balance equal to the price is refused.

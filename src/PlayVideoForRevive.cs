@@ -15,8 +15,8 @@ public class PlayVideoForRevive : MonoBehaviour {
     }
 
     /// <summary>
-    /// Works once an offer. Gem-doubling players revive straight away without an ad; otherwise the game
-    /// pauses until the ad callback returns.
+    /// Works once an offer. Gem-doubling players revive straight away without an ad; otherwise
+    /// the game pauses until the ad callback returns.
     /// </summary>
     public void watchVideo()
     {

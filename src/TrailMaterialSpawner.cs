@@ -46,7 +46,6 @@ public class TrailMaterialSpawner : MonoBehaviour {
        
         preview.disable();
     }
-    // Use this for initialization
     private void Awake() {
         instance = this;
         trailSys.Init();
@@ -73,6 +72,7 @@ public class TrailMaterialSpawner : MonoBehaviour {
         randomRoad();
     }
 
+    // Use this for initialization
     void Start() {
         // Window start: with 20 trails and selection 10 it covers ids 6 to 11; the loop needs at
         // least index + 6 trails.

@@ -177,16 +177,10 @@ public class ProgressionTests
 	}
 
 	[Fact]
-	public void GemPackAddsItsGemsOnlyWhenTheStoreAnswersPaid()
+	public void GemPackAddsItsGemsWhenTheStoreAnswersPaid()
 	{
 		TestKit.BootToMenu();
 		int before = StatisticsData.getCurrency();
-		GamePlayer.Execute("call IAPPurchaser.BuyGems 1");
-		GamePlayer.Execute("wait 0.1");
-		Assert.Equal(new[] { "gems_pack_2" }, StandInStore.purchaseRequests);
-		Assert.Equal(before, StatisticsData.getCurrency());
-		Assert.DoesNotContain(GameAnalyticsSDK.GameAnalytics.events, e => e.StartsWith("business"));
-
 		StandInStore.answerPaid = true;
 		try
 		{

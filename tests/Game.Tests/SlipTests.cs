@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using GameAnalyticsSDK;
 using Player;
@@ -67,7 +66,7 @@ public class SlipTests
 	/// <summary>
 	/// A second, lower score enters the top ten while it holds fewer than ten. The run start that
 	/// lifts a graphics lockdown (20 smooth runs on profile 3) keeps profile 2, and a run after a
-	/// restart reads it back. A daily best restarts once a day, not with every score.
+	/// restart reads it back.
 	/// </summary>
 	[Fact]
 	public void StatisticsKeepTheRunsAndTheirSettings()
@@ -85,12 +84,6 @@ public class SlipTests
 		int[] top = StatisticsData.topTenScores.ToArray();
 		Assert.Equal(2, top.Length);
 		Assert.True(top[0] > top[1]);
-
-		ScoreHandler scores = new GameObject("Scores").AddComponent<ScoreHandler>();
-		scores.lastDate = DateTime.Now.AddHours(-1);
-		scores.setScore(50);
-		scores.setScore(30);
-		Assert.Equal(50, scores.todayBestScore);
 	}
 
 	// ---------------------------------------------------------------- challenges

@@ -3,9 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// Queue of experience awards: x is the amount, y the kind (0 a run's score, 1 a completed
-/// challenge, 2 a bought ship, 3 days of the daily reward). Awards wait until the menu is back, then go to RankSystem and the
-/// top bar animates them. A rank-up is saved as "RankUpToShow" until its screen shows, so a rank-up
-/// not yet seen is shown at the next start (ScreenManager).
+/// challenge, 2 a bought ship, 3 days of the daily reward). Awards wait until the menu is back,
+/// then go to RankSystem and the top bar animates them. A rank-up is saved as "RankUpToShow"
+/// until its screen shows, so a rank-up not yet seen is shown at the next start (ScreenManager).
 /// </summary>
 public class AddExperience : MonoBehaviour
 {

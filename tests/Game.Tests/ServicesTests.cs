@@ -39,7 +39,8 @@ public class ServicesTests
 			TestKit.Run("wait 1", "call RewardedVideo/NewBarController.actionOnTap", "wait 3");
 			Assert.Equal(gems + NewsSpawn.instance.adReward, StatisticsData.getCurrency());
 		}
-		TestKit.Run("press Canvas/ScreenManager/RateUsScreen(Clone)/Rate");
+		TestKit.Until(() => UnityEngine.GameObject.Find("Canvas/ScreenManager/RateUsScreen(Clone)") != null, 5);
+		Assert.Equal("", TestKit.Run("press Canvas/ScreenManager/RateUsScreen(Clone)/Rate"));
 		Assert.False(NewsSpawn.instance.currentBar.checkRequirments());
 	}
 

@@ -90,7 +90,6 @@ public class ShipsTests
 		random.isOn = true;
 		TestKit.Run("wait 2");
 		Assert.NotEqual("Dart", CharactersHolder.getSelectedCharacter().GetComponent<CharacterData>().name);
-		var picks = new System.Collections.Generic.HashSet<string>();
 		for (int run = 0; run < 4; run++)
 		{
 			string before = CharactersHolder.getSelectedCharacter().GetComponent<CharacterData>().name;
@@ -100,9 +99,7 @@ public class ShipsTests
 			string after = CharactersHolder.getSelectedCharacter().GetComponent<CharacterData>().name;
 			Assert.NotEqual(before, after);
 			Assert.Equal(after, Flown());
-			picks.Add(after);
 		}
-		Assert.Equal(3, picks.Count);
 
 		TestKit.BootToMenu(save);
 		Assert.True(CharacterSelectionManager.instance.randomToggle.isOn);

@@ -83,9 +83,9 @@ namespace UnityEngine.UI
 			content.anchoredPosition += velocity * dt;
 			if (content.anchoredPosition == m_PrevPosition) return;
 			float n = verticalNormalizedPosition;
-			if (n < 0f || n > 1f) verticalNormalizedPosition = Mathf.Clamp01(n);   // it stops at its ends
+			if (n < 0f || n > 1f) verticalNormalizedPosition = n = Mathf.Clamp01(n);   // it stops at its ends
 			m_PrevPosition = content.anchoredPosition;
-			onValueChanged.Invoke(new Vector2(0f, verticalNormalizedPosition));
+			onValueChanged.Invoke(new Vector2(0f, n));
 		}
 	}
 

@@ -84,7 +84,7 @@ public class AnimateAnchoredUI : MonoBehaviour {
             playSoundObject.play();
 
         // Only a forward move toggles the menu at the end. A rewind that cuts it short clears the
-        // pending toggle when it completes.
+        // pending toggle when it starts.
         reenableMenu = true;
         if (moveToLocalYCoor != null)
         {
@@ -96,6 +96,7 @@ public class AnimateAnchoredUI : MonoBehaviour {
     [ContextMenu("rewind")]
     public void rewind()
     {
+        reenableMenu = false;
         if (moveToLocalYCoor != null)
         {
             StopCoroutine(moveToLocalYCoor);
@@ -144,7 +145,7 @@ public class AnimateAnchoredUI : MonoBehaviour {
         // Also stops the StartGame coroutine, so a pending move may never start. An Invoke
         // scheduled earlier is not cancelled.
         StopAllCoroutines();
-        pos = thisRect.anchoredPosition;
+        pos = startingPosition;
         Vector3 p = pos;
         if (bRewind)
         {
@@ -155,6 +156,11 @@ public class AnimateAnchoredUI : MonoBehaviour {
             p.y = pos.y;
         }
         thisRect.anchoredPosition = p;
+        // Ends as a move ends: the hiding flag is cleared and a forward move toggles the menu.
+        GameManager.instance.menuIsHiding = false;
+        if (reenableMenu)
+            HideMenu.instance.toggleMenu();
+        reenableMenu = false;
         bInit = false;
     }
 

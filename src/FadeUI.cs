@@ -19,7 +19,8 @@ public class FadeUI : MonoBehaviour
 
 	const float animStep = 0.02f;
 
-	Color startColor;
+	MaskableGraphic[] fadedGraphics = new MaskableGraphic[0];
+	Color[] startColors;
 	
 	void OnEnable()	{
 		if (animateOnEnable)
@@ -35,7 +36,7 @@ public class FadeUI : MonoBehaviour
 		float[] finalAlpha = new float[graphics.Length];
 		// The new array is already zero, so every play fades all children to fully transparent.
 		Array.Clear(finalAlpha, 0, finalAlpha.Length);
-		StartCoroutine(fade(finalAlpha, currentAlpha.ToArray(), duration, doOnComplete, graphics));
+		StartCoroutine(fade(currentAlpha.ToArray(), finalAlpha, duration, doOnComplete, graphics));
 	}
 
 	public void playBackwards(){
@@ -47,7 +48,7 @@ public class FadeUI : MonoBehaviour
 		float[] finalAlpha = new float[graphics.Length];
 		// Backwards starts at zero and goes up to the alpha read now, so it looks right only when
 		// the graphics are visible at call time.
-		StartCoroutine(fade(currentAlpha.ToArray(), finalAlpha, duration, doOnReversedComplete, graphics));
+		StartCoroutine(fade(finalAlpha, currentAlpha.ToArray(), duration, doOnReversedComplete, graphics));
 	}
 
 	/// <summary>
@@ -56,9 +57,9 @@ public class FadeUI : MonoBehaviour
 	/// </summary>
 	IEnumerator fade(float[] fromValue, float[] finalValue, float _duration, UnityEvent onEnded, MaskableGraphic[] graphics){
 		int lenght = graphics.Length;
-		// Only the first graphic's color is kept, and OnDisable gives it to every child; with no
-		// child graphics this line throws.
-		startColor = graphics [0].color;
+		// Each faded graphic's color is kept, and OnDisable gives each its own back.
+		fadedGraphics = graphics;
+		startColors = Array.ConvertAll(graphics, g => g.color);
 
 		for (float ft = 0f; ft < _duration; ft += animStep) {
 			for (int i = 0; i < lenght; i++) {
@@ -77,8 +78,8 @@ public class FadeUI : MonoBehaviour
 	}
 
 	void OnDisable(){
-		MaskableGraphic[] graphics = GetComponentsInChildren<MaskableGraphic>();
+		MaskableGraphic[] graphics = fadedGraphics;
 		for (int n = graphics.Length, i = 0; i < n; i++)
-			graphics[i].color = startColor;
+			graphics[i].color = startColors[i];
 	}
 }

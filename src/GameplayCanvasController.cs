@@ -248,11 +248,12 @@ public class GameplayCanvasController : MonoBehaviour
     {
         if (!GameManager.instance.IsIphoneXDevice())
         {
-            // Non-iPhone X layout: stretch horizontally, 81 units tall, lifted by 40.
-            smallPopUp.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0, 40, 0);
+            // Non-iPhone X layout: stretch horizontally, 81 units tall, lifted by 40 (set last, as
+            // setting the offsets moves the position).
             smallPopUp.GetComponent<RectTransform>().offsetMin = Vector2.zero;
             smallPopUp.GetComponent<RectTransform>().offsetMax = Vector2.zero;
             smallPopUp.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 81);
+            smallPopUp.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0, 40, 0);
         }
 
     }

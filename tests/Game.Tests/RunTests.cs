@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using Player;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -185,7 +186,46 @@ public class RunTests
 		for (int i = 0; i < 120 && !label.activeInHierarchy; i++) EngineLoop.Frame();
 		Assert.True(Shows("GameplayCanvas/ScoreIndicatorText: New highscore!"));
 		Assert.InRange(PlayerController.score, 41, 42);
+		// The label shows at full alpha and fades out; gone, it has its colour back for the next marker.
+		Text text = ScoreIndicatorsManager.instance.scoreIndicatorText;
+		Assert.True(text.color.a > 0.9f);
 		TestKit.Until(() => !label.activeInHierarchy, 5);
+		Assert.Equal(1f, text.color.a);
+	}
+
+	/// <summary>The challenge pop-up of a run (any phone but an iPhone X) is 81 high and lifted by 40.</summary>
+	[Fact]
+	public void TheChallengePopUpIsLiftedBy40()
+	{
+		TestKit.BootToMenu();
+		RectTransform popUp = (RectTransform)GameplayCanvasController.instance.transform.Find("SmallPopUp(Clone)");
+		Assert.Equal(new Vector2(0, 40), popUp.anchoredPosition);
+		Assert.Equal(new Vector2(0, 81), popUp.sizeDelta);
+	}
+
+	/// <summary>
+	/// Play while the challenge panel still slides in: the panel slides back out, and Play is armed
+	/// again only by the menu's next slide-in, as after any Play.
+	/// </summary>
+	[Fact]
+	public void PlayDuringThePanelsSlideInIsArmedAgainByTheNextSlideIn()
+	{
+		string save = TestKit.FreshSave();
+		Application.persistentDataPath = save;
+		ES2.Save(false, "FirstLaunch");
+		GamePlayer.Boot(save);
+		for (int i = 0; i < 300 && (GameMenu.instance == null || GameMenu.instance.challengePanel.transform.localPosition.y > -300); i++) EngineLoop.Frame();
+		RectTransform panel = (RectTransform)GameMenu.instance.challengePanel.transform;
+		Assert.True(panel.anchoredPosition.y < -300);
+		GamePlayer.Execute("call HideMenu.hide");
+		GamePlayer.Execute("wait 1.5");
+		Assert.True(GameManager.instance.active);
+		Assert.Equal(-600f, panel.anchoredPosition.y);
+		FieldInfo armed = typeof(HideMenu).GetField("bClickOnce", BindingFlags.NonPublic | BindingFlags.Instance);
+		Assert.True((bool)armed.GetValue(HideMenu.instance));
+		Crash();
+		BackToMenu();
+		TestKit.Until(() => !(bool)armed.GetValue(HideMenu.instance), 5);
 	}
 
 	/// <summary>

@@ -41,14 +41,14 @@ public class LineGraphController : MonoBehaviour {
 			lineRend.Points = points;
 			dotsRend.setPoints (points);
 
-            // topScore is 0 with no history or all-zero scores, giving a division by zero.
-            avgLine.anchoredPosition = Vector2.up * (StatisticsData.averageScore/topScore * size.y);
+            // topScore is 0 with no history or all-zero scores; the line then stays at the bottom.
+            avgLine.anchoredPosition = Vector2.up * (topScore > 0 ? StatisticsData.averageScore/topScore * size.y : 0f);
 			avgText.text = StatisticsData.averageScore.ToString(".0");
 		}else{
 			points = calculateLines(StatisticsData.scoreHistory.Count);
 			lineRend.Points = points;
 			dotsRend.setPoints (points);
-			avgLine.anchoredPosition = Vector2.up * (StatisticsData.averageScore/topScore * size.y);
+			avgLine.anchoredPosition = Vector2.up * (topScore > 0 ? StatisticsData.averageScore/topScore * size.y : 0f);
 			avgText.text = StatisticsData.averageScore.ToString(".0");
 
 		}
@@ -78,16 +78,17 @@ public class LineGraphController : MonoBehaviour {
             int index = i * lowerLimit + Mathf.FloorToInt(divider);
 
             float tempRunSum = StatisticsData.scoreHistory[index] * (1 - (divider - Mathf.Floor(divider)));
-            for (int j = 1; j < lowerLimit; j++)
+            // Whole runs up to the partial run at the group's end, run floor((i + 1) * groupCount).
+            for (int j = 1; j < lowerLimit + Mathf.FloorToInt(divider + groupCount - Mathf.Floor(groupCount)) - Mathf.FloorToInt(divider); j++)
             {
                 tempRunSum += StatisticsData.scoreHistory[index + j];
             }
 
             divider += groupCount - Mathf.Floor(groupCount);
 
-            if (StatisticsData.scoreHistory.Count > i * lowerLimit + upperLimit + Mathf.FloorToInt(divider))
+            if (StatisticsData.scoreHistory.Count > i * lowerLimit + lowerLimit + Mathf.FloorToInt(divider))
             {
-                tempRunSum += StatisticsData.scoreHistory[i * lowerLimit + upperLimit + Mathf.FloorToInt(divider)] * (divider - Mathf.Floor(divider));
+                tempRunSum += StatisticsData.scoreHistory[i * lowerLimit + lowerLimit + Mathf.FloorToInt(divider)] * (divider - Mathf.Floor(divider));
             }
 
             tempRunSum /= groupCount;
@@ -104,7 +105,7 @@ public class LineGraphController : MonoBehaviour {
         // Scales to graph height with the top group at full height.
         for (int i = 0; i < 10; i++)
         {
-            list[i] = new Vector2(list[i].x, list[i].y / topScore * size.y);
+            list[i] = new Vector2(list[i].x, topScore > 0 ? list[i].y / topScore * size.y : 0f);
         }
 
         highest.text = topScore.ToString("0.0");
@@ -118,8 +119,8 @@ public class LineGraphController : MonoBehaviour {
 
         List<Vector2> list = new List<Vector2>();
 
-        // One run gives lineAmount 1 and a zero divisor, so distance is infinite or NaN.
-        float distance = size.x / (lineAmount-1);
+        // One run gives lineAmount 1; its one point stands at x 0.
+        float distance = size.x / Mathf.Max(lineAmount-1, 1);
 
         // With lineAmount equal to the run count, groupCount is 1 and each point is one run.
         float groupCount = StatisticsData.scoreHistory.Count / (float)lineAmount;
@@ -159,7 +160,7 @@ public class LineGraphController : MonoBehaviour {
 
         for (int i = 0; i < lineAmount; i++)
         {
-            list[i] = new Vector2(list[i].x, list[i].y / topScore * size.y);
+            list[i] = new Vector2(list[i].x, topScore > 0 ? list[i].y / topScore * size.y : 0f);
         }
 
         highest.text = topScore.ToString("0.0");

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Player;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -46,6 +48,30 @@ public class MenuTests
 		string reopened = Shown(Graph + "Highest");
 		TestKit.BootToMenu(save);
 		Assert.Equal(Shown(Graph + "Highest"), reopened);
+	}
+
+	/// <summary>
+	/// From ten runs on the graph has ten points, each the average of a tenth of the runs: of 25, two and
+	/// a half, the runs on a boundary shared by their halves. Runs that all scored 0 lie on the bottom.
+	/// </summary>
+	[Fact]
+	public void GraphAveragesEachTenthOfTheRunsAndDrawsRunsOfNoScore()
+	{
+		string save = TestKit.BootToMenu();
+		StatisticsData.scoreHistory = Enumerable.Repeat(10, 25).ToList();
+		StatisticsData.scoreHistory[4] = 110;
+		StatisticsData.save();
+		TestKit.BootToMenu(save);
+		// The second point holds runs 2 (half), 3 and 4: (5 + 10 + 110) / 2.5 = 50; the others 10.
+		Assert.Equal("50.0", Shown(Graph + "Highest"));
+		Assert.Equal(new[] { 80f, 400f, 80f, 80f, 80f, 80f, 80f, 80f, 80f, 80f }, GameObject.Find(Graph + "Line").GetComponent<UILineRenderer>().Points.Select(p => p.y));
+
+		StatisticsData.scoreHistory = new List<int> { 0, 0 };
+		StatisticsData.averageScore = 0;
+		StatisticsData.save();
+		TestKit.BootToMenu(save);
+		Assert.Equal(new[] { new Vector2(0, 0), new Vector2(800, 0) }, GameObject.Find(Graph + "Line").GetComponent<UILineRenderer>().Points);
+		Assert.Equal(0f, GameObject.Find(Graph + "AverageLine").GetComponent<RectTransform>().anchoredPosition.y);
 	}
 
 	/// <summary>The top bar's gems open the shop: the store's prices, a pack the store refuses, gems for a video; double gems leads to the premium screen.</summary>

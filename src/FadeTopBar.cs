@@ -24,6 +24,8 @@ public class FadeTopBar : MonoBehaviour {
 		for(int i = 0; i < objects.Length; i++){
 			setAlpha (ref objects[i], 0f);
 		}
+		// A disable stops the coroutines, so a cycle cut short by it is over.
+		bCoroutineRunning = false;
 		startFadeIn ();
 	}
 

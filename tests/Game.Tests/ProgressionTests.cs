@@ -76,6 +76,25 @@ public class ProgressionTests
 		Assert.Equal(StatisticsData.experience + " / 2000", Shown(Top + "Progress"));
 	}
 
+	/// <summary>
+	/// The top bar fades in and out on each showing; Play within that cycle switches the bar off
+	/// midway. Back in the menu the bar fades in again.
+	/// </summary>
+	[Fact]
+	public void TheTopBarFadesInAgainAfterPlayCutItsFade()
+	{
+		string save = TestKit.FreshSave();
+		Application.persistentDataPath = save;
+		ES2.Save(false, "FirstLaunch");
+		GamePlayer.Boot(save);
+		TestKit.Run("wait 1.5", "call HideMenu.hide", "wait 1.5");
+		Assert.False(TopBar.instance.gameObject.activeSelf);
+		Crash();
+		TestKit.Until(() => TopBar.instance.gameObject.activeInHierarchy, 5);
+		GamePlayer.Execute("wait 1");
+		Assert.True(TopBar.instance.currency.color.a > 0.85f);
+	}
+
 	[Fact]
 	public void RankUpSavedFromAnEarlierSessionShowsOnceAndTheScreenQueueGoesOn()
 	{

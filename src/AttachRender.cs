@@ -22,7 +22,9 @@ public class AttachRender : MonoBehaviour {
     public void createTextures(){
         Rect imgRect = GetComponent<RectTransform>().rect;
         // Texture size follows the RectTransform at enable time, so later layout changes are not
-        // picked up until the next enable.
+        // picked up until the next enable. The texture of an earlier enable is released first.
+        if (targetTex != null)
+            Destroy(targetTex);
         targetTex = new RenderTexture((int)imgRect.width, (int)imgRect.height, 24);
         cam.targetTexture = targetTex;
         img = GetComponent<RawImage>();

@@ -69,9 +69,12 @@ public class TrailsTests
 		int pick = 3 - TrailMaterialElement.selectedID;
 		Tap(pick);
 		Assert.False(TrailMaterialSpawner.instance.toggle.isOn);
+		// Each showing of the page renders the preview into a texture of its own; the last one's is released.
+		RenderTexture shown = UnityEngine.Object.FindObjectOfType<AttachRender>().cam.targetTexture;
 		TestKit.StartRun();
 		GamePlayer.Execute("drag -35");
 		TestKit.Until(() => GameManager.currentScene == SceneName.menu && !PlayerController.bEndRun, 20);
 		AllShow(pick);
+		Assert.True(shown == null);
 	}
 }

@@ -9,7 +9,7 @@ public class SwitchController : Selectable, IPointerClickHandler, ISubmitHandler
 {
     /// <summary>
     /// Static flag shared by all switches; it is set on pointer down so the click after a press
-    /// does not toggle a second time.
+    /// does not toggle a second time, and that click clears it.
     /// </summary>
     public static bool clicked = false;
     public Switch _switch;
@@ -20,6 +20,7 @@ public class SwitchController : Selectable, IPointerClickHandler, ISubmitHandler
     {
         if (clicked)
         {
+            clicked = false;
             return;
         }
 
@@ -38,6 +39,9 @@ public class SwitchController : Selectable, IPointerClickHandler, ISubmitHandler
 
     public override void OnPointerExit(PointerEventData eventData)
     {
+        // Only a press that leaves the control ends; a pointer passing over it changes nothing.
+        if (!clicked)
+            return;
         if (eventData.button == PointerEventData.InputButton.Left)
         {
             Vector2 inputDiff = (eventData.position - startPos).normalized;
@@ -45,8 +49,8 @@ public class SwitchController : Selectable, IPointerClickHandler, ISubmitHandler
             // non-left button keeps the last state.
             isOn = inputDiff.x > 0 ? false : true;
         }
-        // Exit and up do the same work, so leaving the control also ends the press and unlocks
-        // scrolling.
+        // Exit does up's work, so leaving the control also ends the press and unlocks scrolling;
+        // no click follows it, so it clears the flag too.
         clicked = false;
         _switch.SetToggle(isOn);
         CustomScrollView.instance.bDisable = false;
@@ -59,7 +63,6 @@ public class SwitchController : Selectable, IPointerClickHandler, ISubmitHandler
             Vector2 inputDiff = (eventData.position - startPos).normalized;
             isOn = inputDiff.x > 0 ? false : true;
         }
-        clicked = false;
         _switch.SetToggle(isOn);
         CustomScrollView.instance.bDisable = false;
         ScrollViewLocker.instance.bDisable = false;

@@ -255,8 +255,8 @@ public class TopBar : MonoBehaviour
             // smooth fill from left to right with new values
             f = 0f;
             // The new fill only advances while particleModifier is positive; the step scales with
-            // newValue so the fill takes about a third of a second.
-            while (f <= newValue)
+            // newValue so the fill takes about a third of a second. A new value of 0 skips the fill.
+            while (f < newValue)
             {
                 if(particleModifier>0)
                     f += Time.unscaledDeltaTime * newValue * 3;

@@ -95,6 +95,11 @@ public class NewsSpawn : MonoBehaviour
 				hideNewsBar.target = bar.gameObject.GetComponent<DG.Tweening.DOTweenAnimation>();
 				if ((bool)currentBar.backgroundPrefab)
 				{
+					// The previous background is destroyed first so backgrounds do not pile up.
+					if ((bool)hideNewsBar.Background)
+					{
+						Object.Destroy(hideNewsBar.Background.gameObject);
+					}
 					GameObject backgroundObj = Object.Instantiate(currentBar.backgroundPrefab);
 					backgroundObj.transform.position = base.transform.position;
 					backgroundObj.transform.SetParent(base.transform);

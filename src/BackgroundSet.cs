@@ -43,8 +43,8 @@ public class BackgroundSet : MonoBehaviour
 
     public void fadeTo(menuScreen screen)
     {
-        // Fades that overlap are not cancelled, so two running fades write the alpha in the same
-        // frames.
+        // A running fade is stopped first, so only the newest writes the alpha.
+        StopAllCoroutines();
         switch (screen)
         {
             case menuScreen.trailSelect:
@@ -67,6 +67,7 @@ public class BackgroundSet : MonoBehaviour
 
     public void fadeOut()
     {
+        StopAllCoroutines();
         StartCoroutine(fade(0f, duration));
     }
 

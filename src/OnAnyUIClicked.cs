@@ -20,7 +20,8 @@ public class OnAnyUIClicked : MonoBehaviour
 					AudioManager.instance.playMenuSound("buttonpress");
 				else if(currentUI.GetComponent<Toggle>() !=null)
 				{
-					var state = currentUI.GetComponent<Toggle>().isOn;
+					// The toggle changes on release, after this press, so the sound is for the value it gets.
+					var state = !currentUI.GetComponent<Toggle>().isOn;
 
 					AudioManager.instance.playMenuSound(state == true ? "shuffleon":"shuffleoff");
 				}

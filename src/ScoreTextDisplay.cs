@@ -68,7 +68,11 @@ public class ScoreTextDisplay : MonoBehaviour
 	{
 		isHiding = _hide;
 		if(_hide)
+		{
+			// A hide still running is stopped, so only one writes the alpha.
+			StopAllCoroutines();
 			StartCoroutine(hide());
+		}
 	}
 
 	/// <summary>

@@ -18,7 +18,10 @@ public class RankShipPreview : MonoBehaviour
 	private IEnumerator Start()
 	{
 		yield return new WaitForSeconds(delay);
-		GameObject child = Instantiate(RankSystem.instance.getUnlockedSphere());
+		GameObject sphere = RankSystem.instance.getUnlockedSphere();
+		// No rank character is left to give: the slot stays empty.
+		if (sphere == null) yield break;
+		GameObject child = Instantiate(sphere);
 		child.transform.SetParent(slot);
 		child.transform.localPosition = Vector3.zero;
 		child.transform.localEulerAngles = CharacterSelectionManager.instance.localCharacterRotation;

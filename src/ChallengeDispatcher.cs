@@ -126,7 +126,8 @@ public class ChallengeDispatcher : MonoBehaviour {
         
         bool bTmp = false;
         // While locked, events are ignored, but a run end still re-bases the totals so gains made
-        // while locked do not count later.
+        // while locked do not count later. The run end reports the completion that locked this run
+        // (it set runsIterator back to 0), not a multi-run step (which counted in runsIterator).
         if (bUnlockProgress)
         {
             bTmp = checkProgressFunc(pType);
@@ -136,9 +137,9 @@ public class ChallengeDispatcher : MonoBehaviour {
             if (pType == progressType.EndRun)
             {
                 saveTotals();
-                return true;
+                return runsIterator == 0;
             }
-            return true;
+            return false;
         }
 
         return bTmp;

@@ -284,7 +284,10 @@ public class CharactersHolder : MonoBehaviour
                 group.charactersList[rankSpheresIterator].GetComponent<CharacterData>().unlock();
             }
         }
-        // The iterator advances and is saved even when the group is missing or already exhausted.
+        // With the group missing or every rank character already given, nothing is unlocked or
+        // selected and the iterator stays.
+        if (!found || rankSpheresIterator >= group.charactersList.Count)
+            return null;
         rankSpheresIterator++;
         ES2.Save<int>(rankSpheresIterator, "rankSpheresIterator");
         CharacterSelectionManager.instance.refreshShip(index, rankSpheresIterator - 1);
@@ -318,6 +321,8 @@ public class CharactersHolder : MonoBehaviour
                 group.charactersList[secretSpheresIterator].GetComponent<CharacterData>().unlock();
             }
         }
+        if (!found || secretSpheresIterator >= group.charactersList.Count)
+            return null;
         GameAnalyticsManager.instance.reportProgress("Character:Secret:" + (secretSpheresIterator).ToString());
         GameAnalyticsManager.instance.reportProgress("Character:Unlocked:" + (unlocked).ToString());
         CharacterSelectionManager.instance.refreshShip(index, secretSpheresIterator);

@@ -96,6 +96,22 @@ public class ProgressionTests
 		Assert.Equal(ScreenManager.screenName.none, ScreenManager.instance.currentScreen);
 	}
 
+	/// <summary>Rank 15 with both rank ships already won: the rank screen's ship panel stays empty.</summary>
+	[Fact]
+	public void RankScreenPastTheLastRankShipShowsNone()
+	{
+		string save = TestKit.BootToMenu();
+		StatisticsData.rank = 15;
+		StatisticsData.save();
+		ES2.Save(2, "rankSpheresIterator");
+		ES2.Save(true, "RankUpToShow");
+		TestKit.BootToMenu(save);
+		GamePlayer.Execute("wait 5");
+		Assert.True(GameObject.Find(Screens + "RankUpScreen(Clone)/Spheres").activeSelf);
+		Assert.Empty(EngineLoop.Exceptions);
+		Assert.Equal(0, GameObject.Find(Screens + "RankUpScreen(Clone)/Spheres/Slot").transform.childCount);
+	}
+
 	/// <summary>
 	/// Kind 0 is a run's score (2 per point), 1 a completed challenge (475 + 25 n), 2 a bought ship
 	/// (200 n): 200 + 525 + 600 = 1325 is one rank (1000) and 325. The bar moves only when the

@@ -19,6 +19,13 @@ public class SlipTests
 		Assert.Equal("menu", Get("GameManager.currentScene"));
 	}
 
+	/// <summary>Steers into the obstacles' lane and waits for the menu.</summary>
+	static void Crash()
+	{
+		TestKit.Run("drag -35");
+		TestKit.Until(() => GameManager.currentScene == SceneName.menu, 10);
+	}
+
 	// ---------------------------------------------------------------- gems and the top bar
 
 	/// <summary>
@@ -123,6 +130,30 @@ public class SlipTests
 	}
 
 	/// <summary>
+	/// A run ends with the challenge reported done (the score counter leaves with it) when a
+	/// challenge was completed in it, and not when it made one step of a multi-run challenge (5 gems
+	/// in each of 3 runs in a row), although that step locks the rest of the run.
+	/// </summary>
+	[Fact]
+	public void ARunReportsACompletionButNotAMultiRunStep()
+	{
+		TestKit.BootToMenu();
+		Skip();   // to "Collect 5 gems"
+		TestKit.StartRun();
+		for (int i = 0; i < 5; i++) GameManager.instance.collectCurrency();
+		Crash();
+		Assert.Equal("True", Get("GameManager.isProgressMade"));
+
+		for (int i = 0; i < 6; i++) Skip();
+		Assert.Equal(3, ChallengeDispatcher.instance.valueRuns);
+		TestKit.StartRun();
+		for (int i = 0; i < 5; i++) GameManager.instance.collectCurrency();
+		Assert.Equal(1, ChallengeDispatcher.instance.getRunsDone());
+		Crash();
+		Assert.Equal("False", Get("GameManager.isProgressMade"));
+	}
+
+	/// <summary>
 	/// A ship bought for the buy-a-ship challenge completes it; a later buy-a-ship challenge waits
 	/// for a purchase of its own.
 	/// </summary>
@@ -149,7 +180,7 @@ public class SlipTests
 
 	/// <summary>
 	/// A random ship is an unlocked one: with no other unlocked, the current one stays. Secret ships
-	/// unlock in order across a restart. All ships owned count as a whole third of the completion.
+	/// unlock in order across a restart, and once both are given none is. All ships owned count as a whole third of the completion.
 	/// </summary>
 	[Fact]
 	public void ShipsUnlockAndCount()
@@ -162,6 +193,7 @@ public class SlipTests
 		Assert.Equal("Ghost", CharactersHolder.unlockNextSphere(sphereType.secrets).GetComponent<CharacterData>().name);
 		TestKit.BootToMenu(save);
 		Assert.Equal("Shadow", CharactersHolder.unlockNextSphere(sphereType.secrets).GetComponent<CharacterData>().name);
+		Assert.Null(CharactersHolder.unlockNextSphere(sphereType.secrets));
 
 		foreach (CharacterGroup g in CharactersHolder.staticCharGroups)
 			foreach (GameObject ship in g.charactersList) ship.GetComponent<CharacterData>().unlock();

@@ -103,8 +103,8 @@ public class ChallengeDispatcher : MonoBehaviour {
             runsIterator = ES2.Load<int>("runsAmount");
         }
 
-        // All the totals and zone counters are written together, so one key stands for them all;
-        // the zone counters are also saved on every check.
+        // All the totals are written together, so one key stands for them all; the zone counters
+        // are saved together on every check, without the totals, so they have their own key.
         if (ES2.Exists("savedTotalCurrency"))
         {
             savedTotalCurrency = ES2.Load<int>("savedTotalCurrency");
@@ -112,6 +112,9 @@ public class ChallengeDispatcher : MonoBehaviour {
             savedtotalZonePassed = ES2.Load<int>("savedtotalZonePassed");
             savedTotalRuns = ES2.Load<int>("savedTotalRuns");
             savedtotalScore = ES2.Load<int>("savedtotalScore");
+        }
+        if (ES2.Exists("pointsInZone"))
+        {
             pointsInZone = ES2.Load<int>("pointsInZone");
             currencyInZone = ES2.Load<int>("currencyInZone");
             barrelRollsInZone = ES2.Load<int>("barrelRollsInZone");
@@ -225,7 +228,7 @@ public class ChallengeDispatcher : MonoBehaviour {
             case progressType.EndRun:
                 bChalengeCompleted = endRunEvent();
                 printData();
-                if (!objective.Equals("total")) isRunCompleted = true;
+                if (!isTotal()) isRunCompleted = true;
                 break;
         }
 
@@ -845,8 +848,8 @@ public class ChallengeDispatcher : MonoBehaviour {
 
     public void resetOneRunChallenge()
     {
-        // A single-run challenge restarts its bar from zero each run.
-        if (valueRuns == 1 && !objective.Equals("total"))
+        // A single-run, non-total challenge restarts its bar from zero each run.
+        if (valueRuns == 1 && !isTotal())
         {
             progress = 0;
             progressPreview = 0;

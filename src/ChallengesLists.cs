@@ -230,10 +230,10 @@ public class ChallengesLists {
 					valueTempY = challenge.valueY [challenge.id] + valueTempX;
 
 					// Y is an offset on top of X and always ends at least one above it. The
-					// rounding overload below never floors beneath X.
+					// rounding overload below never floors beneath X + 1.
 					valueTempY = Mathf.Clamp(valueTempY, valueTempX + 1, System.Single.PositiveInfinity);
 					int valueTempYint = Mathf.RoundToInt (valueTempY);
-					valueTempY = roundTo (valueTempYint, challenge.roundValueToNearest, (int)valueTempX);
+					valueTempY = roundTo (valueTempYint, challenge.roundValueToNearest, (int)valueTempX + 1);
 					challenge.valueYcalculated = valueTempY;
 			}
 

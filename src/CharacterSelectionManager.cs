@@ -306,7 +306,8 @@ public class CharacterSelectionManager : MonoBehaviour
             // This uses the CharacterData id as an index into charList, so ids must match list
             // positions.
             int id = CharactersHolder.staticCharGroups[premiumGroupId].charactersList[i].GetComponent<CharacterData>().id;
-            unlockShip(id);
+            // Unlocked in place; only the first unlock moves the selection (below).
+            charList[id].data.unlock();
             refreshShip(id);
             // This removes the premium unlock overlay that lockPremiumCharacters or spawnCharacter
             // added under the slot.

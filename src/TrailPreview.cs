@@ -176,7 +176,9 @@ public class TrailPreview : MonoBehaviour
         // read.
         yield return null;
 
-        // Calculating mask 
+        // Calculating mask; the mask of the ship shown before is destroyed first.
+        if (mask)
+            Destroy(mask);
         mask = new Texture2D(targetTex.width, targetTex.height, TextureFormat.ARGB32, false);
         // ReadPixels copies from the currently active render texture into the mask.
         RenderTexture.active = targetTex; // ReadPixels reads from this texture

@@ -50,8 +50,8 @@ public class DowngradeGraphics : MonoBehaviour
     }
 
     /// <summary>
-    /// Picks the profile to use for this run, then starts counting frames. A locked-down profile
-    /// returns early, so no frames are counted for it.
+    /// Picks the profile to use for this run, then starts counting frames. The run that lifts a
+    /// lockdown returns early, so no frames are counted for it.
     /// </summary>
     public void init() {
         if(ES2.Exists("upgradedGraphicProfile")) {
@@ -86,8 +86,8 @@ public class DowngradeGraphics : MonoBehaviour
             }
 
             // Set selected graphics profile
+            currentGraphicsProfile = lockdownGraphicsProfile;
             setGraphicProfile(settings[lockdownGraphicsProfile], false);
-            return;
         } else {
             // no calculations is resolved yet, but graphcis profile is set
             if(ES2.Exists("graphicsProfile")) {
@@ -134,8 +134,8 @@ public class DowngradeGraphics : MonoBehaviour
             }
             ES2.Save(lockedDownHighFpsCount, "lockedDownHighFpsCount");
         } else if (numberOfFrameAverage < downgradeFPSLimit && upgradedGraphicProfile) {
-            // engage lockout
-            lockdownGraphicsProfile = ++currentGraphicsProfile;
+            // engage lockout, one profile down but not past the last
+            lockdownGraphicsProfile = currentGraphicsProfile = Mathf.Min(currentGraphicsProfile + 1, settings.Length - 1);
 
             // needed for recalc
             upgradedGraphicProfile = false;

@@ -259,6 +259,49 @@ public class RunTests
 	}
 
 	/// <summary>
+	/// A lockdown stored by an earlier slow run: its profile is the current one for the run, and the run is
+	/// measured, so a smooth one counts toward lifting it; the run start after the last count lifts it one step.
+	/// </summary>
+	[Fact]
+	public void ALockedDownProfileIsCurrentAndSmoothRunsLiftIt()
+	{
+		string save = TestKit.FreshSave();
+		Application.persistentDataPath = save;
+		ES2.Save(3, "lockdownGraphicsProfile");
+		ES2.Save(19, "lockedDownHighFpsCount");
+		ES2.Save(2, "graphicsProfile");
+		TestKit.BootToMenu(save);
+		TestKit.StartRun();
+		Assert.Equal(3, DowngradeGraphics.instance.currentGraphicsProfile);
+		TestKit.Run("wait 2", "quit");
+		Assert.Equal(20, ES2.Load<int>("lockedDownHighFpsCount"));
+
+		TestKit.BootToMenu(save);
+		TestKit.StartRun();
+		Assert.Equal(2, DowngradeGraphics.instance.currentGraphicsProfile);
+		Assert.Equal(-1, ES2.Load<int>("lockdownGraphicsProfile"));
+	}
+
+	/// <summary>A slow run after an upgrade, on the last profile (picked in the settings), locks down that profile, and the next run starts on it.</summary>
+	[Fact]
+	public void ASlowRunOnTheLastProfileLocksDownThatProfile()
+	{
+		string save = TestKit.BootToMenu();
+		int last = DowngradeGraphics.instance.settings.Length - 1;
+		ES2.Save(true, "upgradedGraphicProfile");
+		ES2.Save(last, "graphicsProfile");
+		GamePlayer.Execute("set DowngradeGraphics.downgradeFPSLimit 100");
+		TestKit.StartRun();
+		TestKit.Run("wait 2", "quit");
+		Assert.Equal(last, ES2.Load<int>("lockdownGraphicsProfile"));
+
+		TestKit.BootToMenu(save);
+		TestKit.StartRun();
+		Assert.Empty(EngineLoop.Exceptions);
+		Assert.Equal(DowngradeGraphics.instance.settings[last].renderDistance, Camera.main.farClipPlane);
+	}
+
+	/// <summary>
 	/// A slow drag steers (the ship's x follows, no roll); one fast frame of a sweep (200 px, above
 	/// MinXSpeed) is one barrel roll, counted for the run and in StatisticsData.
 	/// </summary>

@@ -125,8 +125,8 @@ public class CameraMenuAnimation : MonoBehaviour
         Vector3 startPosition = transform.localPosition;
         currentPosition = startPosition;
         Quaternion targetRotation = Quaternion.Euler(gameplayRotation);
-        // The time of the last key is the curve's length. Dividing by it and by
-        // sceneSwitchDuration maps t onto 0..1 of the curve when the curve ends at 1.
+        // The time of the last key is the curve's length. Scaling t by it over
+        // sceneSwitchDuration maps the switch onto the whole curve.
         float curveDuration = sceneSwitchCurve[sceneSwitchCurve.length - 1].time;
 
         // The start rotation is read only after this delay, so it includes any movement made
@@ -139,8 +139,8 @@ public class CameraMenuAnimation : MonoBehaviour
         // below.
         for (float t = 0; t < sceneSwitchDuration && GameManager.currentScene == SceneName.gameplay; t += Time.smoothDeltaTime)
         {
-            currentPosition = Vector3.Lerp(startPosition, gameplayPosition, sceneSwitchCurve.Evaluate(t / curveDuration / sceneSwitchDuration));
-            transform.localRotation = Quaternion.Lerp (startRotation, targetRotation, sceneSwitchCurve.Evaluate(t / curveDuration / sceneSwitchDuration));
+            currentPosition = Vector3.Lerp(startPosition, gameplayPosition, sceneSwitchCurve.Evaluate(t * curveDuration / sceneSwitchDuration));
+            transform.localRotation = Quaternion.Lerp (startRotation, targetRotation, sceneSwitchCurve.Evaluate(t * curveDuration / sceneSwitchDuration));
             yield return new WaitForEndOfFrame();
         }
         followPlayer.isSmoothingBlocked = false;

@@ -258,6 +258,17 @@ public class RunTests
 		Assert.Equal(first - 2, ES2.Load<int>("graphicsProfile"));
 	}
 
+	/// <summary>The glide into the gameplay view runs the whole scene switch curve, also one two seconds long: the camera ends at the gameplay position.</summary>
+	[Fact]
+	public void TheCameraGlidesToTheGameplayPositionOnATwoSecondCurve()
+	{
+		TestKit.BootToMenu();
+		CameraMenuAnimation.instance.sceneSwitchCurve = AnimationCurve.Linear(0, 0, 2, 1);
+		TestKit.StartRun();
+		TestKit.Run("wait 2");
+		Assert.InRange(Vector3.Distance(CameraMenuAnimation.instance.currentPosition, CameraMenuAnimation.instance.gameplayPosition), 0, 0.2f);
+	}
+
 	/// <summary>
 	/// A lockdown stored by an earlier slow run: its profile is the current one for the run, and the run is
 	/// measured, so a smooth one counts toward lifting it; the run start after the last count lifts it one step.

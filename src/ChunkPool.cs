@@ -23,8 +23,8 @@ public class ChunkPool {
     }
 
     /// <summary>
-    /// Returns the requested slot if it is free, otherwise a random free slot. This throws if every
-    /// slot is busy or if the chosen slot has no instance loaded.
+    /// Returns the requested slot if it is free, otherwise a random free slot, or null if every slot
+    /// is busy. This throws if the chosen slot has no instance loaded.
     /// </summary>
     public GameObject get(int difficulty, int chosenOne) {
         if (!chunks[difficulty][chosenOne]) {
@@ -40,6 +40,9 @@ public class ChunkPool {
             }
         }
 
+        if (availableChunks.Count == 0) {
+            return null;
+        }
         Utilities.Shuffle(availableChunks);
         chosenOne = availableChunks[0];
         setChunkActive(true, difficulty, chosenOne);

@@ -156,7 +156,9 @@ public class LevelSpawner : MonoBehaviour {
 
     private GameObject getAvailableChunk() {
         GameObject newChunk = chunkPool.get(difficulty, lastSpawned);
-        lastSpawned = newChunk.GetComponent<ChunkController>().idx;
+        if (newChunk) {
+            lastSpawned = newChunk.GetComponent<ChunkController>().idx;
+        }
         return newChunk;
     }
 

@@ -113,6 +113,19 @@ public class RunTests
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	/// <summary>With every slot of every zone taken, the pool has no chunk to give: the track goes on with freshly loaded chunks.</summary>
+	[Fact]
+	public void ATakenPoolLaysFreshlyLoadedChunks()
+	{
+		TestKit.BootToMenu();
+		TestKit.StartRun();
+		for (int d = 0; d < 3; d++) for (int i = 0; i < 15; i++) LevelSpawner.instance.setChunkActive(true, d, i);
+		int pieces = LevelSpawner.instance.transform.childCount;
+		GamePlayer.Execute("wait 6");
+		Assert.Empty(EngineLoop.Exceptions);
+		Assert.True(LevelSpawner.instance.transform.childCount > pieces);
+	}
+
 	/// <summary>
 	/// GameManager.alwaysShowRevive: the crash opens the revive screen; the video accepts it, the run goes
 	/// on from the revive chunk with the screen and its countdown gone, and the ship can crash again

@@ -85,7 +85,7 @@ public class ReviveController : MonoBehaviour {
             {
                 if (GameManager.DoubledGems || IncentivizedAd.instance.isAvailable())
                     return ReviveType.videoScore;
-                else if (StatisticsData.getCurrency() > revivePrice)
+                else if (StatisticsData.getCurrency() >= revivePrice)
                     return ReviveType.currencyScore;
                 else
                     return ReviveType.none;
@@ -94,7 +94,7 @@ public class ReviveController : MonoBehaviour {
             {
                 if (GameManager.DoubledGems || IncentivizedAd.instance.isAvailable())
                     return ReviveType.videoChallenge;
-                else if (StatisticsData.getCurrency() > revivePrice)
+                else if (StatisticsData.getCurrency() >= revivePrice)
                     return ReviveType.currencyChallenge;
                 else
                     return ReviveType.none;

@@ -203,7 +203,7 @@ public class RunTests
 
 	/// <summary>
 	/// The revive ReviveController offers by itself (3 challenges done, a score above 80% of a best of at
-	/// least 30), with no video to show: for gems, when the balance is above the price.
+	/// least 30), with no video to show: for gems, when the balance holds the price.
 	/// </summary>
 	static void CrashWhereAGemReviveIsDue(int gems)
 	{
@@ -236,17 +236,17 @@ public class RunTests
 		finally { Heyzap.HZIncentivizedAd.standInNoFill = false; }
 	}
 
-	/// <summary>With no more gems than the price (50), no revive is offered: the run ends.</summary>
+	/// <summary>With fewer gems than the price (50), no revive is offered: the run ends.</summary>
 	[Fact]
 	public void WithoutEnoughGemsNoReviveIsOffered()
 	{
 		Heyzap.HZIncentivizedAd.standInNoFill = true;
 		try
 		{
-			CrashWhereAGemReviveIsDue(50);
+			CrashWhereAGemReviveIsDue(49);
 			Assert.False(Shows("GameplayCanvas/Revive/"));
 			Assert.True(PlayerController.bEndRun);
-			Assert.Equal(50 + StatisticsData.currencyBuff, StatisticsData.getCurrency());
+			Assert.Equal(49 + StatisticsData.currencyBuff, StatisticsData.getCurrency());
 		}
 		finally { Heyzap.HZIncentivizedAd.standInNoFill = false; }
 	}

@@ -205,11 +205,11 @@ public class LevelSpawner : MonoBehaviour {
 			newChunk.transform.position = startingPosition;
 			newChunk.name = chunkName;
 			chunk = newChunk.AddComponent<ChunkController>();
-        } else if (difficultyChanged) {
+        } else if (difficultyChanged && gates[difficulty]) {
             difficultyChanged = false;
-            // gates[difficulty - 1] assumes every difficulty after the first has a gate.
-            // prepareGates skips missing ones, which shifts the indices.
-            newChunk = gates[difficulty - 1];
+            // gates holds each difficulty's gate at its index (null where it has none); a zone
+            // with no gate starts with a pooled chunk.
+            newChunk = gates[difficulty];
             chunkName = newChunk.name;
             newChunk.transform.SetParent(transform);
             newChunk.transform.position = startingPosition;
@@ -349,7 +349,7 @@ public class LevelSpawner : MonoBehaviour {
         gates = new List<GameObject>();
         for (int i = 0; i < difficultiesCount; i++) {
             Difficulty currentDiff = difficulties[i];
-            if (!currentDiff.gate) { continue; }
+            if (!currentDiff.gate) { gates.Add(null); continue; }
 
             GameObject newChunk = Instantiate(currentDiff.gate, transform);
             newChunk.transform.position = startingPosition;

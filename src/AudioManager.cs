@@ -328,9 +328,7 @@ public class AudioManager : MonoBehaviour {
 
 		// A running intro loop is stopped but its handle is kept, so later calls only stop it
 		// again and never restart it.
-		if (introLoopedAmbient == null) {
-			introLoopedAmbient = StartCoroutine (introLoop ());   
-		} else {
+		if (introLoopedAmbient != null) {
 			StopCoroutine (introLoopedAmbient);
 		}
 

@@ -41,9 +41,8 @@ public class FallingObject : MonoBehaviour
             timer += (Time.deltaTime * speed);
             lerpVal = fallCurve.Evaluate(timer);
             currentAngle = Mathf.Lerp(fallAngle, 0, lerpVal);
-            // Sets world rotation about Z, while Start set local angles, so the result depends on
-            // the parent's rotation.
-            fallObject.transform.rotation = Quaternion.AngleAxis(currentAngle, Vector3.forward);
+            // Local angles, as Start set them, so the parent's rotation is kept.
+            fallObject.transform.localEulerAngles = new Vector3(0, 0, currentAngle);
             yield return null;
         }
     }

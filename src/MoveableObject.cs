@@ -43,17 +43,17 @@ public class MoveableObject : MonoBehaviour
     IEnumerator MoveObject()
     {
         float timer = 0;
-        // The loop ends once timer reaches 1 without evaluating the curve at 1, so the object can
-        // stop short of targetPos.
+        // The loop ends once timer reaches 1; the curve's end is set after it, so the object
+        // stops at the curve's value at 1.
         while (timer < 1f)
         {
             gameObject.transform.localPosition = Vector3.Lerp(startPos, targetPos, movementCurve.Evaluate(timer));
-            gameObject.transform.Rotate(rotation * (Time.deltaTime * Time.timeScale));
-            // Time.deltaTime is already scaled, so multiplying by Time.timeScale again makes the
-            // scale count twice. duration must not be zero.
-            timer += Time.deltaTime / duration * Time.timeScale;
+            gameObject.transform.Rotate(rotation * Time.deltaTime);
+            // Time.deltaTime is already scaled by Time.timeScale. duration must not be zero.
+            timer += Time.deltaTime / duration;
             yield return null;
         }
+        gameObject.transform.localPosition = Vector3.Lerp(startPos, targetPos, movementCurve.Evaluate(1f));
     }
 
     //test functions

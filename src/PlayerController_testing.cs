@@ -261,6 +261,8 @@ public class PlayerController_testing : MonoBehaviour {
             float angle = getAngleForTrail(currentShipRotation.z);
 
             float width = startingShipTrailWidth - (startingShipTrailWidth * angle);
+            shipTrailRenderer.startWidth = width;
+            mirrorTrailRenderer.startWidth = startingMirrorTrailWidth - (startingMirrorTrailWidth * angle);
 
             // The mirror gets the ship's rotation with y and z negated, so it stays a reflection.
             currentShipRotation.y *= -1;
@@ -314,6 +316,8 @@ public class PlayerController_testing : MonoBehaviour {
             float anglePerc = getAngleForTrail(rot.z);
 
             float width = startingShipTrailWidth - (startingShipTrailWidth * anglePerc);
+            shipTrailRenderer.startWidth = width;
+            mirrorTrailRenderer.startWidth = startingMirrorTrailWidth - (startingMirrorTrailWidth * anglePerc);
 
             rot.y *= -1;
             rot.z *= -1;

@@ -114,6 +114,19 @@ public class RunTests
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	/// <summary>With every slot of every zone taken, the pool has no chunk to give: the track goes on with freshly loaded chunks.</summary>
+	[Fact]
+	public void ATakenPoolLaysFreshlyLoadedChunks()
+	{
+		TestKit.BootToMenu();
+		TestKit.StartRun();
+		for (int d = 0; d < 3; d++) for (int i = 0; i < 15; i++) LevelSpawner.instance.setChunkActive(true, d, i);
+		int pieces = LevelSpawner.instance.transform.childCount;
+		GamePlayer.Execute("wait 6");
+		Assert.Empty(EngineLoop.Exceptions);
+		Assert.True(LevelSpawner.instance.transform.childCount > pieces);
+	}
+
 	/// <summary>
 	/// GameManager.alwaysShowRevive: the crash opens the revive screen; the video accepts it, the run goes
 	/// on from the revive chunk with the screen and its countdown gone, and the ship can crash again
@@ -230,7 +243,7 @@ public class RunTests
 
 	/// <summary>
 	/// The revive ReviveController offers by itself (3 challenges done, a score above 80% of a best of at
-	/// least 30), with no video to show: for gems, when the balance is above the price.
+	/// least 30), with no video to show: for gems, when the balance holds the price.
 	/// </summary>
 	static void CrashWhereAGemReviveIsDue(int gems)
 	{
@@ -263,17 +276,17 @@ public class RunTests
 		finally { Heyzap.HZIncentivizedAd.standInNoFill = false; }
 	}
 
-	/// <summary>With no more gems than the price (50), no revive is offered: the run ends.</summary>
+	/// <summary>With fewer gems than the price (50), no revive is offered: the run ends.</summary>
 	[Fact]
 	public void WithoutEnoughGemsNoReviveIsOffered()
 	{
 		Heyzap.HZIncentivizedAd.standInNoFill = true;
 		try
 		{
-			CrashWhereAGemReviveIsDue(50);
+			CrashWhereAGemReviveIsDue(49);
 			Assert.False(Shows("GameplayCanvas/Revive/"));
 			Assert.True(PlayerController.bEndRun);
-			Assert.Equal(50 + StatisticsData.currencyBuff, StatisticsData.getCurrency());
+			Assert.Equal(49 + StatisticsData.currencyBuff, StatisticsData.getCurrency());
 		}
 		finally { Heyzap.HZIncentivizedAd.standInNoFill = false; }
 	}
@@ -296,6 +309,60 @@ public class RunTests
 		Assert.Equal(DowngradeGraphics.instance.settings[first - 1].renderDistance, Camera.main.farClipPlane);
 		TestKit.Run("wait 2", "quit");
 		Assert.Equal(first - 2, ES2.Load<int>("graphicsProfile"));
+	}
+
+	/// <summary>The glide into the gameplay view runs the whole scene switch curve, also one two seconds long: the camera ends at the gameplay position.</summary>
+	[Fact]
+	public void TheCameraGlidesToTheGameplayPositionOnATwoSecondCurve()
+	{
+		TestKit.BootToMenu();
+		CameraMenuAnimation.instance.sceneSwitchCurve = AnimationCurve.Linear(0, 0, 2, 1);
+		TestKit.StartRun();
+		TestKit.Run("wait 2");
+		Assert.InRange(Vector3.Distance(CameraMenuAnimation.instance.currentPosition, CameraMenuAnimation.instance.gameplayPosition), 0, 0.2f);
+	}
+
+	/// <summary>
+	/// A lockdown stored by an earlier slow run: its profile is the current one for the run, and the run is
+	/// measured, so a smooth one counts toward lifting it; the run start after the last count lifts it one step.
+	/// </summary>
+	[Fact]
+	public void ALockedDownProfileIsCurrentAndSmoothRunsLiftIt()
+	{
+		string save = TestKit.FreshSave();
+		Application.persistentDataPath = save;
+		ES2.Save(3, "lockdownGraphicsProfile");
+		ES2.Save(19, "lockedDownHighFpsCount");
+		ES2.Save(2, "graphicsProfile");
+		TestKit.BootToMenu(save);
+		TestKit.StartRun();
+		Assert.Equal(3, DowngradeGraphics.instance.currentGraphicsProfile);
+		TestKit.Run("wait 2", "quit");
+		Assert.Equal(20, ES2.Load<int>("lockedDownHighFpsCount"));
+
+		TestKit.BootToMenu(save);
+		TestKit.StartRun();
+		Assert.Equal(2, DowngradeGraphics.instance.currentGraphicsProfile);
+		Assert.Equal(-1, ES2.Load<int>("lockdownGraphicsProfile"));
+	}
+
+	/// <summary>A slow run after an upgrade, on the last profile (picked in the settings), locks down that profile, and the next run starts on it.</summary>
+	[Fact]
+	public void ASlowRunOnTheLastProfileLocksDownThatProfile()
+	{
+		string save = TestKit.BootToMenu();
+		int last = DowngradeGraphics.instance.settings.Length - 1;
+		ES2.Save(true, "upgradedGraphicProfile");
+		ES2.Save(last, "graphicsProfile");
+		GamePlayer.Execute("set DowngradeGraphics.downgradeFPSLimit 100");
+		TestKit.StartRun();
+		TestKit.Run("wait 2", "quit");
+		Assert.Equal(last, ES2.Load<int>("lockdownGraphicsProfile"));
+
+		TestKit.BootToMenu(save);
+		TestKit.StartRun();
+		Assert.Empty(EngineLoop.Exceptions);
+		Assert.Equal(DowngradeGraphics.instance.settings[last].renderDistance, Camera.main.farClipPlane);
 	}
 
 	/// <summary>

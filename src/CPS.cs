@@ -240,12 +240,13 @@ public class CPS : MonoBehaviour
         if (gameDisplayCounter >= cpsMaxDisplayCount)
         {
             gameDisplayCounter = 0;
-            // Advances the rotation by one slot; with an empty cpsGames list the modulo divides by
-            // zero and throws before any game is chosen.
-            gameID = (gameID + 1) % cpsGames.Count;
+            // Advances the rotation by one slot; with an empty cpsGames list the rotation starts
+            // over at 0 and prepareAnimation waits for a game.
+            gameID = cpsGames.Count > 0 ? (gameID + 1) % cpsGames.Count : 0;
             currentlyPromotedGame = getGameToPromote();
 
             videoPlayer.CloseVideo();
+            isVideoLoaded = false;
             if (spineAnimation != null)
             {
                 Destroy(spineAnimation.gameObject);

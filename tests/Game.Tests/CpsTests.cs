@@ -59,4 +59,41 @@ public class CpsTests
 		Assert.True(Promo().GetChild(0).GetComponent<SkeletonGraphic>().IsValid);
 		Assert.Equal(written, files.Select(File.GetLastWriteTimeUtc).ToArray());
 	}
+
+	/// <summary>
+	/// The rotation inside a session: at its tenth display the promoted video gives way to the next
+	/// game's Spine animation, which showCPS then shows (the video display stays off).
+	/// </summary>
+	[Fact]
+	public void TheRotationFromAVideoShowsTheNextGamesAnimation()
+	{
+		Start(TestKit.FreshSave());
+		Assert.True(CPS.Instance.videoPlayer.VideoOpened);
+		PlayerPrefs.SetInt("gameDisplayCounter", 10);
+		TestKit.Run("call CPS.getAnimation", "wait 3", "call CPS.showCPS");
+		Assert.True(CPS.Instance.maskingObject.transform.Find("blockdrop").gameObject.activeSelf);
+		Assert.False(CPS.Instance.videoDisplay.enabled);
+	}
+
+	/// <summary>
+	/// The display limit (reached in earlier sessions) with no game to promote, the server listing none:
+	/// the rotation starts over instead of failing.
+	/// </summary>
+	[Fact]
+	public void TheDisplayLimitWithNoGameStartsTheRotationOver()
+	{
+		string list = PromoListServer.dataFile, save = TestKit.FreshSave();
+		PromoListServer.dataFile = Path.Combine(save, "games.json");
+		File.WriteAllText(PromoListServer.dataFile, "{ \"h\": [] }");
+		try
+		{
+			Application.persistentDataPath = save;
+			PlayerPrefs.SetInt("gameDisplayCounter", 10);
+			Start(save);
+		}
+		finally { PromoListServer.dataFile = list; }
+		Assert.Empty(EngineLoop.Exceptions);
+		Assert.Equal(0, PlayerPrefs.GetInt("gameDisplayCounter"));
+		Assert.False(CPS.Instance.isDownloaded);
+	}
 }

@@ -14,8 +14,8 @@ public abstract class GameCenterBase : MonoBehaviour
     protected bool bAuth;
 
     /// <summary>
-    /// These fields are never assigned in this class, so showLeaderboard calls on them stay null
-    /// unless a subclass sets them.
+    /// The boards that showLeaderboard loads are created by its first call, each with its enum name
+    /// as the global ID.
     /// </summary>
     Leaderboard _highscoreLeaderboard;
     Leaderboard _challengeLeaderboard;
@@ -68,6 +68,13 @@ public abstract class GameCenterBase : MonoBehaviour
     {
         if (!enabledToUse)
             return;
+
+        if (_highscoreLeaderboard == null)
+        {
+            _highscoreLeaderboard = NPBinding.GameServices.CreateLeaderboardWithGlobalID(leaderboards.highscore.ToString());
+            _challengeLeaderboard = NPBinding.GameServices.CreateLeaderboardWithGlobalID(leaderboards.challenges.ToString());
+            _rankLeaderboard = NPBinding.GameServices.CreateLeaderboardWithGlobalID(leaderboards.ranks.ToString());
+        }
         
         switch (boardName)
         {

@@ -98,6 +98,21 @@ public class ServicesTests
 		Assert.True(NPBinding.GameServices.LocalUser.IsAuthenticated);
 	}
 
+	/// <summary>The reported scores come back from each board's top scores.</summary>
+	[Fact]
+	public void ReportedScoresAreLoadedFromEachBoard()
+	{
+		TestKit.BootToMenu();
+		TestKit.Run("call GameCenterController.reportHighScore 42", "call GameCenterController.reportChallenges 3", "call GameCenterController.reportRank 2", "wait 0.5");
+		var loaded = new System.Collections.Generic.Dictionary<GameCenterBase.leaderboards, long[]>();
+		foreach (var board in new[] { GameCenterBase.leaderboards.highscore, GameCenterBase.leaderboards.challenges, GameCenterBase.leaderboards.ranks })
+			GameCenterController.instance.gameCenter.showLeaderboard(board, scores => loaded[board] = scores.Select(s => s.Value).ToArray());
+		GamePlayer.Execute("wait 0.5");
+		Assert.Equal(new long[] { 42 }, loaded[GameCenterBase.leaderboards.highscore]);
+		Assert.Equal(new long[] { 3 }, loaded[GameCenterBase.leaderboards.challenges]);
+		Assert.Equal(new long[] { 2 }, loaded[GameCenterBase.leaderboards.ranks]);
+	}
+
 	/// <summary>Before the menu (the tutorial of a first start) the game services are not set up: a report is refused.</summary>
 	[Fact]
 	public void AReportBeforeSignInIsRefused()

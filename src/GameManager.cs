@@ -418,7 +418,9 @@ public class GameManager : MonoBehaviour
         }
 
         // fix case with page view ad being switched on when game is in setting mode
-        ShowBanner.showBannerInstance.setMenuOffset();
+        if(ShowBanner.showBannerInstance != null) {
+            ShowBanner.showBannerInstance.setMenuOffset();
+        }
     }
 
     public void GameOver(int score, int barrelRolls) {

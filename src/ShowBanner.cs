@@ -131,7 +131,7 @@ public class ShowBanner : MonoBehaviour
     {
         StopAllCoroutines();
         rectTransform.offsetMin = Vector2.zero;
-        setBanner(false);
+        setBanner(true);
     }
 
     /// <summary>

@@ -866,6 +866,7 @@ public class SettingController : MonoBehaviour
 
 	IEnumerator OpenFacebookPage()
 	{
+		leftApp = false;
 		Application.OpenURL(GameMenu.instance.facebookPageAndroid);
 		// If the app lost focus within half a second, the native page opened and the web fallback
 		// is skipped; otherwise the browser URL is opened.

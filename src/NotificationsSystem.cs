@@ -57,6 +57,10 @@ public class NotificationsSystem : MonoBehaviour {
 		instance = this;
 	}
 
+	void OnDestroy(){
+		NotificationService.DidReceiveLocalNotificationEvent -= OnReceivingLocalNotification;
+	}
+
 	void OnApplicationPause(bool pauseStatus){
 		// Until the player has answered, nothing is scheduled and the component stays for the answer.
 		if(!ES2.Exists("enableNotifications")) return;
@@ -101,7 +105,8 @@ public class NotificationsSystem : MonoBehaviour {
 
 			NPBinding.NotificationService.ScheduleLocalNotification( _notification );
 
-			// Each call adds the handler again, so repeated calls attach it more than once.
+			// Removed first, so repeated calls keep the handler attached once.
+			NotificationService.DidReceiveLocalNotificationEvent -= OnReceivingLocalNotification;
 			NotificationService.DidReceiveLocalNotificationEvent += OnReceivingLocalNotification;
 		} else Destroy(this);
 	}

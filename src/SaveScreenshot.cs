@@ -87,8 +87,11 @@ public class SaveScreenshot : MonoBehaviour {
 
         // Clears the active render target again after the pixels are read.
         RenderTexture.active = null;
+        thisCamera.targetTexture = null;
+        Destroy(finalTex);
 
         var bytes = newTex.EncodeToPNG();
+        Destroy(newTex);
 
         System.IO.File.WriteAllBytes(SaveFolder + "/screenshot.png", bytes);
 

@@ -41,6 +41,7 @@ public class ShareBar : NewsBarBehaviour
 					Texture2D tex = new Texture2D(GameManager.screenshot.width, GameManager.screenshot.width);
 					tex.SetPixels(pixels);
 					tex.Apply();
+					Object.Destroy(screen);
 
 					i.texture = tex;
 

@@ -12,9 +12,7 @@ public class CpsTests
 	/// <summary>Starts on the menu (tutorial played) as a player with the CPS bar's three runs.</summary>
 	static void Start(string save)
 	{
-		Application.persistentDataPath = save;
-		ES2.Save(false, "FirstLaunch");
-		GamePlayer.Boot(save);
+		TestKit.Boot(save);
 		StatisticsData.totalRuns = 3;
 		GamePlayer.Execute("wait 4");
 	}

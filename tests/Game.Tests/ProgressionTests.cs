@@ -83,10 +83,7 @@ public class ProgressionTests
 	[Fact]
 	public void TheTopBarFadesInAgainAfterPlayCutItsFade()
 	{
-		string save = TestKit.FreshSave();
-		Application.persistentDataPath = save;
-		ES2.Save(false, "FirstLaunch");
-		GamePlayer.Boot(save);
+		TestKit.Boot();
 		TestKit.Run("wait 1.5", "call HideMenu.hide", "wait 1.5");
 		Assert.False(TopBar.instance.gameObject.activeSelf);
 		Crash();

@@ -223,10 +223,7 @@ public class RunTests
 	[Fact]
 	public void PlayDuringThePanelsSlideInIsArmedAgainByTheNextSlideIn()
 	{
-		string save = TestKit.FreshSave();
-		Application.persistentDataPath = save;
-		ES2.Save(false, "FirstLaunch");
-		GamePlayer.Boot(save);
+		TestKit.Boot();
 		for (int i = 0; i < 300 && (GameMenu.instance == null || GameMenu.instance.challengePanel.transform.localPosition.y > -300); i++) EngineLoop.Frame();
 		RectTransform panel = (RectTransform)GameMenu.instance.challengePanel.transform;
 		Assert.True(panel.anchoredPosition.y < -300);

@@ -14,13 +14,20 @@ static class TestKit
 		return dir;
 	}
 
-	/// <summary>Starts the game on a save whose tutorial was already played, and waits for the menu.</summary>
-	public static string BootToMenu(string save = null)
+	/// <summary>Starts the game on a save whose tutorial was already played.</summary>
+	public static string Boot(string save = null)
 	{
 		save = save ?? FreshSave();
 		Application.persistentDataPath = save;
 		ES2.Save(false, "FirstLaunch");
 		GamePlayer.Boot(save);
+		return save;
+	}
+
+	/// <summary>Starts the game on a save whose tutorial was already played, and waits for the menu.</summary>
+	public static string BootToMenu(string save = null)
+	{
+		save = Boot(save);
 		GamePlayer.Execute("wait 6");
 		return save;
 	}

@@ -15,13 +15,6 @@ public class ProgressionTests
 
 	static void Press(string path) => GameObject.Find(path).GetComponent<Button>().onClick.Invoke();
 
-	/// <summary>Steers into the obstacles' lane and waits for the menu.</summary>
-	static void Crash()
-	{
-		GamePlayer.Execute("drag -35");
-		TestKit.Until(() => GameManager.currentScene == SceneName.menu, 10);
-	}
-
 	/// <summary>Premium ships still locked show the premium unlock button on their slot.</summary>
 	static int PremiumLocks() => GamePlayer.Execute("screen").Split('\n').Count(l => l.Contains("PremiumUnlock(Clone)/Button/Text"));
 
@@ -37,7 +30,7 @@ public class ProgressionTests
 		GamePlayer.Execute("wait 1.1");
 		Assert.Equal(colors.colors[1], colors.getCurrentColor());
 
-		Crash();
+		TestKit.Crash();
 		Assert.Equal(0, colors.getColor());
 		Assert.Equal(colors.colors[0], colors.getCurrentColor());
 	}
@@ -57,7 +50,7 @@ public class ProgressionTests
 		// The run completes the first challenge ("Play 1 run"): 2 x score + 500 are queued.
 		GamePlayer.Execute("call HideMenu.hide");
 		GamePlayer.Execute("wait 2");
-		Crash();
+		TestKit.Crash();
 		Assert.Equal(2, ChallengesManager.challengeIterator);
 		Assert.Equal(2, StatisticsData.rank);
 		Assert.Equal(900 + 2 * StatisticsData.lastRunScore + 500 - 1000, StatisticsData.experience);
@@ -86,7 +79,7 @@ public class ProgressionTests
 		TestKit.Boot();
 		TestKit.Run("wait 1.5", "call HideMenu.hide", "wait 1.5");
 		Assert.False(TopBar.instance.gameObject.activeSelf);
-		Crash();
+		TestKit.Crash();
 		TestKit.Until(() => TopBar.instance.gameObject.activeInHierarchy, 5);
 		GamePlayer.Execute("wait 1");
 		Assert.True(TopBar.instance.currency.color.a > 0.85f);

@@ -19,13 +19,6 @@ public class SlipTests
 		Assert.Equal("menu", Get("GameManager.currentScene"));
 	}
 
-	/// <summary>Steers into the obstacles' lane and waits for the menu.</summary>
-	static void Crash()
-	{
-		TestKit.Run("drag -35");
-		TestKit.Until(() => GameManager.currentScene == SceneName.menu, 10);
-	}
-
 	// ---------------------------------------------------------------- gems and the top bar
 
 	/// <summary>
@@ -141,7 +134,7 @@ public class SlipTests
 		Skip();   // to "Collect 5 gems"
 		TestKit.StartRun();
 		for (int i = 0; i < 5; i++) GameManager.instance.collectCurrency();
-		Crash();
+		TestKit.Crash();
 		Assert.Equal("True", Get("GameManager.isProgressMade"));
 
 		for (int i = 0; i < 6; i++) Skip();
@@ -149,7 +142,7 @@ public class SlipTests
 		TestKit.StartRun();
 		for (int i = 0; i < 5; i++) GameManager.instance.collectCurrency();
 		Assert.Equal(1, ChallengeDispatcher.instance.getRunsDone());
-		Crash();
+		TestKit.Crash();
 		Assert.Equal("False", Get("GameManager.isProgressMade"));
 	}
 

@@ -47,6 +47,13 @@ static class TestKit
 		Assert.True(GameManager.instance.active);
 	}
 
+	/// <summary>Steers into the obstacles' lane and waits for the menu.</summary>
+	public static void Crash()
+	{
+		GamePlayer.Execute("drag -35");
+		Until(() => GameManager.currentScene == SceneName.menu, 10);
+	}
+
 	/// <summary>Runs the game a quarter second at a time until done() holds, for at most the given seconds.</summary>
 	public static void Until(Func<bool> done, float seconds)
 	{

@@ -79,7 +79,7 @@ public class LineGraphController : MonoBehaviour {
 
             float tempRunSum = StatisticsData.scoreHistory[index] * (1 - (divider - Mathf.Floor(divider)));
             // Whole runs up to the partial run at the group's end, run floor((i + 1) * groupCount).
-            for (int j = 1; j < lowerLimit + Mathf.FloorToInt(divider + groupCount - Mathf.Floor(groupCount)) - Mathf.FloorToInt(divider); j++)
+            for (int j = 1; j < lowerLimit + Mathf.FloorToInt(divider + (groupCount - Mathf.Floor(groupCount))) - Mathf.FloorToInt(divider); j++)
             {
                 tempRunSum += StatisticsData.scoreHistory[index + j];
             }

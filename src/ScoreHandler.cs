@@ -25,7 +25,7 @@ public class ScoreHandler : MonoBehaviour {
 		// Once lastDate has passed, this score starts a new daily best.
 		if(lastDate < DateTime.Now)
 		{
-			lastDate = lastDate.AddHours(24);
+			lastDate = DateTime.Today.AddHours(24);
 			todayBestScore = n;
 			date = lastDate.ToString("yyyy-MM-dd HH:mm:ss,fff",System.Globalization.CultureInfo.InvariantCulture);
 		}

@@ -66,6 +66,13 @@ public class MenuTests
 		Assert.Equal("50.0", Shown(Graph + "Highest"));
 		Assert.Equal(new[] { 80f, 400f, 80f, 80f, 80f, 80f, 80f, 80f, 80f, 80f }, GameObject.Find(Graph + "Line").GetComponent<UILineRenderer>().Points.Select(p => p.y));
 
+		// With 14 runs the fifth point holds run 5 (0.4) and run 6 once: 140 / 1.4 = 100.
+		StatisticsData.scoreHistory = Enumerable.Repeat(0, 14).ToList();
+		StatisticsData.scoreHistory[6] = 140;
+		StatisticsData.save();
+		TestKit.BootToMenu(save);
+		Assert.Equal("100.0", Shown(Graph + "Highest"));
+
 		StatisticsData.scoreHistory = new List<int> { 0, 0 };
 		StatisticsData.averageScore = 0;
 		StatisticsData.save();

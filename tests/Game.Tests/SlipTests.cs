@@ -169,6 +169,20 @@ public class SlipTests
 		Assert.Equal(7, ChallengesManager.challengeIterator);
 	}
 
+	/// <summary>The day's best score keeps the best of the day, and a score after the day's end starts a new one.</summary>
+	[Fact]
+	public void TheDaysBestScoreKeepsTheBestUntilTheDayEnds()
+	{
+		ScoreHandler scores = new GameObject("Scores").AddComponent<ScoreHandler>();
+		scores.setScore(50);
+		scores.setScore(10);
+		Assert.Equal(50, scores.todayBestScore);
+		scores.lastDate = System.DateTime.Now.AddMinutes(-1);
+		scores.setScore(10);
+		Assert.Equal(10, scores.todayBestScore);
+		Assert.True(scores.lastDate > System.DateTime.Now);
+	}
+
 	// ---------------------------------------------------------------- ships and trails
 
 	/// <summary>

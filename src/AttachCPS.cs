@@ -22,7 +22,7 @@ public class AttachCPS : MonoBehaviour {
 
 		if (CPS.Instance.isDownloaded) {
 			var cps = CPS.Instance.getCPS();
-			var go = Instantiate (cps) as GameObject;
+			var go = Instantiate (cps);
 
 			go.transform.SetParent (transform);
 

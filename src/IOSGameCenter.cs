@@ -72,7 +72,7 @@ public class iOSGameCenter : GameCenterBase
 			long newProgress =
 				Mathf.FloorToInt(
 					(
-						((float)((ChallengesManager.challengeIterator - 1) / (float)(GameMenu.instance.challengeAmount)) * (1f / 3f)) +
+						((ChallengesManager.challengeIterator - 1) / (float)(GameMenu.instance.challengeAmount) * (1f / 3f)) +
 						((float)CharactersHolder.unlocked / (float)(CharactersHolder.countAll + 1) * (1f / 3f)) +
 						((float)TrailSystem.instance.unlockedTrails / (float)TrailSystem.instance.trailsCount * (1f / 3f))    
                         

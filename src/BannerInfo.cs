@@ -29,7 +29,6 @@ public class BannerInfo
         if (HeyZapInit.instance.isBannerVisible())
         {
             Rect bannerRect;
-            bannerRect = new Rect();
             Heyzap.HZBannerAd.GetCurrentBannerDimensions(out bannerRect);
             // Converts banner pixels to the menu's units. Example: a 150 px banner on a 1920 px
             // screen with a 960-unit rect gives 75.

@@ -57,9 +57,7 @@ public class ShowInterstitial : MonoBehaviour {
 
 	bool isInterstitialAvailable()
 	{
-		bool ret = false;
-		ret = HZInterstitialAd.IsAvailable ();
-		return ret;
+		return HZInterstitialAd.IsAvailable ();
 	}
 
 	IEnumerator OnApplicationPause(bool pauseStatus) {	

@@ -16,9 +16,9 @@ public class CPSNewsBar : NewsBarBehaviour
 
     public void actionOnTap ()
     {
-		var g = CPS.Instance.getGameToPromote ();
+		var game = CPS.Instance.getGameToPromote ();
 		// The market scheme opens the Play Store app directly for the promoted bundle id.
-		Application.OpenURL("market://details?id="+g.bundleId);
+		Application.OpenURL("market://details?id="+game.bundleId);
     }
 
     public void unPause ()

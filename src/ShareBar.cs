@@ -23,9 +23,9 @@ public class ShareBar : NewsBarBehaviour
         if (setImageOnStart)
         {
             var images = ((GameObject) go).GetComponentsInChildren<RawImage>();
-            foreach (var i in images)
+            foreach (var image in images)
             {
-                if (i.CompareTag("NewsBarTarget"))
+                if (image.CompareTag("NewsBarTarget"))
                 {
                     Texture2D screen = new Texture2D(GameManager.screenshot.width,GameManager.screenshot.height, TextureFormat.RGB24, false);    
                     //Set Active for Reading Pixels
@@ -43,7 +43,7 @@ public class ShareBar : NewsBarBehaviour
 					tex.Apply();
 					Object.Destroy(screen);
 
-					i.texture = tex;
+					image.texture = tex;
 
 					setImageOnStart = false;
 

@@ -127,13 +127,13 @@ public class ChallengeDispatcher : MonoBehaviour {
     public bool checkProgress(progressType pType)
     {
         
-        bool bTmp = false;
+        bool bCompleted = false;
         // While locked, events are ignored, but a run end still re-bases the totals so gains made
         // while locked do not count later. The run end reports the completion that locked this run
         // (it set runsIterator back to 0), not a multi-run step (which counted in runsIterator).
         if (bUnlockProgress)
         {
-            bTmp = checkProgressFunc(pType);
+            bCompleted = checkProgressFunc(pType);
         }
         else
         {
@@ -145,7 +145,7 @@ public class ChallengeDispatcher : MonoBehaviour {
             return false;
         }
 
-        return bTmp;
+        return bCompleted;
     }
 
 
@@ -391,11 +391,11 @@ public class ChallengeDispatcher : MonoBehaviour {
             }
         }
 
-        int a = getProgress();
+        int currentValue = getProgress();
 
         // This is a float division because valueXcalculated is a float; for example, 3 of 8 gives
         // 0.375. A target of 0 gives infinity or NaN.
-        progress = a / valueXcalculated;
+        progress = currentValue / valueXcalculated;
         if (zoneCondition >= 0)
         {
             // Being outside the target zone fails the check and marks the challenge as not
@@ -409,14 +409,14 @@ public class ChallengeDispatcher : MonoBehaviour {
 
         if (bEndRun)
         {
-            return checkValues(a);
+            return checkValues(currentValue);
         }
         else
         {
 
-            checkValuesForRevive(a);
+            checkValuesForRevive(currentValue);
 
-            return checkValuesWhileRun(a);
+            return checkValuesWhileRun(currentValue);
         }
     }
 
@@ -432,14 +432,14 @@ public class ChallengeDispatcher : MonoBehaviour {
         }
 
 
-        int a = getProgress();
+        int currentValue = getProgress();
         if (zoneCondition == -1 && !bEndRun && valueType.Equals("total"))
         {
             // The total does not include the current run's score until the end of the run, so it
             // is added for live checks.
-            a += PlayerController.score;
+            currentValue += PlayerController.score;
         }
-        progress = a / valueXcalculated;
+        progress = currentValue / valueXcalculated;
 
         // Collecting any currency this run breaks the condition; the state is set to -1 so no
         // revive is offered.
@@ -459,12 +459,12 @@ public class ChallengeDispatcher : MonoBehaviour {
 
         if (bEndRun)
         {
-            return checkValues(a);
+            return checkValues(currentValue);
         }
         else
         {
-            checkValuesForRevive(a);
-            return checkValuesWhileRun(a);
+            checkValuesForRevive(currentValue);
+            return checkValuesWhileRun(currentValue);
         }
     }
 
@@ -480,9 +480,9 @@ public class ChallengeDispatcher : MonoBehaviour {
         }
 
 
-        int a = getProgress();
+        int currentValue = getProgress();
            
-        progress = a / valueXcalculated;
+        progress = currentValue / valueXcalculated;
 
         if (condition.Equals("dontCollectCurrency") && StatisticsData.currencyBuff > 0)
         {
@@ -500,20 +500,20 @@ public class ChallengeDispatcher : MonoBehaviour {
 
         if (bEndRun)
         {
-            return checkValues(a);
+            return checkValues(currentValue);
         }
         else
         {
-            checkValuesForRevive(a);
-            return checkValuesWhileRun(a);
+            checkValuesForRevive(currentValue);
+            return checkValuesWhileRun(currentValue);
         }
 
     }
 
     bool zonePassedEvent(bool bEndRun)
     {
-        int a = getProgress();
-        progress = a / valueXcalculated;
+        int currentValue = getProgress();
+        progress = currentValue / valueXcalculated;
         if (condition.Equals("dontCollectCurrency") && StatisticsData.currencyBuff > 0)
         {
             challengeState = -1;
@@ -522,22 +522,22 @@ public class ChallengeDispatcher : MonoBehaviour {
 
         if (bEndRun)
         {
-            return checkValues(a);
+            return checkValues(currentValue);
         }
         else
         {
-            checkValuesForRevive(a);
+            checkValuesForRevive(currentValue);
 
-            return checkValuesWhileRun(a);
+            return checkValuesWhileRun(currentValue);
         }
     }
 
     bool runsEvent()
     {
-        int a = StatisticsData.totalRuns - savedTotalRuns;
-        progress = a / valueXcalculated;
+        int currentValue = StatisticsData.totalRuns - savedTotalRuns;
+        progress = currentValue / valueXcalculated;
 
-        return checkValues(a);
+        return checkValues(currentValue);
     }
 
     public void shipBought()

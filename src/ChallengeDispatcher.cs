@@ -239,7 +239,7 @@ public class ChallengeDispatcher : MonoBehaviour {
         if (valueRuns > 1)
         {
             runProgress = progress;
-            progress = (float)runsIterator / (float)valueRuns;
+            progress = (float)runsIterator / valueRuns;
         }
 
         if (bChalengeCompleted)
@@ -256,7 +256,7 @@ public class ChallengeDispatcher : MonoBehaviour {
                 }
                 else
                 {
-                    progress = (float)runsIterator / (float)valueRuns;
+                    progress = (float)runsIterator / valueRuns;
                     bUnlockProgress = false;
                     ES2.Save(progress, "progress");
                     ES2.Save(runsIterator, "runsAmount");
@@ -836,8 +836,7 @@ public class ChallengeDispatcher : MonoBehaviour {
         }
         else
         {
-            var challObj = ChallengesManager.getChallengeObject();
-            refreshData(challObj);
+            refreshData(ChallengesManager.getChallengeObject());
         }
     }
 

@@ -49,18 +49,18 @@ public class ChallengesLists {
 	// returns the current challenge to be shown depending on it's type
 	public string getChallenge(){
 
-		string progress;
+		string text;
 
 		if (!bAllDone) {
 			if (!bFixedDone) {
-				progress = processText (fixedChallenges [chID], chID);
+				text = processText (fixedChallenges [chID], chID);
 			} else {
-				progress = processText (repeatingChallenges [chID], chID);
+				text = processText (repeatingChallenges [chID], chID);
 			}
 		} else {
-			progress = "done";
+			text = "done";
 		}
-		return progress;
+		return text;
 	}
 
 	// returns the current challenge to be shown depending on it's type but as an object (useful for checking dynamic values
@@ -101,14 +101,14 @@ public class ChallengesLists {
 			if (repeatingChallenges [chID].id >= repeatingChallenges [chID].valueX.Count) {
 				repeatingChallenges [chID].finished = true;
 			}
-			int chIDtemp = chID;
+			int startChID = chID;
 			// Looks for the next unfinished repeating challenge in round-robin order. Coming back
 			// to the starting index while it is finished means every one is done.
 			chID = (chID + 1) % repeatingChallenges.Count;
 			while (repeatingChallenges [chID].finished) {
 				chID = (chID + 1) % repeatingChallenges.Count;
 
-				if (chID == chIDtemp && repeatingChallenges [chID].finished) {
+				if (chID == startChID && repeatingChallenges [chID].finished) {
 					bAllDone = true;
 					ES2.Save (chID, "ChallengeID");
 					ES2.Save (bFixedDone ? 1 : 0, "FixedDone");
@@ -130,10 +130,10 @@ public class ChallengesLists {
 
 	// add's the relevant values to the challenge text. Instead of doing a format function we are doing a Replace to make sure the values don't accidentally get replaced.
 	string processText(object _challenge, int id){
-		string progress;
+		string text;
 		if (_challenge.GetType () == typeof(Challenge)) {
 			Challenge challenge = _challenge as Challenge;
-			progress = I2.Loc.ScriptLocalization.Get ("challenges/" + challenge.challengeText);
+			text = I2.Loc.ScriptLocalization.Get ("challenges/" + challenge.challengeText);
 			// valueXcalculated for zone objectives is already a zero-based zone index (see
 			// calculateValues), so it indexes zonesNames directly.
 			int valueTemp = (int)challenge.valueXcalculated;
@@ -141,18 +141,18 @@ public class ChallengesLists {
 			if (challenge.objective.Equals ("zone")) {
 				string zone = ChallengeDispatcher.instance.levelSpawner.zonesNames[Mathf.Clamp (valueTemp, 0, ChallengeDispatcher.instance.levelSpawner.zonesNames.Count - 1)];
 				zone = I2.Loc.ScriptLocalization.Get (zone);
-				progress = progress.Replace ("[valueX]", zone);
+				text = text.Replace ("[valueX]", zone);
 			} else {
-				progress = progress.Replace ("[valueX]", valueTemp.ToString ());
+				text = text.Replace ("[valueX]", valueTemp.ToString ());
 			}
 			// The [valueRuns] placeholder is only replaced for multi-run challenges. Single-run
 			// texts are expected not to contain it.
 			if (challenge.valueRuns > 1) {
-				progress = progress.Replace ("[valueRuns]", challenge.valueRuns.ToString ());
+				text = text.Replace ("[valueRuns]", challenge.valueRuns.ToString ());
 			}
 		} else {
 			EndlessChallenge challenge = _challenge as EndlessChallenge;
-			progress = challenge.challengeText;
+			text = challenge.challengeText;
 			int valueTempX = (int)challenge.valueXcalculated;
 			int valueTempY = (int)challenge.valueYcalculated;
 			int zoneCondi = 0;
@@ -160,20 +160,20 @@ public class ChallengesLists {
 				zoneCondi = Mathf.Clamp (challenge.zoneCondition[Mathf.Clamp(challenge.id, 0, challenge.zoneCondition.Count - 1)] + StatisticsData.topZonePassed, 0, 5);
 
 			if (challenge.objective.Equals ("zone")) {
-				progress = progress.Replace ("[valueX]", ChallengeDispatcher.instance.levelSpawner.zonesNames[Mathf.Clamp (valueTempX, 0, ChallengeDispatcher.instance.levelSpawner.zonesNames.Count - 1)]);
+				text = text.Replace ("[valueX]", ChallengeDispatcher.instance.levelSpawner.zonesNames[Mathf.Clamp (valueTempX, 0, ChallengeDispatcher.instance.levelSpawner.zonesNames.Count - 1)]);
 			} else {
-				progress = progress.Replace ("[valueX]", valueTempX.ToString ());
+				text = text.Replace ("[valueX]", valueTempX.ToString ());
 			}
-			progress = progress.Replace ("[valueY]", valueTempY.ToString ());
+			text = text.Replace ("[valueY]", valueTempY.ToString ());
 			// This dereferences zoneCondition without the null check used above, so JSON entries
 			// need the list present.
 			if (challenge.zoneCondition.Count > 0)
-				progress = progress.Replace ("[zoneName]", ChallengeDispatcher.instance.levelSpawner.zonesNames[zoneCondi]);
+				text = text.Replace ("[zoneName]", ChallengeDispatcher.instance.levelSpawner.zonesNames[zoneCondi]);
 			if (challenge.valueRuns.Count > 1) {
-				progress = progress.Replace ("[valueRuns]", challenge.valueRuns[challenge.id].ToString ());
+				text = text.Replace ("[valueRuns]", challenge.valueRuns[challenge.id].ToString ());
 			}
 		}
-		return progress;
+		return text;
 	}
 
 	// processes the dynamic values

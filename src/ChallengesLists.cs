@@ -70,9 +70,9 @@ public class ChallengesLists {
 
 		if (!bAllDone) {
 			if (!bFixedDone) {
-				challenge = calculateValues (fixedChallenges [chID]) as Challenge;
+				challenge = calculateValues (fixedChallenges [chID]);
 			} else {
-				challenge = calculateValues (repeatingChallenges [chID]) as EndlessChallenge;
+				challenge = calculateValues (repeatingChallenges [chID]);
 			}
 		} else {
 			challenge = null;
@@ -226,8 +226,7 @@ public class ChallengesLists {
 			challenge.valueXcalculated = valueTempX;
 
 			if (challenge.valueY.Count > 0) {
-					float valueTempY = challenge.valueY[challenge.id];
-					valueTempY = challenge.valueY [challenge.id] + valueTempX;
+					float valueTempY = challenge.valueY [challenge.id] + valueTempX;
 
 					// Y is an offset on top of X and always ends at least one above it. The
 					// rounding overload below never floors beneath X + 1.
@@ -239,8 +238,7 @@ public class ChallengesLists {
 
 			challenge.zoneConditionCalculated = -1;
 			if (challenge.zoneCondition != null && challenge.zoneCondition.Count > 0) {
-					int zoneCondi =  Mathf.Clamp (StatisticsData.topZonePassed + challenge.zoneCondition[Mathf.Clamp(challenge.id, 0, challenge.zoneCondition.Count - 1)], 0, 5);
-					challenge.zoneConditionCalculated = zoneCondi;
+					challenge.zoneConditionCalculated = Mathf.Clamp (StatisticsData.topZonePassed + challenge.zoneCondition[Mathf.Clamp(challenge.id, 0, challenge.zoneCondition.Count - 1)], 0, 5);
 			}
 
 			bCalc = false;

@@ -109,14 +109,14 @@ public class ChallengeProgressBar : MonoBehaviour {
 
         }
         
-        StartCoroutine(start(0.5f, lastValue, newValue, delay));
+        StartCoroutine(animateProgress(0.5f, lastValue, newValue, delay));
 
         // Saved as the starting point for the next time the bar is shown.
         ES2.Save(newValue, "lastChallengeValue");
 
     }
 
-    System.Collections.IEnumerator start(float time, float last, float newVal, float delay)
+    System.Collections.IEnumerator animateProgress(float time, float last, float newVal, float delay)
     {
         challengeProgress.value = last;
 

@@ -13,8 +13,7 @@ public class ChallengesManager {
 
 		// Reads challenges.json from Resources. A missing file throws here.
 		TextAsset rawFile = Resources.Load("challenges") as TextAsset;
-		string jsonOutPut = rawFile.text;
-		chLists = JsonUtility.FromJson <ChallengesRoot> (jsonOutPut);
+		chLists = JsonUtility.FromJson <ChallengesRoot> (rawFile.text);
 
 		// Must run before loadProgress and any value calculation, because older JSON entries can
 		// have empty valueRuns/minValueX lists that are indexed by tier id.
@@ -64,7 +63,7 @@ public class ChallengesManager {
 		ChallengeDispatcher.runs = 0;
 		ChallengeDispatcher.otherRuns = 0;
 
-		object tempChallenge = null;
+		object nextChallenge = null;
 
 		ChallengeCompleted.challengesDesc = ChallengeDispatcher.instance.challengeText;
 		// The captured texts describe the finished challenge, so they must be read before chLists
@@ -78,14 +77,14 @@ public class ChallengesManager {
 		}
 		// The result can be false when all challenges are done; see
 		// ChallengesLists.reportProgress.
-		tempChallenge = chLists.challenges.reportProgress ();
+		nextChallenge = chLists.challenges.reportProgress ();
 		GameCenterController.instance.reportChallenges (challengeIterator);
 		GameCenterController.instance.reportProgress ();
 		GameAnalyticsManager.instance.reportProgress ("Challenges:Completed:" + challengeIterator.ToString ("000"));
 		challengeIterator++;
 		ES2.Save (challengeIterator, "challengeIterator");
 
-		return tempChallenge;
+		return nextChallenge;
 	}
 
 	static void updateMissingChallengeEntries(){

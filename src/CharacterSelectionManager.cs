@@ -190,13 +190,13 @@ public class CharacterSelectionManager : MonoBehaviour
 
 
         // charList must not be empty here, or the index into the last element fails.
-        int tempGroup = charList.Count;
+        int charCount = charList.Count;
         // Content length in tile units: one unit per ship gap plus each separator scaled by its
         // height ratio. Example: 10 ships over 3 groups, separator 40 and tile 200 give 9 + 2 *
         // 0.2 = 9.4.
-        contentHeight = tempGroup - 1 + charList[tempGroup - 1].groupID * (separatorHeight / tileHeight);
+        contentHeight = charCount - 1 + charList[charCount - 1].groupID * (separatorHeight / tileHeight);
 
-        for (int i = 0; i < tempGroup; i++)
+        for (int i = 0; i < charCount; i++)
         {
             spawnCharacter(i);
         }
@@ -204,7 +204,7 @@ public class CharacterSelectionManager : MonoBehaviour
         int group = CharactersHolder.groupID;
         int characterIndex = CharactersHolder.characterID;
 
-        for (int i = 0; i < tempGroup; i++)
+        for (int i = 0; i < charCount; i++)
         {
             if (charList[i].groupID == group && charList[i].positionInGroup == characterIndex)
             {
@@ -765,8 +765,7 @@ public class CharacterSelectionManager : MonoBehaviour
 
         // Random.value includes 1. Rounding gives the first and last entries half the weight of
         // the others.
-        int character = Mathf.RoundToInt(UnityEngine.Random.value * (buyableCharacters.Count-1));
-        return buyableCharacters[character];
+        return buyableCharacters[Mathf.RoundToInt(UnityEngine.Random.value * (buyableCharacters.Count-1))];
     }
 
     public bool unlockShip(int index)

@@ -192,10 +192,10 @@ public class CharactersHolder : MonoBehaviour
                     if (j * characterRewardRankFactor <= playerRank)
                     {
                         GameObject go = cg.charactersList[j - 1];
-                        CharacterData o = go.GetComponent<CharacterData>();
-                        if (!o.bUnlocked)
+                        CharacterData characterData = go.GetComponent<CharacterData>();
+                        if (!characterData.bUnlocked)
                             hasChanged = true;
-                        o.unlock();
+                        characterData.unlock();
                     }
                 }
             }
@@ -247,9 +247,9 @@ public class CharactersHolder : MonoBehaviour
             }
         }
         bool lockedFlag = false;
-        foreach (GameObject charcater in group.charactersList)
+        foreach (GameObject character in group.charactersList)
         {
-            if (!charcater.GetComponent<CharacterData>().bUnlocked)
+            if (!character.GetComponent<CharacterData>().bUnlocked)
             {
                 lockedFlag = true;
                 break;

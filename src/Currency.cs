@@ -191,7 +191,7 @@ public class Currency : MonoBehaviour
         }
     }
 
-    void handleMirrorCurrency(bool b)
+    void handleMirrorCurrency(bool active)
     {
         if (transform.parent.childCount > 0)
         {
@@ -205,7 +205,7 @@ public class Currency : MonoBehaviour
                     Transform mirrorMesh = mirrorTransform.Find("Mesh");
                     if (mirrorMesh)
                     {
-                        mirrorMesh.gameObject.SetActive(b);
+                        mirrorMesh.gameObject.SetActive(active);
                     }
                 }
             }

@@ -71,10 +71,10 @@ public class FreeGiftSystem : MonoBehaviour
 
     public static int getReward()
     {
-        int val = 0;
+        int reward = 0;
         if (freeGiftID >= 0 && freeGiftID < timerDefinitions.GetLength(0))
         {
-            val = timerDefinitions[freeGiftID, 1];
+            reward = timerDefinitions[freeGiftID, 1];
             // Claiming moves on to the next gift and restarts the timer from now; after the last
             // gift the ID is saved as -1.
             freeGiftID++;
@@ -92,23 +92,23 @@ public class FreeGiftSystem : MonoBehaviour
                 ES2.Save(-1, "FreeGiftID");
             }
         }
-        return val;
+        return reward;
     }
 
     public static string getCounterString()
     {
-        string add;
+        string counter;
         if (freeGiftID != -1)
         {
             // Substring(4, 5) expects the TimeSpan string in its usual hh:mm:ss form. It measures
             // time since the target, so before the target the span is negative and the offset
             // lands on different characters.
-            add = (System.DateTime.Now - timer).ToString().Substring(4, 5);
+            counter = (System.DateTime.Now - timer).ToString().Substring(4, 5);
         }
         else
         {
-            add = "00:00";
+            counter = "00:00";
         }
-        return add;
+        return counter;
     }
 }

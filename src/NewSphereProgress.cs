@@ -20,8 +20,8 @@ public class NewSphereProgress : NewsBarBehaviour
 	        {
 	            foreach (var _char in group.charactersList)
 	            {
-	                var tempData = _char.GetComponent<CharacterData>();
-	                if (!tempData.bUnlocked && !tempData.followToUnlock && !tempData.likeToUnlock)
+	                var characterData = _char.GetComponent<CharacterData>();
+	                if (!characterData.bUnlocked && !characterData.followToUnlock && !characterData.likeToUnlock)
 	                {
 	                    requirmentMet = true;
 	                }

@@ -28,8 +28,8 @@ public class WinASphereBar : NewsBarBehaviour
             {
                 foreach (var _char in group.charactersList)
                 {
-                    var tempData = _char.GetComponent<CharacterData>();
-                    if (!tempData.bUnlocked && !tempData.followToUnlock && !tempData.likeToUnlock)
+                    var characterData = _char.GetComponent<CharacterData>();
+                    if (!characterData.bUnlocked && !characterData.followToUnlock && !characterData.likeToUnlock)
                     {
                         requirmentMet = true;
                     }

@@ -66,18 +66,18 @@ public class OpenGift : NewsBarBehaviour
 
 		// The attractor is cloned under the root, keeping its world pose, so it can outlive the
 		// bar when the bar is hidden.
-		GameObject _gameObject = UnityEngine.Object.Instantiate (particle.gameObject, particle.transform.root, true);
+		GameObject attractorCopy = UnityEngine.Object.Instantiate (particle.gameObject, particle.transform.root, true);
 
 		particlesPosition = particle.transform;
-		particles = _gameObject.GetComponent<ParticleAttractor> ();
+		particles = attractorCopy.GetComponent<ParticleAttractor> ();
 
 		}
 		if (rewardText == null) {
 			GameObject _go = (GameObject) go; 
 			for (int i = 0; i < _go.transform.childCount; ++i) {
-				var t = _go.transform.GetChild (i);
-				if (t.name.Equals ("Reward")) {
-					rewardText = t.transform.GetChild (0).GetComponent<Text> ();
+				var child = _go.transform.GetChild (i);
+				if (child.name.Equals ("Reward")) {
+					rewardText = child.transform.GetChild (0).GetComponent<Text> ();
 					break;
 				}
 			}

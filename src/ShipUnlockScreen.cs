@@ -188,20 +188,20 @@ public class ShipUnlockScreen : MonoBehaviour
 
         for (int j = 0; j < ship.transform.childCount; j++)
         {
-            Renderer[] temp = ship.transform.GetChild(j).GetComponentsInChildren<Renderer>();
-            for (int k = 0; k < temp.Length; k++)
+            Renderer[] childRenderers = ship.transform.GetChild(j).GetComponentsInChildren<Renderer>();
+            for (int k = 0; k < childRenderers.Length; k++)
             {
-                for (int i = 0; i < temp[k].materials.Length; i++)
+                for (int i = 0; i < childRenderers[k].materials.Length; i++)
                 {
                     // Reading .materials gives the renderer its own material copies, so recoloring
                     // does not touch the shared assets.
-                    string matName = temp[k].materials[i].name;
+                    string matName = childRenderers[k].materials[i].name;
                     if (matName.Contains("playerColor1")
                     || matName.Contains("playerEpic")
                     || matName.Contains("playerBase")
                     || matName.Contains("playerColor2"))
                     {
-                        matsToColor.Add(temp[k].materials[i]);
+                        matsToColor.Add(childRenderers[k].materials[i]);
                     }
                 }
             }
@@ -223,18 +223,18 @@ public class ShipUnlockScreen : MonoBehaviour
         }
         //For faster extraction;
         float hue = new HSBColor(CharactersHolder.staticCharGroups[CharactersHolder.groupID].textColor).h;
-        HSBColor getMatHSV;
+        HSBColor hueColor;
         foreach (Material mat in matsToColor)
         {
-            getMatHSV = new HSBColor(mat.GetColor("_Color"));
-            getMatHSV.h = hue;
-            mat.SetColor("_Color", getMatHSV.ToColor());
+            hueColor = new HSBColor(mat.GetColor("_Color"));
+            hueColor.h = hue;
+            mat.SetColor("_Color", hueColor.ToColor());
             // _UnlitColor is only tinted where the shader has that property.
             if (mat.HasProperty("_UnlitColor"))
             {
-                getMatHSV = new HSBColor(mat.GetColor("_UnlitColor"));
-                getMatHSV.h = hue;
-                mat.SetColor("_UnlitColor", getMatHSV.ToColor());
+                hueColor = new HSBColor(mat.GetColor("_UnlitColor"));
+                hueColor.h = hue;
+                mat.SetColor("_UnlitColor", hueColor.ToColor());
             }
         }
     }

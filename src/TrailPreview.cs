@@ -101,13 +101,13 @@ public class TrailPreview : MonoBehaviour
             trailSlots[i].refresh();
             trailSlots[i].changeWidth(1f);
 
-            Renderer[] tempList = trailSlots[i].position.GetComponentsInChildren<Renderer>();
+            Renderer[] renderers = trailSlots[i].position.GetComponentsInChildren<Renderer>();
 
-            foreach (var item in tempList)
+            foreach (var renderer in renderers)
             {
                 // Sorting order 10 draws the trail renderers above sprites of lower order on the
                 // same layer.
-                item.sortingOrder = 10;
+                renderer.sortingOrder = 10;
             }
 
         }
@@ -117,20 +117,20 @@ public class TrailPreview : MonoBehaviour
         Color prefabExhaustColor = trail.trailPrefab.GetComponent<ExhaustColor>().exhaustColor;
         Renderer[] bodyChildrenComponents = shipSlot.GetComponentsInChildren<Renderer>();
 
-        for (int layerIndex = 0; layerIndex < bodyChildrenComponents.Length; layerIndex++)
+        for (int rendererIndex = 0; rendererIndex < bodyChildrenComponents.Length; rendererIndex++)
         {
             // Reading Renderer.materials gives per-renderer material instances, so these edits
             // never touch the shared assets.
-            for (int matIndex = 0; matIndex < bodyChildrenComponents[layerIndex].materials.Length; matIndex++)
+            for (int matIndex = 0; matIndex < bodyChildrenComponents[rendererIndex].materials.Length; matIndex++)
             {
-                if (bodyChildrenComponents[layerIndex].materials[matIndex].name.Contains("playerExhaust"))
+                if (bodyChildrenComponents[rendererIndex].materials[matIndex].name.Contains("playerExhaust"))
                 {
-                    bodyChildrenComponents[layerIndex].materials[matIndex].color = prefabExhaustColor;
+                    bodyChildrenComponents[rendererIndex].materials[matIndex].color = prefabExhaustColor;
                 }
 
                 // Every ship material, exhaust or not, gets render queue 4100, which puts it after
                 // the overlay queue of 4000.
-                bodyChildrenComponents[layerIndex].materials[matIndex].renderQueue = 4100;
+                bodyChildrenComponents[rendererIndex].materials[matIndex].renderQueue = 4100;
             }
         }
     }
@@ -273,21 +273,21 @@ public class TrailPreview : MonoBehaviour
         }
 
         float currHue = new HSBColor(LevelColors.instance.getCurrentColor()).h;
-        HSBColor pomocna;
+        HSBColor hueColor;
 
         foreach (var mat in materials)
         {
             // Only the hue is replaced. For example, a dark red base stays dark but takes the
             // level's hue.
-            pomocna = new HSBColor(mat.GetColor("_Color"));
-            pomocna.h = currHue;
-            mat.SetColor("_Color", pomocna.ToColor());
+            hueColor = new HSBColor(mat.GetColor("_Color"));
+            hueColor.h = currHue;
+            mat.SetColor("_Color", hueColor.ToColor());
             // Only some shaders expose _UnlitColor, so it is tinted only where it exists.
             if (mat.HasProperty("_UnlitColor"))
             {
-                pomocna = new HSBColor(mat.GetColor("_UnlitColor"));
-                pomocna.h = currHue;
-                mat.SetColor("_UnlitColor", pomocna.ToColor());
+                hueColor = new HSBColor(mat.GetColor("_UnlitColor"));
+                hueColor.h = currHue;
+                mat.SetColor("_UnlitColor", hueColor.ToColor());
             }
         }
     }

@@ -80,22 +80,22 @@ public class TrailMaterialSpawner : MonoBehaviour {
         index = Mathf.Clamp(index, 0, trailItems.Count - 1);
 
         for(int i = index, l = index + roadItemsAmount; i < l; i += 1) {
-            GameObject temp = Instantiate(UITemplate);
-            temp.transform.SetParent(transform);
-            temp.transform.localPosition = Vector3.zero;
+            GameObject elementObject = Instantiate(UITemplate);
+            elementObject.transform.SetParent(transform);
+            elementObject.transform.localPosition = Vector3.zero;
 
-            TrailMaterialElement trailMaterial = temp.GetComponent<TrailMaterialElement>();
+            TrailMaterialElement trailMaterial = elementObject.GetComponent<TrailMaterialElement>();
             trailMaterial.id = trailItems[i].id;
             trailMaterial.item = trailItems[i].item;
             trailMaterial.rankID = trailItems[i].rankPosition;
 
-            RectTransform rect = temp.GetComponent<RectTransform>();
+            RectTransform rect = elementObject.GetComponent<RectTransform>();
             rect.localScale = Vector3.one;
             rect.anchoredPosition = Vector2.up * (i + 1) * space;
 
             // Higher ids become earlier siblings, so child 0 holds the highest id and the last
             // child the lowest; refresh relies on this order.
-            temp.transform.SetAsFirstSibling();
+            elementObject.transform.SetAsFirstSibling();
 
             trailMaterial.init();
 
@@ -118,11 +118,11 @@ public class TrailMaterialSpawner : MonoBehaviour {
     }
 
     public void refresh() {
-        RectTransform temp = transform.GetChild(transform.childCount - 1).GetComponent<RectTransform>();
+        RectTransform lowestRect = transform.GetChild(transform.childCount - 1).GetComponent<RectTransform>();
         // While move.y is not decreasing, the lowest element, once below the bottom, is reused for
         // the id six places higher.
         if(move.y - lastMove.y >= 0) {
-            if(temp.anchoredPosition.y + content.offsetMin.y - temp.rect.height * 1 < 0) {
+            if(lowestRect.anchoredPosition.y + content.offsetMin.y - lowestRect.rect.height * 1 < 0) {
                 TrailMaterialElement material = transform.GetChild(transform.childCount - 1).GetComponent<TrailMaterialElement>();
                 int index = material.id + roadItemsAmount;
                 if(index >= trailSys.trailsGroup.trails.Count) return;
@@ -134,17 +134,17 @@ public class TrailMaterialSpawner : MonoBehaviour {
 
                 material.GetComponent<RectTransform>().anchoredPosition = Vector2.up * ((index + 1f) * space);
                 material.transform.SetAsFirstSibling();
-                if(temp.anchoredPosition.y + content.offsetMin.y - temp.rect.height * 1 < 0)
+                if(lowestRect.anchoredPosition.y + content.offsetMin.y - lowestRect.rect.height * 1 < 0)
                     refresh();
                 return;
             }
         }
 
-        RectTransform temp2 = transform.GetChild(0).GetComponent<RectTransform>();
+        RectTransform highestRect = transform.GetChild(0).GetComponent<RectTransform>();
         // Mirror case: the highest element, once above the visible top, is reused for the id six
         // places lower.
         if(move.y - lastMove.y <= 0) {
-            if(temp2.anchoredPosition.y > content.rect.height - content.offsetMax.y) {
+            if(highestRect.anchoredPosition.y > content.rect.height - content.offsetMax.y) {
 
                 TrailMaterialElement material = transform.GetChild(0).GetComponent<TrailMaterialElement>();
                 int index = material.id - roadItemsAmount;
@@ -158,7 +158,7 @@ public class TrailMaterialSpawner : MonoBehaviour {
 
                 material.GetComponent<RectTransform>().anchoredPosition = Vector2.up * ((index + 1f) * space);
                 material.transform.SetAsLastSibling();
-                if(temp2.anchoredPosition.y > content.rect.height - content.offsetMax.y)
+                if(highestRect.anchoredPosition.y > content.rect.height - content.offsetMax.y)
                     refresh();
             }
 
@@ -172,10 +172,10 @@ public class TrailMaterialSpawner : MonoBehaviour {
         }
 
         // Listeners are detached while isOn is synced so this does not fire them, then restored.
-        var temp = toggle.onValueChanged;
+        var listeners = toggle.onValueChanged;
         toggle.onValueChanged = new Toggle.ToggleEvent();
         toggle.isOn = trailSys.randomEnabled;
-        toggle.onValueChanged = temp;
+        toggle.onValueChanged = listeners;
 
         if(!trailSys.randomEnabled) {
             if(trailSys.currentTrail != null)
@@ -252,12 +252,12 @@ public class TrailMaterialSpawner : MonoBehaviour {
         move = _move;
     }
 
-    public void setMaterial(Trail n, int id) {
-        if(trailSys.currentTrail == n && TrailMaterialElement.selectedID == id)
+    public void setMaterial(Trail trail, int id) {
+        if(trailSys.currentTrail == trail && TrailMaterialElement.selectedID == id)
             return;
 
-        trailSys.currentTrail = n;
-        trailSys.setTrail(n, id);
+        trailSys.currentTrail = trail;
+        trailSys.setTrail(trail, id);
         TrailMaterialElement.selectedID = id;
         ES2.Save(id, "CurrentTrail");
 
@@ -310,7 +310,6 @@ public class TrailMaterialSpawner : MonoBehaviour {
     }
 
     public trailItem GetTrailItemForTrail(Trail t) {
-        trailItem trail = trailItems.FirstOrDefault(x => x.item.id == t.id);
-        return trail;
+        return trailItems.FirstOrDefault(x => x.item.id == t.id);
     }
 }

@@ -97,7 +97,7 @@ public class TrailSystem : MonoBehaviour
     /// </summary>
     private void initialRanksCheck()
     {
-        var rankPosition = StatisticsData.rank;
+        var playerRank = StatisticsData.rank;
         var count = trailsGroup.trails.Count;
         for (int i = 0; i < count; i++)
         {
@@ -105,7 +105,7 @@ public class TrailSystem : MonoBehaviour
             {         
                 if(!trailsGroup.trails[i].premium)
                 {
-                    if (TrailMaterialSpawner.instance.GetTrailItemForTrail(trailsGroup.trails[i]).rankPosition <= rankPosition)
+                    if (TrailMaterialSpawner.instance.GetTrailItemForTrail(trailsGroup.trails[i]).rankPosition <= playerRank)
                     {
                         trailsGroup.trails[i].unlock();
                         unlockedByInitialCheck = true;

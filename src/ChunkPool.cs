@@ -7,18 +7,18 @@ using System.Collections.Generic;
 /// </summary>
 public class ChunkPool {
     private List<List<GameObject>> objects;
-    private List<bool[]> chunks;
+    private List<bool[]> slotTaken;
 
     private int maxDuplicates = 1;
 
     public ChunkPool() {
         objects = new List<List<GameObject>>();
-        chunks = new List<bool[]>(LevelSpawner.instance.difficulties.Count);
+        slotTaken = new List<bool[]>(LevelSpawner.instance.difficulties.Count);
 
         for (int i = 0, j = LevelSpawner.instance.difficulties.Count; i < j; i++) {
             // Each difficulty has a fixed 15 slots, matching LevelSpawner.chunksCount; any index
             // of 15 or more goes out of range.
-            chunks.Add(new bool[15]);
+            slotTaken.Add(new bool[15]);
         }
     }
 
@@ -27,15 +27,15 @@ public class ChunkPool {
     /// is busy. This throws if the chosen slot has no instance loaded.
     /// </summary>
     public GameObject get(int difficulty, int chosenOne) {
-        if (!chunks[difficulty][chosenOne]) {
+        if (!slotTaken[difficulty][chosenOne]) {
             setChunkActive(true, difficulty, chosenOne);
             objects[difficulty][chosenOne].GetComponent<ChunkController>().slot = chosenOne;
             return objects[difficulty][chosenOne];
         }
 
         List<int> availableChunks = new List<int>();
-        for (int i = 0; i < chunks[difficulty].Length; i++) {
-            if (!chunks[difficulty][i]) {
+        for (int i = 0; i < slotTaken[difficulty].Length; i++) {
+            if (!slotTaken[difficulty][i]) {
                 availableChunks.Add(i);
             }
         }
@@ -59,19 +59,19 @@ public class ChunkPool {
         objects[difficulty].Add(newChunk);
     }
 
-    private void Shuffle(List<GameObject> a) {
+    private void Shuffle(List<GameObject> list) {
         // Loops through array
-        int n = a.Count;
+        int n = list.Count;
         for (int i = n - 1; i > 0; i--) {
             // Randomize a number between 0 and i (so that the range decreases each time)
             int rnd = Random.Range(0, i + 1);
 
             // Save the value of the current i, otherwise it'll overright when we swap the values
-            GameObject temp = a[i];
+            GameObject temp = list[i];
 
             // Swap the new and old values
-            a[i] = a[rnd];
-            a[rnd] = temp;
+            list[i] = list[rnd];
+            list[rnd] = temp;
         }
     }
 
@@ -87,7 +87,7 @@ public class ChunkPool {
         }
     }
 
-    public void setChunkActive(bool currentlyActive, int zone, int i) {
-        chunks[zone][i] = currentlyActive;
+    public void setChunkActive(bool currentlyActive, int zone, int slot) {
+        slotTaken[zone][slot] = currentlyActive;
     }
 }

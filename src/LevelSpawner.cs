@@ -485,7 +485,7 @@ public class LevelSpawner : MonoBehaviour {
         }
     }
 
-    public void setChunkActive(bool currentlyActive, int zone, int i) {
-        chunkPool.setChunkActive(currentlyActive, zone, i);
+    public void setChunkActive(bool currentlyActive, int zone, int slot) {
+        chunkPool.setChunkActive(currentlyActive, zone, slot);
     }
 }

@@ -37,7 +37,7 @@ public class RunTests
 	{
 		ChunkPool pool = LevelSpawner.instance.chunkPool;
 		var objects = (List<List<GameObject>>)typeof(ChunkPool).GetField("objects", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pool);
-		var taken = (List<bool[]>)typeof(ChunkPool).GetField("chunks", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pool);
+		var taken = (List<bool[]>)typeof(ChunkPool).GetField("slotTaken", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pool);
 		int[] offTrack = new int[objects.Count];
 		for (int d = 0; d < objects.Count; d++)
 		{

@@ -127,14 +127,14 @@ public class LevelSpawner : MonoBehaviour {
     /// Shadows and motion vectors are turned off on the topmost renderer of each branch. Children
     /// under a renderer are not visited.
     /// </summary>
-    private void prepareObject(Transform obj) {
-        for (int i = 0; i < obj.childCount; i++) {
-            Transform child = obj.GetChild(i);
-            Renderer child_r = child.GetComponent<Renderer>();
-            if (child_r) {
-                child_r.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
-                child_r.receiveShadows = false;
-                child_r.motionVectors = false;
+    private void prepareObject(Transform parent) {
+        for (int i = 0; i < parent.childCount; i++) {
+            Transform child = parent.GetChild(i);
+            Renderer childRenderer = child.GetComponent<Renderer>();
+            if (childRenderer) {
+                childRenderer.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
+                childRenderer.receiveShadows = false;
+                childRenderer.motionVectors = false;
             } else {
                 prepareObject(child);
             }
@@ -260,8 +260,8 @@ public class LevelSpawner : MonoBehaviour {
 
             //if no path was found between levels, add a error chunk
             if (newChunk == null) {
-                int x = UnityEngine.Random.Range(1, 16);
-                chunkName = "Chunk_" + (difficulty + 1) + "_" + x.ToString("D2");
+                int chunkNumber = UnityEngine.Random.Range(1, 16);
+                chunkName = "Chunk_" + (difficulty + 1) + "_" + chunkNumber.ToString("D2");
                 newChunk = (GameObject)Resources.Load("LevelChunks/" + chunkName);
                 newChunk = Instantiate(newChunk);
                 newChunk.name = chunkName;
@@ -338,11 +338,11 @@ public class LevelSpawner : MonoBehaviour {
     }
 
     private void generateNextLastSpawned() {
-        int x = UnityEngine.Random.Range(0, chunksCount);
-        if (lastSpawned == x) {
-            x = getRandomExcluding(x, 0, chunksCount);
+        int slot = UnityEngine.Random.Range(0, chunksCount);
+        if (lastSpawned == slot) {
+            slot = getRandomExcluding(slot, 0, chunksCount);
         }
-        lastSpawned = x;
+        lastSpawned = slot;
     }
 
     public void prepareGates() {
@@ -458,9 +458,9 @@ public class LevelSpawner : MonoBehaviour {
             Destroy(toDestroy[i]);
         }
         GameObject newChunk = Instantiate(difficulties[currentZone].reviveChunk, transform);
-        ChunkController chunk2 = newChunk.AddComponent<ChunkController>();
-        chunk2.CalculateBounds();
-        chunk2.mirror = newChunk.transform.GetChild(newChunk.transform.childCount - 1).gameObject.GetComponent<MirrorController>();
+        ChunkController controller = newChunk.AddComponent<ChunkController>();
+        controller.CalculateBounds();
+        controller.mirror = newChunk.transform.GetChild(newChunk.transform.childCount - 1).gameObject.GetComponent<MirrorController>();
         if (previousChunk) {
             if (previousChunk.CompareTag("ReviveChunk")) {
                 Destroy(previousChunk);
@@ -470,16 +470,16 @@ public class LevelSpawner : MonoBehaviour {
         }
         previousChunk = newChunk;
         // The full length of the revive piece is added to the current chunk's z.
-        revivePosition = positionToGo + chunk2.myBounds.extents.z * 2;
+        revivePosition = positionToGo + controller.myBounds.extents.z * 2;
         Vector3 newPosition = new Vector3(0, 0, revivePosition);
         newChunk.transform.position = newPosition;
 
         revivePosition = newPosition.z;
     }
 
-    public void removeChunksWithName(string val) {
+    public void removeChunksWithName(string chunkName) {
         for (int i = 0; i < transform.childCount; i++) {
-            if (transform.GetChild(i).name.Equals(val)) {
+            if (transform.GetChild(i).name.Equals(chunkName)) {
                 Destroy(transform.GetChild(i).gameObject);
             }
         }

@@ -323,8 +323,7 @@ public class LevelSpawner : MonoBehaviour {
             }
         }
 
-        float objectSizeZ = distanceToMove;
-        currentZ -= objectSizeZ; // drag the chunk
+        currentZ -= distanceToMove; // drag the chunk
         // Moving into the next zone only queues a gate; the gate is placed on the next call.
         if (difficultiesCount > difficulty + 1 && currentZ <= difficulties[difficulty + 1].distanceNeeded * -1 - PlayerController.instance.getScoreOffset()) { //there is another difficulty
             if (testingZone != 0) {

@@ -199,11 +199,9 @@ public class LevelSpawner_testing : MonoBehaviour
             controller.isXFlipped = !controller.isXFlipped;
         }
 
-        var varToAdd = length;
-
         // The track grows toward negative Z. For example, chunks 30 and 40 long sit at z 0 and z
         // -30, and the next one goes at -70.
-        currentZ -= varToAdd;
+        currentZ -= length;
 
         chunksGeneratedSoFar++;
     }

@@ -260,8 +260,7 @@ public class PlayerController_testing : MonoBehaviour {
 
             float angle = getAngleForTrail(currentShipRotation.z);
 
-            float width = startingShipTrailWidth - (startingShipTrailWidth * angle);
-            shipTrailRenderer.startWidth = width;
+            shipTrailRenderer.startWidth = startingShipTrailWidth - (startingShipTrailWidth * angle);
             mirrorTrailRenderer.startWidth = startingMirrorTrailWidth - (startingMirrorTrailWidth * angle);
 
             // The mirror gets the ship's rotation with y and z negated, so it stays a reflection.
@@ -315,8 +314,7 @@ public class PlayerController_testing : MonoBehaviour {
 
             float anglePerc = getAngleForTrail(rot.z);
 
-            float width = startingShipTrailWidth - (startingShipTrailWidth * anglePerc);
-            shipTrailRenderer.startWidth = width;
+            shipTrailRenderer.startWidth = startingShipTrailWidth - (startingShipTrailWidth * anglePerc);
             mirrorTrailRenderer.startWidth = startingMirrorTrailWidth - (startingMirrorTrailWidth * anglePerc);
 
             rot.y *= -1;

@@ -119,8 +119,7 @@ public class ScoreIndicatorsManager : MonoBehaviour
     /// </summary>
     static int sortIndicators(scoreIndicator x, scoreIndicator y)
     {
-        int val = x.score.CompareTo(y.score);
-        return val;
+        return x.score.CompareTo(y.score);
     }
 
     public void recolorIndicators()

@@ -95,7 +95,7 @@ public class AudioManager : MonoBehaviour {
 		instance = this;
 		// With N ambients this gives 0..N-1, but the rounding makes the first and last index half
 		// as likely as the others.
-		id = Mathf.RoundToInt(Random.Range (0f, (float)(ambients.Count - 1)));
+		id = Mathf.RoundToInt(Random.Range (0f, ambients.Count - 1));
 
 		if (ES2.Exists ("bIsSoundOn")) {
 			GameManager.bIsSoundOn = ES2.Load<bool> ("bIsSoundOn");
@@ -238,7 +238,7 @@ public class AudioManager : MonoBehaviour {
 
 	public void fadeMenuSoundCont(){
 		if (sfxAudioCont != null) {
-			StartCoroutine((FadeOut(sfxAudioCont, xpFadeTime)));
+			StartCoroutine(FadeOut(sfxAudioCont, xpFadeTime));
 		}
 	}
 
@@ -551,7 +551,7 @@ public class AudioManager : MonoBehaviour {
 	}
 
 	public void fadeRevive(){
-		StartCoroutine ((FadeOut (reviveSound, reviveFadeTime)));
+		StartCoroutine (FadeOut (reviveSound, reviveFadeTime));
 	}
 
 	public void stopRevive(){

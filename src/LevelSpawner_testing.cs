@@ -156,7 +156,7 @@ public class LevelSpawner_testing : MonoBehaviour
         if (chunksGeneratedSoFar == 0)
         {
             nameofChunk = startingChunk.name;
-            go = Instantiate(startingChunk) as GameObject;
+            go = Instantiate(startingChunk);
             go.transform.SetParent(this.transform);
             go.transform.position = new Vector3(0, 100, 0);
             go.name=nameofChunk;
@@ -166,7 +166,7 @@ public class LevelSpawner_testing : MonoBehaviour
         else
         {
             nameofChunk = testingChunk.name;
-            go = Instantiate(testingChunk) as GameObject;
+            go = Instantiate(testingChunk);
             go.transform.SetParent(this.transform);
             go.transform.position = new Vector3(0, 100, 0);
             go.name=nameofChunk;

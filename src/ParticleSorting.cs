@@ -19,6 +19,6 @@ public class ParticleSorting : MonoBehaviour
     void SetSortingLayer()
     {
         // Editor helper that fills particleRenderer from this object.
-        particleRenderer = (GetComponent<ParticleSystem>()).GetComponent<Renderer>();
+        particleRenderer = GetComponent<ParticleSystem>().GetComponent<Renderer>();
     }
 }

@@ -6,32 +6,32 @@ public class MirrorController : MonoBehaviour {
 	/// Walks both hierarchies by child index and stops when the mirror has fewer children. X and Z
 	/// Euler angles are negated, and currency children are not descended into.
 	/// </summary>
-	public void update(Transform p, Transform _parent){		
-		for(int i = p.childCount, j = 0; j < i; ++j){
-			var ptr = p.GetChild(j);
-			var _count = _parent.childCount;
+	public void update(Transform source, Transform mirrored){		
+		for(int i = source.childCount, j = 0; j < i; ++j){
+			var sourceChild = source.GetChild(j);
+			var mirroredCount = mirrored.childCount;
 
-			if (_count <= j) {
+			if (mirroredCount <= j) {
 				break;
 			}
 
-			var _ptr = _parent.GetChild (j);
+			var mirroredChild = mirrored.GetChild (j);
 
-			_ptr.transform.localPosition = ptr.localPosition;
+			mirroredChild.transform.localPosition = sourceChild.localPosition;
 
-			var _ptrRot = ptr.rotation.eulerAngles;
+			var mirroredRotation = sourceChild.rotation.eulerAngles;
 
-			_ptrRot.x *= -1;
+			mirroredRotation.x *= -1;
 
-			_ptrRot.z *= -1;
+			mirroredRotation.z *= -1;
 
-			_ptr.transform.rotation = Quaternion.Euler(_ptrRot);
+			mirroredChild.transform.rotation = Quaternion.Euler(mirroredRotation);
 
-			if (ptr.CompareTag("Currency")) {
+			if (sourceChild.CompareTag("Currency")) {
 				continue;		
 			}
 
-			update (ptr, _ptr);		
+			update (sourceChild, mirroredChild);		
 
 		}
 

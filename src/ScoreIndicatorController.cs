@@ -27,11 +27,11 @@ public class ScoreIndicatorController : MonoBehaviour
 
         for (int i = 0, j = children.Count; i < j; i++)
         {
-            GameObject temp = Instantiate(children[i], this.transform);
+            GameObject copy = Instantiate(children[i], this.transform);
             // Each copy is mirrored on Y and drawn at sorting order -1, so it renders behind the
             // original.
-            temp.transform.localPosition = new Vector3(temp.transform.localPosition.x, temp.transform.localPosition.y * -1, temp.transform.localPosition.z);
-            Renderer[] rends = temp.GetComponentsInChildren<Renderer>();
+            copy.transform.localPosition = new Vector3(copy.transform.localPosition.x, copy.transform.localPosition.y * -1, copy.transform.localPosition.z);
+            Renderer[] rends = copy.GetComponentsInChildren<Renderer>();
             for (int k = 0; k < rends.Length; k++)
             {
                 rends[k].sortingOrder = -1;
@@ -41,13 +41,13 @@ public class ScoreIndicatorController : MonoBehaviour
         List<Material> materials = new List<Material>();
         // This runs after the cloning so the mirrored copies are tinted as well.
         findMaterialsWithName("ScoreIndicatorParticle", gameObject, ref materials);
-        int f, g = materials.Count;
-        for (f = 0; f < g; f++)
+        int m, materialCount = materials.Count;
+        for (m = 0; m < materialCount; m++)
         {
             Color color = LevelColors.instance.getCurrentColor();
             // Only the hue comes from the level color; each material keeps its own alpha.
-            color.a = materials[f].GetColor("_TintColor").a;
-            materials[f].SetColor("_TintColor", color);
+            color.a = materials[m].GetColor("_TintColor").a;
+            materials[m].SetColor("_TintColor", color);
         }
     }
 
@@ -95,17 +95,17 @@ public class ScoreIndicatorController : MonoBehaviour
         {
             for (int i = 0; i < matsCount; i++)
             {
-                Color temp = Color.Lerp(startColor, targetColor, t / duration);
-                temp.a = mats[i].GetColor("_TintColor").a;
-                mats[i].SetColor("_TintColor", temp);
+                Color color = Color.Lerp(startColor, targetColor, t / duration);
+                color.a = mats[i].GetColor("_TintColor").a;
+                mats[i].SetColor("_TintColor", color);
             }
             yield return null;
         }
         for (int i = 0; i < matsCount; i++)
         {
-            Color temp = targetColor;
-            temp.a = mats[i].GetColor("_TintColor").a;
-            mats[i].SetColor("_TintColor", temp);
+            Color color = targetColor;
+            color.a = mats[i].GetColor("_TintColor").a;
+            mats[i].SetColor("_TintColor", color);
         }
     }
 
@@ -115,14 +115,14 @@ public class ScoreIndicatorController : MonoBehaviour
     /// </summary>
     private void findMaterialsWithName(string nameOfMaterial, GameObject target, ref List<Material> result)
     {
-        Renderer newMesh = target.GetComponent<Renderer>();
-        if (newMesh != null)
+        Renderer targetRenderer = target.GetComponent<Renderer>();
+        if (targetRenderer != null)
         {
-            for (int i = 0; i < newMesh.materials.Length; i++)
+            for (int i = 0; i < targetRenderer.materials.Length; i++)
             {
-                if (newMesh.materials[i].name.Contains(nameOfMaterial))
+                if (targetRenderer.materials[i].name.Contains(nameOfMaterial))
                 {
-                    result.Add(newMesh.materials[i]);
+                    result.Add(targetRenderer.materials[i]);
                 }
             }
         }

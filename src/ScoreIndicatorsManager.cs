@@ -14,10 +14,10 @@ public class ScoreIndicatorsManager : MonoBehaviour
         public string name;
         public int score;
 
-        public scoreIndicator(string _n, int _s)
+        public scoreIndicator(string _name, int _score)
         {
-            name = _n;
-            score = _s;
+            name = _name;
+            score = _score;
         }
     }
 
@@ -72,13 +72,13 @@ public class ScoreIndicatorsManager : MonoBehaviour
         int i, j = scores.Count;
         for (i = 0; i < j; i++)
         {
-            GameObject temp = Instantiate(prefab, transform);
+            GameObject marker = Instantiate(prefab, transform);
             // Distance behind along local -Z. Example: topTenScores[0] = 100 stores 101; with
             // offsetToScore 1 that is 102 × scoreInterval.
-            temp.transform.localPosition = Vector3.back * (scores[i].score + offsetToScore) * PlayerController.instance.scoreInterval;
-            temp.transform.localEulerAngles = Vector3.zero;
-            temp.GetComponent<ScoreIndicatorController>().indicatorText = scores[i].name;
-            temp.GetComponent<ScoreIndicatorController>().targetText = scoreIndicatorText;
+            marker.transform.localPosition = Vector3.back * (scores[i].score + offsetToScore) * PlayerController.instance.scoreInterval;
+            marker.transform.localEulerAngles = Vector3.zero;
+            marker.GetComponent<ScoreIndicatorController>().indicatorText = scores[i].name;
+            marker.GetComponent<ScoreIndicatorController>().targetText = scoreIndicatorText;
         }
     }
 

@@ -25,9 +25,9 @@ public class ParticleController : MonoBehaviour {
     return allowParticleStart;
   }
 
-  public void addParticles(ParticleAttractor p)
+  public void addParticles(ParticleAttractor attractor)
   {
-    activeParticles.Add(p);
+    activeParticles.Add(attractor);
 
   }
 

@@ -4,8 +4,8 @@ public class ParticleLayerFixer : MonoBehaviour {
 
 	void OnEnable()
 	{
-		var p = GetComponent<ParticleSystem>();
+		var particles = GetComponent<ParticleSystem>();
 		// Requires a ParticleSystem and Renderer here; -1 draws behind default-order renderers.
-		p.GetComponent<Renderer>().sortingOrder = -1;
+		particles.GetComponent<Renderer>().sortingOrder = -1;
 	}
 }

@@ -50,14 +50,14 @@ public class ReviveController : MonoBehaviour {
 
     public ReviveType initReviveScreen()
     {
-        ReviveType showRevive = checkForConditions();
-        if (showRevive == ReviveType.none)
+        ReviveType offeredType = checkForConditions();
+        if (offeredType == ReviveType.none)
             return ReviveType.none;
         else
         {
             AudioManager.instance.playReviveSound();
 
-            return showRevive;
+            return offeredType;
         }
     }
 
@@ -140,10 +140,10 @@ public class ReviveController : MonoBehaviour {
     /// A state above 1 means a revive was accepted: it marks the revive used, starts the countdown
     /// and, for video revives, resets the interstitial counter.
     /// </summary>
-    public void changeState(int n )
+    public void changeState(int state )
     {
-        screenState = n;
-        if (n > 1)
+        screenState = state;
+        if (state > 1)
         {
             bAlreadyUsed = true;
 

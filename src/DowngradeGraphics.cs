@@ -174,11 +174,11 @@ public class DowngradeGraphics : MonoBehaviour
         }
     }
 
-    public void setGraphicProfile(GraphicSettings g, bool save) {
+    public void setGraphicProfile(GraphicSettings profile, bool save) {
         // Scales from the resolution stored at Start: a 0.5 multiplier on 1080 gives 540.
-        Screen.SetResolution((int)(GameManager.resolution.x * g.resolutionMultiplier.x), (int)(GameManager.resolution.y * g.resolutionMultiplier.y), true);
-        Application.targetFrameRate = g.targetFrameRate;
-        Camera.main.farClipPlane = g.renderDistance;
+        Screen.SetResolution((int)(GameManager.resolution.x * profile.resolutionMultiplier.x), (int)(GameManager.resolution.y * profile.resolutionMultiplier.y), true);
+        Application.targetFrameRate = profile.targetFrameRate;
+        Camera.main.farClipPlane = profile.renderDistance;
         // The screenshot texture depends on the screen size, so it is rebuilt after a resolution
         // change.
         Camera.main.GetComponent<ScreenshotSaver>().resetTexture();

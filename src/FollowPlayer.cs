@@ -63,25 +63,25 @@ public class FollowPlayer : MonoBehaviour {
 	void Update () {
 		if (reviving) return;
 
-		Vector3 vec = camAnim.currentPosition;
+		Vector3 newPosition = camAnim.currentPosition;
 
 		// In revive stage two z follows the player plus a shrinking extra offset and x does not
 		// move.
 		if (revivingPart2) {
-			vec.z = player.position.z + offset - reviveOffset;
-			movedPosition = vec;
-			transform.localPosition = vec;
+			newPosition.z = player.position.z + offset - reviveOffset;
+			movedPosition = newPosition;
+			transform.localPosition = newPosition;
 			return;
 		}
 
 		// When play stops, smoothing stays blocked and the first frame of play snaps x until
 		// Revive clears the flag.
 		if (GameManager.instance.active && !PlayerController.instance.movingInAfterRevive) {
-			vec.z = player.position.z + offset;
+			newPosition.z = player.position.z + offset;
 
 			if (isSmoothingBlocked) {
-				movedPosition = vec;
-				transform.localPosition = vec;
+				movedPosition = newPosition;
+				transform.localPosition = newPosition;
 				return;
 			}
 
@@ -96,11 +96,11 @@ public class FollowPlayer : MonoBehaviour {
 
 			// A value exactly on a limit is dropped and x keeps its old value for that frame.
 			if (lerpx < minX && lerpx > maxX) {
-				vec.x = lerpx;
+				newPosition.x = lerpx;
 			}
 
-			movedPosition = vec;
-			transform.localPosition = vec;
+			movedPosition = newPosition;
+			transform.localPosition = newPosition;
 		} else isSmoothingBlocked = true;
 	}
 

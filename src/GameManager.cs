@@ -364,18 +364,18 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// True when i is in the schedule start, then gaps growing by the interval. With 15 and 15: 15,
+    /// True when runs is in the schedule start, then gaps growing by the interval. With 15 and 15: 15,
     /// 45, 90, 150, and so on. Gives up after 999 terms.
     /// </summary>
-    public bool IsPremiumIntervalCount(int i)
+    public bool IsPremiumIntervalCount(int runs)
     {
-        int c = goPremiumScreenStartCount, ic = goPremiumScreenIntervalCount, sc = ic + c;
+        int scheduled = goPremiumScreenStartCount, interval = goPremiumScreenIntervalCount, gap = interval + scheduled;
         for (int k = 0; k < 999; k++)
         {
-            if (i == c) return true;
-            else if (i < c) return false;
-            c = c + sc;
-            sc = sc + ic;
+            if (runs == scheduled) return true;
+            else if (runs < scheduled) return false;
+            scheduled = scheduled + gap;
+            gap = gap + interval;
         }
         return false;
     }

@@ -69,37 +69,37 @@ public class CurvedWorldAnimator : MonoBehaviour
             curveController = GetComponent<CurvedWorld_Controller>();
         }
         // Axes turned off are set to zero here and are not kept at their old value.
-        Vector3 tempBend = Vector3.zero;
-        Vector3 tempBias = Vector3.zero;
+        Vector3 bend = Vector3.zero;
+        Vector3 bias = Vector3.zero;
 
         if (xAxisAnimate)
         {
 
-            tempBend.x = Random.Range(xBendSizeMin, xBendSizeMax);
+            bend.x = Random.Range(xBendSizeMin, xBendSizeMax);
         }
         if (yAxisAnimate)
         {
-            tempBend.y = Random.Range(yBendSizeMin, yBendSizeMax);
+            bend.y = Random.Range(yBendSizeMin, yBendSizeMax);
         }
         if (zAxisAnimate)
         {
-            tempBend.z = Random.Range(zBendSizeMin, zBendSizeMax);
+            bend.z = Random.Range(zBendSizeMin, zBendSizeMax);
         }
 
         if (xAxisAnimate)
         {
-            tempBias.x = Random.Range(xBiasSizeMin, xBiasSizeMax);
+            bias.x = Random.Range(xBiasSizeMin, xBiasSizeMax);
         }
         if (yAxisAnimate)
         {
-            tempBias.y = Random.Range(yBiasSizeMin, yBiasSizeMax);
+            bias.y = Random.Range(yBiasSizeMin, yBiasSizeMax);
         }
         if (zAxisAnimate)
         {
-            tempBias.z = Random.Range(zBiasSizeMin, zBiasSizeMax);
+            bias.z = Random.Range(zBiasSizeMin, zBiasSizeMax);
         }
-        curveController.SetBend(tempBend);
-        curveController.SetBias(tempBias);
+        curveController.SetBend(bend);
+        curveController.SetBias(bias);
     }
 
     // Update is called once per frame
@@ -109,102 +109,102 @@ public class CurvedWorldAnimator : MonoBehaviour
         {
             return;
         }
-        Vector3 tempBend = curveController.GetBend();
-        Vector3 tempBias = curveController.GetBias();
+        Vector3 bend = curveController.GetBend();
+        Vector3 bias = curveController.GetBias();
         if (xAxisAnimate)
         {
             // Bend on X and Y uses strict comparisons, while bias and Z bend use >= and <=. A
             // value sitting exactly on its target keeps moving for one more step on the strict
             // ones.
-            if (xDirectionBend > 0 && tempBend.x > targetBend.x || xDirectionBend < 0 && tempBend.x < targetBend.x)
+            if (xDirectionBend > 0 && bend.x > targetBend.x || xDirectionBend < 0 && bend.x < targetBend.x)
             {
-                float val = Random.Range(xBendSizeMin, xBendSizeMax);
-                if (val < tempBend.x)
+                float newTarget = Random.Range(xBendSizeMin, xBendSizeMax);
+                if (newTarget < bend.x)
                 {
                     xDirectionBend = -1;
                 }
                 else
                     xDirectionBend = 1;
-                targetBend.x = val;
+                targetBend.x = newTarget;
             }
             // The step is per frame, not per second. For example, 0.001 at 60 fps moves 0.06 units
             // per second.
-            tempBend.x += xSpeed * xDirectionBend;
+            bend.x += xSpeed * xDirectionBend;
 
-            if (xDirectionBias > 0 && tempBias.x >= targetBias.x || xDirectionBias < 0 && tempBias.x <= targetBias.x)
+            if (xDirectionBias > 0 && bias.x >= targetBias.x || xDirectionBias < 0 && bias.x <= targetBias.x)
             {
-                float val = Random.Range(xBiasSizeMin, xBiasSizeMax);
-                if (val < tempBias.x)
+                float newTarget = Random.Range(xBiasSizeMin, xBiasSizeMax);
+                if (newTarget < bias.x)
                 {
                     xDirectionBias = -1;
                 }
                 else
                     xDirectionBias = 1;
-                targetBias.x = val;
+                targetBias.x = newTarget;
             }
-            tempBias.x += xSpeed * xDirectionBias;
+            bias.x += xSpeed * xDirectionBias;
         }
 
         if (yAxisAnimate)
         {
-            if (yDirectionBend > 0 && tempBend.y > targetBend.y || yDirectionBend < 0 && tempBend.y < targetBend.y)
+            if (yDirectionBend > 0 && bend.y > targetBend.y || yDirectionBend < 0 && bend.y < targetBend.y)
             {
-                float val = Random.Range(yBendSizeMin, yBendSizeMax);
-                if (val < tempBend.y)
+                float newTarget = Random.Range(yBendSizeMin, yBendSizeMax);
+                if (newTarget < bend.y)
                 {
                     yDirectionBend = -1;
                 }
                 else
                     yDirectionBend = 1;
-                targetBend.y = val;
+                targetBend.y = newTarget;
             }
-            tempBend.y += ySpeed * yDirectionBend;
+            bend.y += ySpeed * yDirectionBend;
 
-            if (yDirectionBias > 0 && tempBias.y >= targetBias.y || yDirectionBias < 0 && tempBias.y <= targetBias.y)
+            if (yDirectionBias > 0 && bias.y >= targetBias.y || yDirectionBias < 0 && bias.y <= targetBias.y)
             {
-                float val = Random.Range(yBiasSizeMin, yBiasSizeMax);
-                if (val < tempBias.y)
+                float newTarget = Random.Range(yBiasSizeMin, yBiasSizeMax);
+                if (newTarget < bias.y)
                 {
                     yDirectionBias = -1;
                 }
                 else
                     yDirectionBias = 1;
-                targetBias.y = val;
+                targetBias.y = newTarget;
             }
-            tempBias.y += ySpeed * yDirectionBias;
+            bias.y += ySpeed * yDirectionBias;
         }
 
         if (zAxisAnimate)
         {
-            if (zDirectionBend > 0 && tempBend.z >= targetBend.z || zDirectionBend < 0 && tempBend.z <= targetBend.z)
+            if (zDirectionBend > 0 && bend.z >= targetBend.z || zDirectionBend < 0 && bend.z <= targetBend.z)
             {
-                float val = Random.Range(zBendSizeMin, zBendSizeMax);
-                if (val < tempBend.z)
+                float newTarget = Random.Range(zBendSizeMin, zBendSizeMax);
+                if (newTarget < bend.z)
                 {
                     zDirectionBend = -1;
                 }
                 else
                     zDirectionBend = 1;
-                targetBend.z = val;
+                targetBend.z = newTarget;
             }
-            tempBend.z += zSpeed * zDirectionBend;
+            bend.z += zSpeed * zDirectionBend;
 
-            if (zDirectionBias > 0 && tempBias.z >= targetBias.z || zDirectionBias < 0 && tempBias.z <= targetBias.z)
+            if (zDirectionBias > 0 && bias.z >= targetBias.z || zDirectionBias < 0 && bias.z <= targetBias.z)
             {
-                float val = Random.Range(zBiasSizeMin, zBiasSizeMax);
-                if (val < tempBias.z)
+                float newTarget = Random.Range(zBiasSizeMin, zBiasSizeMax);
+                if (newTarget < bias.z)
                 {
                     zDirectionBias = -1;
                 }
                 else
                     zDirectionBias = 1;
-                targetBias.z = val;
+                targetBias.z = newTarget;
             }
-            tempBias.z += zSpeed * zDirectionBias;
+            bias.z += zSpeed * zDirectionBias;
         }
 
-        curveController.SetBend(tempBend);
-        curveController.SetBias(tempBias);
+        curveController.SetBend(bend);
+        curveController.SetBias(bias);
 
     }
 }

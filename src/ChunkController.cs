@@ -145,9 +145,9 @@ public class ChunkController : MonoBehaviour {
     public void reenableColorChanger() {
         Transform[] components = Utilities.GetComponentsInAllChildren<Transform>(gameObject);
         foreach (Transform t in components) {
-            ChangeColor cc = t.GetComponent<ChangeColor>();
-            if (cc) {
-                cc.enable();
+            ChangeColor colorChanger = t.GetComponent<ChangeColor>();
+            if (colorChanger) {
+                colorChanger.enable();
             }
         }
     }
@@ -204,9 +204,9 @@ public class ChunkController : MonoBehaviour {
 
     public void initSounds() {
         // S.F.X
-        SoundController[] sc = Utilities.GetComponentsInAllChildren<SoundController>(gameObject);
-        for (int i = 0; i < sc.Length; i++) {
-            sc[i].init();
+        SoundController[] soundControllers = Utilities.GetComponentsInAllChildren<SoundController>(gameObject);
+        for (int i = 0; i < soundControllers.Length; i++) {
+            soundControllers[i].init();
         }
     }
 

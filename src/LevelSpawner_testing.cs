@@ -80,9 +80,9 @@ public class LevelSpawner_testing : MonoBehaviour
     /// Only matches tweens with the "onTrigger" id among direct children; nothing is done with them
     /// yet.
     /// </summary>
-    void prepareMirroredObject(Transform obj)
+    void prepareMirroredObject(Transform parent)
     {
-        foreach (Transform t in obj)
+        foreach (Transform t in parent)
         {
             var doTween = t.GetComponent<DOTweenAnimation>();
 
@@ -97,9 +97,9 @@ public class LevelSpawner_testing : MonoBehaviour
     /// Turns off shadows and motion vectors on renderers. Recursion stops at the first child that
     /// has a Renderer, so its own children keep their settings.
     /// </summary>
-    void prepareObject(Transform obj)
+    void prepareObject(Transform parent)
     {
-        foreach (Transform t in obj)
+        foreach (Transform t in parent)
         {
             var renderer = t.GetComponent<Renderer>();
 
@@ -122,15 +122,15 @@ public class LevelSpawner_testing : MonoBehaviour
     /// </summary>
     public void playAllDOAnimations(Transform t)
     {
-        foreach (Transform tempTransform in t)
+        foreach (Transform child in t)
         {
-            var doAnim = tempTransform.GetComponent<DOTweenAnimation>();
+            var doAnim = child.GetComponent<DOTweenAnimation>();
 
             if (doAnim != null)
             {
                 doAnim.DORewind();
-                tempTransform.gameObject.SetActive(false);
-                tempTransform.gameObject.SetActive(true);
+                child.gameObject.SetActive(false);
+                child.gameObject.SetActive(true);
             }
         }
     }
@@ -149,52 +149,52 @@ public class LevelSpawner_testing : MonoBehaviour
             flipX = UnityEngine.Random.value < 0.5f;
         }
 
-        GameObject go;
-        var nameofChunk = "";
+        GameObject newChunk;
+        var chunkName = "";
         ChunkController controller;
 
         if (chunksGeneratedSoFar == 0)
         {
-            nameofChunk = startingChunk.name;
-            go = Instantiate(startingChunk);
-            go.transform.SetParent(this.transform);
-            go.transform.position = new Vector3(0, 100, 0);
-            go.name=nameofChunk;
-            controller = go.AddComponent<ChunkController>();
+            chunkName = startingChunk.name;
+            newChunk = Instantiate(startingChunk);
+            newChunk.transform.SetParent(this.transform);
+            newChunk.transform.position = new Vector3(0, 100, 0);
+            newChunk.name=chunkName;
+            controller = newChunk.AddComponent<ChunkController>();
             controller.CalculateBounds();
         }
         else
         {
-            nameofChunk = testingChunk.name;
-            go = Instantiate(testingChunk);
-            go.transform.SetParent(this.transform);
-            go.transform.position = new Vector3(0, 100, 0);
-            go.name=nameofChunk;
-            controller = go.AddComponent<ChunkController>();
+            chunkName = testingChunk.name;
+            newChunk = Instantiate(testingChunk);
+            newChunk.transform.SetParent(this.transform);
+            newChunk.transform.position = new Vector3(0, 100, 0);
+            newChunk.name=chunkName;
+            controller = newChunk.AddComponent<ChunkController>();
             controller.CalculateBounds();
         }
 
 
 
-        go.SetActive(true);
+        newChunk.SetActive(true);
 
         // The bounds are measured before the X flip, so a negative X scale does not change the Z
         // length.
-        var length = go.GetComponent<ChunkController>().myBounds.size.z;
+        var length = newChunk.GetComponent<ChunkController>().myBounds.size.z;
 
-        go.transform.position = new Vector3(0, 0, currentZ);
+        newChunk.transform.position = new Vector3(0, 0, currentZ);
 
-        prepareObject(go.transform);
+        prepareObject(newChunk.transform);
 
 
-        controller = go.GetComponent<ChunkController>();
+        controller = newChunk.GetComponent<ChunkController>();
 
-        var lScale = go.transform.localScale;
+        var lScale = newChunk.transform.localScale;
 
         if (flipX)
         {
             lScale.x *= -1;
-            go.transform.localScale = lScale;
+            newChunk.transform.localScale = lScale;
             // Toggled rather than set, so a prefab that is already flipped flips back.
             controller.isXFlipped = !controller.isXFlipped;
         }
@@ -246,29 +246,29 @@ public class LevelSpawner_testing : MonoBehaviour
     /// </summary>
     void removeColliders(Transform tr)
     {
-        List<Collider> tempCollideRemove = new List<Collider>();
-        List<GameObject> tempColorRemove = new List<GameObject>();
-        foreach (Transform tempTransform in tr)
+        List<Collider> collidersToRemove = new List<Collider>();
+        List<GameObject> colorChangersToRemove = new List<GameObject>();
+        foreach (Transform child in tr)
         {
-            var renderer = tempTransform.GetComponent<Renderer>();
+            var renderer = child.GetComponent<Renderer>();
 
             if (!renderer)
             {
-                removeColliders(tempTransform);
+                removeColliders(child);
             }
 
-            foreach (Collider tempCol in tempTransform.GetComponents<Collider>())
+            foreach (Collider childCollider in child.GetComponents<Collider>())
             {
-                tempCollideRemove.Add(tempCol);
+                collidersToRemove.Add(childCollider);
             }
 
-            ChangeColor color = tempTransform.GetComponent<ChangeColor>();
+            ChangeColor color = child.GetComponent<ChangeColor>();
             if (color)
             {
-                tempColorRemove.Add(color.gameObject);
+                colorChangersToRemove.Add(color.gameObject);
             }
         }
-        tempCollideRemove.ForEach(DestroyImmediate);
-        tempColorRemove.ForEach(DestroyImmediate);
+        collidersToRemove.ForEach(DestroyImmediate);
+        colorChangersToRemove.ForEach(DestroyImmediate);
     }
 }

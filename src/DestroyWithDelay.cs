@@ -14,6 +14,6 @@ public class DestroyWithDelay : MonoBehaviour
 
     private void destroy()
     {
-        Object.Destroy(base.gameObject);
+        Object.Destroy(gameObject);
     }
 }

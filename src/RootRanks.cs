@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+[System.Serializable]
+public class RootRanks
+{
+	public List<Rank> ranks;
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class SetRenderTextureSize : MonoBehaviour
+{
+
+	void Start()
+	{
+		// Expects at least four ancestor levels, with the fourth carrying a RectTransform. This
+		// copies that ancestor's size and position.
+		Vector2 sd = transform.parent.parent.parent.parent.GetComponent<RectTransform>().sizeDelta;
+		GetComponent<RectTransform>().sizeDelta = sd;
+		transform.position = transform.parent.parent.parent.parent.position;
+	}
+
+}

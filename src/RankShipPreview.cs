@@ -32,63 +32,63 @@ public class RankShipPreview : MonoBehaviour
 
 	public void colorShip(GameObject ship)
 	{
-		var tmpList = new List<Material>();
+		var shipMaterials = new List<Material>();
 		// Matching materials are collected from each child's subtree and then again from the whole
 		// ship, so child materials can appear twice. A second hue set is harmless because it
 		// writes the same hue again.
 		for (int o = 0; o < ship.transform.childCount; o++)
 		{
-			var r = ship.transform.GetChild(o).GetComponentsInChildren<Renderer>();
-			for (int j = 0; j < r.Length; j++)
+			var childRenderers = ship.transform.GetChild(o).GetComponentsInChildren<Renderer>();
+			for (int j = 0; j < childRenderers.Length; j++)
 			{
-				for (int k = 0; k < r[j].materials.Length; k++)
+				for (int k = 0; k < childRenderers[j].materials.Length; k++)
 				{
 					// Reading Renderer.materials gives per-renderer material instances, so
 					// recoloring touches only this ship and not the shared assets.
-					var curName = r[j].materials[k].name;
+					var curName = childRenderers[j].materials[k].name;
 					if (curName.Contains("playerColor1") || curName.Contains("playerEpic") || curName.Contains("playerBase") || curName.Contains("playerColor2"))
 					{
-						tmpList.Add(r[j].materials[k]);
+						shipMaterials.Add(childRenderers[j].materials[k]);
 					}
 				}
 			}
 		}
-		var rr = ship.GetComponentsInChildren<Renderer>();
-		for (int j = 0; j < rr.Length; j++)
+		var shipRenderers = ship.GetComponentsInChildren<Renderer>();
+		for (int j = 0; j < shipRenderers.Length; j++)
 		{
-			for (int k = 0; k < rr[j].materials.Length; k++)
+			for (int k = 0; k < shipRenderers[j].materials.Length; k++)
 			{
-				var curName = rr[j].materials[k].name;
+				var curName = shipRenderers[j].materials[k].name;
 				if (curName.Contains("playerColor1") || curName.Contains("playerEpic") || curName.Contains("playerBase") || curName.Contains("playerColor2"))
 				{
-					tmpList.Add(rr[j].materials[k]);
+					shipMaterials.Add(shipRenderers[j].materials[k]);
 				}
 			}
 		}
 
 		HSBColor color_HSB;
-		var c = Color.blue;
+		var groupColor = Color.blue;
 		// Falls back to blue when no "ranks" group exists. With several matches the last one wins.
 		for (int k = 0; k < CharactersHolder.staticCharGroups.Length; k++)
 		{
 			if (CharactersHolder.staticCharGroups[k].groupName.Equals("ranks"))
 			{
-				c = CharactersHolder.staticCharGroups[k].textColor;
+				groupColor = CharactersHolder.staticCharGroups[k].textColor;
 			}
 		}
 		// Only the hue is taken from the group color; each material keeps its own saturation and
 		// brightness.
-		var newColor = new HSBColor(c).h;
+		var newHue = new HSBColor(groupColor).h;
 
-		foreach (var m in tmpList)
+		foreach (var m in shipMaterials)
 		{
 			color_HSB = new HSBColor(m.GetColor("_Color"));
-			color_HSB.h = newColor;
+			color_HSB.h = newHue;
 			m.SetColor("_Color", color_HSB.ToColor());
 			if (m.HasProperty("_UnlitColor"))
 			{
 				color_HSB = new HSBColor(m.GetColor("_UnlitColor"));
-				color_HSB.h = newColor;
+				color_HSB.h = newHue;
 				m.SetColor("_UnlitColor", color_HSB.ToColor());
 			}
 		}

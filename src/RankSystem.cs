@@ -14,10 +14,9 @@ public class RankSystem : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
-		var mytxtData = (TextAsset)Resources.Load("ranks");
-		string txt = mytxtData.text;
+		var ranksAsset = (TextAsset)Resources.Load("ranks");
 
-		RootRanks list = JsonUtility.FromJson<RootRanks>(txt);
+		RootRanks list = JsonUtility.FromJson<RootRanks>(ranksAsset.text);
 		names = list.ranks;
 		foreach (var _rank in names)
 		{
@@ -31,14 +30,12 @@ public class RankSystem : MonoBehaviour
 	/// </summary>
 	public Rank getCurrentRank()
 	{
-		var res = names[Mathf.Clamp(StatisticsData.rank - 1, 0, names.Count - 1)];
-		return res;
+		return names[Mathf.Clamp(StatisticsData.rank - 1, 0, names.Count - 1)];
 	}
 
 	public Rank getSpecifiedRank(int id)
 	{
-		var res = names[Mathf.Clamp(id - 1, 0, names.Count - 1)];
-		return res;
+		return names[Mathf.Clamp(id - 1, 0, names.Count - 1)];
 	}
 
 	/// <summary>
@@ -136,7 +133,7 @@ public class RankSystem : MonoBehaviour
 	{
 		// Returns fraction, current experience and threshold in that order; callers index the
 		// array by position.
-		return new float[] { (float)StatisticsData.experience / (float)getMaxProgress(), StatisticsData.experience, getMaxProgress() };
+		return new float[] { (float)StatisticsData.experience / getMaxProgress(), StatisticsData.experience, getMaxProgress() };
 	}
 
 	public Sprite getRankIcon(string _name)
@@ -160,10 +157,10 @@ public class RankSystem : MonoBehaviour
 	/// </summary>
 	int roundTo(int val, int round)
 	{
-		if ((float)round / 2.0f > val % round)
-			return Mathf.FloorToInt((float)val / (float)round) * round;
+		if (round / 2.0f > val % round)
+			return Mathf.FloorToInt((float)val / round) * round;
 		else
-			return Mathf.CeilToInt((float)val / (float)round) * round;
+			return Mathf.CeilToInt((float)val / round) * round;
 	}
 
 	/// <summary>

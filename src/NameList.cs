@@ -19,13 +19,13 @@ public class NameList : MonoBehaviour
     {
         // Builds 31 + groupID entries, cycling through the first three prefabs, so groupNames
         // needs at least three.
-        var lenght = 30 + CharactersHolder.groupID;
+        var lastIndex = 30 + CharactersHolder.groupID;
         
-        for (int i = 0; i <= lenght; i++)
+        for (int i = 0; i <= lastIndex; i++)
         {
-            GameObject obj = Instantiate(groupNames[i%3], transform.position, transform.rotation) as GameObject;
-            obj.transform.SetParent(transform);
-            obj.transform.localScale = Vector3.one;
+            GameObject entry = Instantiate(groupNames[i%3], transform.position, transform.rotation) as GameObject;
+            entry.transform.SetParent(transform);
+            entry.transform.localScale = Vector3.one;
 
         }
 

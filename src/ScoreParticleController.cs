@@ -22,9 +22,9 @@ public class ScoreParticleController : MonoBehaviour {
 			return;
 
 		instance = this;
-		ParticleAttractor[] objs = GetComponentsInChildren<ParticleAttractor>();
-		foreach (var obj in objs) {
-			obj.Play(TopBar.instance.updateExp, expAmount, false);
+		ParticleAttractor[] attractors = GetComponentsInChildren<ParticleAttractor>();
+		foreach (var attractor in attractors) {
+			attractor.Play(TopBar.instance.updateExp, expAmount, false);
 		}
 
 		expAmount = 0;//just in a case

@@ -23,7 +23,7 @@ public class NameList : MonoBehaviour
         
         for (int i = 0; i <= lastIndex; i++)
         {
-            GameObject entry = Instantiate(groupNames[i%3], transform.position, transform.rotation) as GameObject;
+            GameObject entry = Instantiate(groupNames[i%3], transform.position, transform.rotation);
             entry.transform.SetParent(transform);
             entry.transform.localScale = Vector3.one;
 

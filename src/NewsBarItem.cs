@@ -106,7 +106,7 @@ public class NewsBarItem : ScriptableObject
 			intervalCounter = interval;
 		}
 		// Floored at 0 so the counter never goes negative however many runs pass.
-		intervalCounter = (int)Mathf.Clamp((float)intervalCounter - 1f, 0f, float.PositiveInfinity);
+		intervalCounter = (int)Mathf.Clamp(intervalCounter - 1f, 0f, float.PositiveInfinity);
 		ES2.Save(intervalCounter, nameOfGameObject + "_intervalCounter");
 	}
 

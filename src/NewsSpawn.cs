@@ -73,7 +73,7 @@ public class NewsSpawn : MonoBehaviour
 			currentBar = waterfall.getItem();
 		}
 		// An assigned testing bar overrides any choice, even when nothing else qualified.
-		if ((bool)testingBar)
+		if (testingBar)
 		{
 			currentBar = testingBar;
 		}
@@ -93,10 +93,10 @@ public class NewsSpawn : MonoBehaviour
 				// not spent behind an ad.
 				bar.gameObject.SetActive(false);
 				hideNewsBar.target = bar.gameObject.GetComponent<DG.Tweening.DOTweenAnimation>();
-				if ((bool)currentBar.backgroundPrefab)
+				if (currentBar.backgroundPrefab)
 				{
 					// The previous background is destroyed first so backgrounds do not pile up.
-					if ((bool)hideNewsBar.Background)
+					if (hideNewsBar.Background)
 					{
 						Object.Destroy(hideNewsBar.Background.gameObject);
 					}
@@ -156,7 +156,7 @@ public class NewsSpawn : MonoBehaviour
 		instance = this;
 		currentBar = cps;
 		// The previous background is destroyed first so backgrounds do not pile up.
-		if ((bool)hideNewsBar.Background)
+		if (hideNewsBar.Background)
 		{
 			Object.Destroy(hideNewsBar.Background.gameObject);
 		}
@@ -170,7 +170,7 @@ public class NewsSpawn : MonoBehaviour
 				{
 					hideNewsBar.target = bar.gameObject.GetComponent<DG.Tweening.DOTweenAnimation>();
 					bar.gameObject.SetActive(true);
-					if ((bool)currentBar.backgroundPrefab)
+					if (currentBar.backgroundPrefab)
 					{
 						GameObject gameObject = Object.Instantiate(currentBar.backgroundPrefab);
 						gameObject.transform.position = base.transform.position;
@@ -199,7 +199,7 @@ public class NewsSpawn : MonoBehaviour
 	/// </summary>
 	public void setOpenGift()
 	{
-		if ((bool)hideNewsBar.Background)
+		if (hideNewsBar.Background)
 		{
 			Object.Destroy(hideNewsBar.Background.gameObject);
 		}
@@ -210,7 +210,7 @@ public class NewsSpawn : MonoBehaviour
 				currentBar = bar.item;
 				hideNewsBar.target = bar.gameObject.GetComponent<DG.Tweening.DOTweenAnimation>();
 				bar.gameObject.SetActive(true);
-				if ((bool)currentBar.backgroundPrefab)
+				if (currentBar.backgroundPrefab)
 				{
 					GameObject gameObject = Object.Instantiate(currentBar.backgroundPrefab);
 					gameObject.transform.position = base.transform.position;
@@ -237,7 +237,7 @@ public class NewsSpawn : MonoBehaviour
 	/// </summary>
 	public void setGiftTimer()
 	{
-		if ((bool)hideNewsBar.Background)
+		if (hideNewsBar.Background)
 		{
 			Object.Destroy(hideNewsBar.Background.gameObject);
 		}
@@ -248,7 +248,7 @@ public class NewsSpawn : MonoBehaviour
 				currentBar = bar.item;
 				hideNewsBar.target = bar.gameObject.GetComponent<DG.Tweening.DOTweenAnimation>();
 				bar.gameObject.SetActive(true);
-				if ((bool)currentBar.backgroundPrefab)
+				if (currentBar.backgroundPrefab)
 				{
 					GameObject gameObject = Object.Instantiate(currentBar.backgroundPrefab);
 					gameObject.transform.position = base.transform.position;

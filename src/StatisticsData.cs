@@ -213,10 +213,10 @@ public class StatisticsData : MonoBehaviour
             {
                 temp += i;
             }
-            averageTopCurrency = (float)temp / (float)topTenCurrencyScored.Count;
+            averageTopCurrency = (float)temp / topTenCurrencyScored.Count;
             // Like the other per-run averages, this divides by totalRuns, which must already
             // include the run.
-            averageCurrency = (float)totalCurrency / (float)totalRuns;
+            averageCurrency = (float)totalCurrency / totalRuns;
         }
         else
         {
@@ -243,8 +243,8 @@ public class StatisticsData : MonoBehaviour
             {
                 temp += i;
             }
-            averageTopBarrelRolls = (float)temp / (float)topTenBarrelRolls.Count;
-            averageBarrelRolls = (float)totalBarrelRolls / (float)totalRuns;
+            averageTopBarrelRolls = (float)temp / topTenBarrelRolls.Count;
+            averageBarrelRolls = (float)totalBarrelRolls / totalRuns;
         }
         else
         {
@@ -278,8 +278,8 @@ public class StatisticsData : MonoBehaviour
             {
                 temp += i;
             }
-            averageTopZonePassed = (float)temp / (float)topTenZonesPassed.Count;
-            averageZonePassed = (float)totalZonesPassed / (float)totalRuns;
+            averageTopZonePassed = (float)temp / topTenZonesPassed.Count;
+            averageZonePassed = (float)totalZonesPassed / totalRuns;
         }
         else
         {

@@ -50,17 +50,16 @@ public class StatisticsData : MonoBehaviour
         // not check them.
         if (ES2.Exists("topTenScores"))
         {
-            int[] arr = new int[10];
-            arr = ES2.LoadArray<int>("topTenScores");
-            topTenScores = arr.OfType<int>().ToList();
+            int[] arr = ES2.LoadArray<int>("topTenScores");
+            topTenScores = arr.ToList();
             arr = ES2.LoadArray<int>("scoreHistory");
-            scoreHistory = arr.OfType<int>().ToList();
+            scoreHistory = arr.ToList();
             arr = ES2.LoadArray<int>("topTenCurrencyScored");
-            topTenCurrencyScored = arr.OfType<int>().ToList();
+            topTenCurrencyScored = arr.ToList();
             arr = ES2.LoadArray<int>("topTenBarrelRolls");
-            topTenBarrelRolls = arr.OfType<int>().ToList();
+            topTenBarrelRolls = arr.ToList();
             arr = ES2.LoadArray<int>("topTenZonesPassed");
-            topTenZonesPassed = arr.OfType<int>().ToList();
+            topTenZonesPassed = arr.ToList();
 
             // statData is a fixed-order array whose indices must match the order written in
             // save(). Averages are stored as int × 100, e.g. 12.345 is saved as 1234 and loads
@@ -166,13 +165,13 @@ public class StatisticsData : MonoBehaviour
                     topTenScores.RemoveAt(topTenScores.Count - 1);
                 }
 
-                int temp = 0;
+                int sum = 0;
                 foreach (int i in topTenScores)
                 {
-                    temp += i;
+                    sum += i;
                 }
                 // Integer division truncates, e.g. a sum of 1005 over 10 entries gives 100.
-                averageTopScore = temp / topTenScores.Count;
+                averageTopScore = sum / topTenScores.Count;
             }
             else
             {
@@ -208,12 +207,12 @@ public class StatisticsData : MonoBehaviour
                 topTenCurrencyScored.RemoveAt(topTenCurrencyScored.Count - 1);
             }
 
-            int temp = 0;
+            int sum = 0;
             foreach (int i in topTenCurrencyScored)
             {
-                temp += i;
+                sum += i;
             }
-            averageTopCurrency = (float)temp / topTenCurrencyScored.Count;
+            averageTopCurrency = (float)sum / topTenCurrencyScored.Count;
             // Like the other per-run averages, this divides by totalRuns, which must already
             // include the run.
             averageCurrency = (float)totalCurrency / totalRuns;
@@ -238,12 +237,12 @@ public class StatisticsData : MonoBehaviour
                 topTenBarrelRolls.RemoveAt(topTenBarrelRolls.Count - 1);
             }
 
-            int temp = 0;
+            int sum = 0;
             foreach (int i in topTenBarrelRolls)
             {
-                temp += i;
+                sum += i;
             }
-            averageTopBarrelRolls = (float)temp / topTenBarrelRolls.Count;
+            averageTopBarrelRolls = (float)sum / topTenBarrelRolls.Count;
             averageBarrelRolls = (float)totalBarrelRolls / totalRuns;
         }
         else
@@ -273,12 +272,12 @@ public class StatisticsData : MonoBehaviour
                 topTenZonesPassed.RemoveAt(topTenZonesPassed.Count - 1);
             }
 
-            int temp = 0;
+            int sum = 0;
             foreach (int i in topTenZonesPassed)
             {
-                temp += i;
+                sum += i;
             }
-            averageTopZonePassed = (float)temp / topTenZonesPassed.Count;
+            averageTopZonePassed = (float)sum / topTenZonesPassed.Count;
             averageZonePassed = (float)totalZonesPassed / totalRuns;
         }
         else
@@ -305,30 +304,29 @@ public class StatisticsData : MonoBehaviour
         ES2.Save(topTenZonesPassed.ToArray(), "topTenZonesPassed");
         ES2.Save(topTenCurrencyScored.ToArray(), "topTenCurrencyScored");
 
-        List<int> temp;
-        temp = new List<int>();
-        temp.Add(currency);
-        temp.Add(totalScore);
+        List<int> statData = new List<int>();
+        statData.Add(currency);
+        statData.Add(totalScore);
         // The cast truncates the float average to hundredths.
-        temp.Add((int)(averageScore * 100));
-        temp.Add(averageTopScore);
-        temp.Add(todaysTopScore);
-        temp.Add(todaysTotalScore);
-        temp.Add(totalCurrency);
-        temp.Add((int)(averageCurrency * 100));
-        temp.Add((int)(averageTopCurrency * 100));
-        temp.Add(totalBarrelRolls);
-        temp.Add((int)(averageBarrelRolls * 100));
-        temp.Add((int)(averageTopBarrelRolls * 100));
-        temp.Add(totalRuns);
-        temp.Add(lastRunScore);
-        temp.Add(experience);
-        temp.Add(rank);
-        temp.Add(totalZonesPassed);
-        temp.Add((int)(averageZonePassed * 100));
-        temp.Add((int)(averageTopZonePassed * 100));
-        temp.Add(topZonePassed);
-        ES2.Save(temp.ToArray(), "statData");
+        statData.Add((int)(averageScore * 100));
+        statData.Add(averageTopScore);
+        statData.Add(todaysTopScore);
+        statData.Add(todaysTotalScore);
+        statData.Add(totalCurrency);
+        statData.Add((int)(averageCurrency * 100));
+        statData.Add((int)(averageTopCurrency * 100));
+        statData.Add(totalBarrelRolls);
+        statData.Add((int)(averageBarrelRolls * 100));
+        statData.Add((int)(averageTopBarrelRolls * 100));
+        statData.Add(totalRuns);
+        statData.Add(lastRunScore);
+        statData.Add(experience);
+        statData.Add(rank);
+        statData.Add(totalZonesPassed);
+        statData.Add((int)(averageZonePassed * 100));
+        statData.Add((int)(averageTopZonePassed * 100));
+        statData.Add(topZonePassed);
+        ES2.Save(statData.ToArray(), "statData");
 
         ES2.Save(todayScoreRemainingTime.Ticks, "RemainingDate");
     }

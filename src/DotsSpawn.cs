@@ -14,23 +14,23 @@ public class DotsSpawn : MonoBehaviour {
 	public Text highest;
 
 	private void spawn(Vector2[] points){
-		List<GameObject> childrens = new List<GameObject> ();
+		List<GameObject> children = new List<GameObject> ();
 		for (int i = 0; i < transform.childCount; i++) {
-			childrens.Add (transform.GetChild (i).gameObject);
+			children.Add (transform.GetChild (i).gameObject);
 		}
 
 		// Destroy is deferred to frame end.
-		childrens.ForEach (Destroy);
+		children.ForEach (Destroy);
 		dots.Clear ();
 
-		float highestN = 0;
-		Vector2 highestV = new Vector2();
+		float highestY = 0;
+		Vector2 highestPoint = new Vector2();
 
 		foreach (Vector2 p in points) {
 			// Only values above 0 count; if every y is 0 or less the label goes to x 0.
-			if (p.y > highestN) {
-				highestN = p.y;
-				highestV = p;
+			if (p.y > highestY) {
+				highestY = p.y;
+				highestPoint = p;
 			}
 
 			GameObject go = Instantiate (dotPrefab);
@@ -41,7 +41,7 @@ public class DotsSpawn : MonoBehaviour {
 			dots.Add (rt);
 		}
 
-		highest.rectTransform.anchoredPosition = new Vector2 (highestV.x, highest.rectTransform.anchoredPosition.y);
+		highest.rectTransform.anchoredPosition = new Vector2 (highestPoint.x, highest.rectTransform.anchoredPosition.y);
 	}
 
 	public void setPoints(Vector2[] points){

@@ -29,12 +29,12 @@ public class FadeTopBar : MonoBehaviour {
 		startFadeIn ();
 	}
 
-	public void startFadeIn(GameObject b_){
+	public void startFadeIn(GameObject buttonToHide){
 		// Ignored while a cycle runs, so the button passed here is not stored and keeps its state.
 		if (bCoroutineRunning)
 			return;
 
-		button = b_;
+		button = buttonToHide;
 		StartCoroutine (fadeIn(0.5f));
 	}
 
@@ -90,11 +90,11 @@ public class FadeTopBar : MonoBehaviour {
 			button.SetActive (true);
 	}
 
-	void setAlpha(ref MaskableGraphic obj,float delta){
+	void setAlpha(ref MaskableGraphic graphic,float alpha){
 
-		Color tempColor = obj.color;
-		tempColor.a = delta;
-		obj.color = tempColor;
+		Color tempColor = graphic.color;
+		tempColor.a = alpha;
+		graphic.color = tempColor;
 
 	}
 

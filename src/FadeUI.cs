@@ -56,20 +56,20 @@ public class FadeUI : MonoBehaviour
 	/// to its end value exactly.
 	/// </summary>
 	IEnumerator fade(float[] fromValue, float[] finalValue, float _duration, UnityEvent onEnded, MaskableGraphic[] graphics){
-		int lenght = graphics.Length;
+		int length = graphics.Length;
 		// Each faded graphic's color is kept, and OnDisable gives each its own back.
 		fadedGraphics = graphics;
 		startColors = Array.ConvertAll(graphics, g => g.color);
 
 		for (float ft = 0f; ft < _duration; ft += animStep) {
-			for (int i = 0; i < lenght; i++) {
+			for (int i = 0; i < length; i++) {
 				Color buffCol = graphics [i].color;
 				buffCol.a = Mathf.Lerp (fromValue [i], finalValue [i], ft / _duration);
 				graphics [i].color = buffCol;
 			}
 			yield return new WaitForSeconds (animStep);
 		}
-		for (int i = 0; i < lenght; i++) {
+		for (int i = 0; i < length; i++) {
 			Color buffCol = graphics [i].color;
 			buffCol.a = finalValue [i];
 			graphics [i].color = buffCol;

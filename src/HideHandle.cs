@@ -17,9 +17,9 @@ public class HideHandle : MonoBehaviour
 
 	void Update()
 	{
-		bool newVal = slider.value > 0.01f;
+		bool showHandle = slider.value > 0.01f;
 
 		foreach (var img in images)
-			img.enabled = newVal;
+			img.enabled = showHandle;
 	}
 }

@@ -16,11 +16,11 @@ public static class Lerp
 		switch (type) {
 		case easingType.outCubic: {
 				t /= d; 
-				float timeQuared = t * t;
-				float timeQubed = timeQuared * t;
+				float timeSquared = t * t;
+				float timeCubed = timeSquared * t;
 				// The tiny first coefficient barely counts; the rest is 1-(1-t)^3, so t 0.5 gives
 				// 0.875 of the distance.
-				value = b + c * (1.77635683940025E-15f * timeQubed * timeQuared + 1.0f * timeQubed + -3.0f * timeQuared + 3.0f * t);
+				value = b + c * (1.77635683940025E-15f * timeCubed * timeSquared + 1.0f * timeCubed + -3.0f * timeSquared + 3.0f * t);
 				break;
 			} 
 		case easingType.inQuad: {

@@ -46,12 +46,12 @@ public class NewsBarItem : ScriptableObject
 			behaviourClass = new RewardedVideo();
 			// On the very first run the counter gets one extra step, e.g. interval 3 saves 4, so
 			// after the first intervalStep it still reads 3.
-			int num = interval;
+			int counter = interval;
 			if (StatisticsData.totalRuns == 0)
 			{
-				num = interval + 1;
+				counter = interval + 1;
 			}
-			ES2.Save(num, nameOfGameObject + "_intervalCounter");
+			ES2.Save(counter, nameOfGameObject + "_intervalCounter");
 			break;
 		}
 		case NewsBarBehaviourType.GiftTimer:
@@ -80,12 +80,12 @@ public class NewsBarItem : ScriptableObject
 			behaviourClass = new TelbetorPromoSquare();
 			// This bar waits one run longer than its interval, and one more on the first run:
 			// interval 3 saves 4, or 5 when totalRuns is 0.
-			int num = interval + 1;
+			int counter = interval + 1;
 			if (StatisticsData.totalRuns == 0)
 			{
-				num++;
+				counter++;
 			}
-			ES2.Save(num, nameOfGameObject + "_intervalCounter");
+			ES2.Save(counter, nameOfGameObject + "_intervalCounter");
 			break;
 		}
 		}

@@ -7,9 +7,9 @@ public class NewsBarPriorityList : MonoBehaviour
 
 	public void Init()
 	{
-		foreach (NewsBarItem priority in priorityList)
+		foreach (NewsBarItem item in priorityList)
 		{
-			priority.init();
+			item.init();
 		}
 	}
 
@@ -37,9 +37,9 @@ public class NewsBarPriorityList : MonoBehaviour
 	/// </summary>
 	public void updateBars()
 	{
-		foreach (NewsBarItem priority in priorityList)
+		foreach (NewsBarItem item in priorityList)
 		{
-			priority.intervalStep();
+			item.intervalStep();
 		}
 	}
 }

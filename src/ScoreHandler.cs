@@ -14,32 +14,32 @@ public class ScoreHandler : MonoBehaviour {
 	public string date;
 	public DateTime lastDate;
 
-	public void setScore(int n)
+	public void setScore(int score)
 	{
-		if(n > bestScore)
-			bestScore = n;
+		if(score > bestScore)
+			bestScore = score;
 
-		previousScore = n;
+		previousScore = score;
 
 
 		// Once lastDate has passed, this score starts a new daily best.
 		if(lastDate < DateTime.Now)
 		{
 			lastDate = DateTime.Today.AddHours(24);
-			todayBestScore = n;
+			todayBestScore = score;
 			date = lastDate.ToString("yyyy-MM-dd HH:mm:ss,fff",System.Globalization.CultureInfo.InvariantCulture);
 		}
 		else
 		{
-			if(n > todayBestScore)
+			if(score > todayBestScore)
 			{
-				todayBestScore = n;
+				todayBestScore = score;
 			}
 		}
 
 		// Running mean in integer math, truncating each step: average 10 over 2 scores plus 15
 		// gives 35/3 = 11.
-		averageScore = (averageScore * scoresAmount + n)/(scoresAmount + 1);
+		averageScore = (averageScore * scoresAmount + score)/(scoresAmount + 1);
 		scoresAmount += 1;
 	}
 }

@@ -94,8 +94,6 @@ public class GameMenu : MonoBehaviour
             bestScore.text = StatisticsData.topTenScores[0].ToString();
         }
 
-        System.DateTime before = System.DateTime.Now;
-
 		Resources.UnloadUnusedAssets();
 
         if(TutorialManager.instance && TutorialManager.instance.isTutorialOn) {

@@ -218,8 +218,7 @@ public class GameplayCanvasController : MonoBehaviour
         {
             if (anim.id.Equals("moveOut"))
             {
-                UnityEngine.Events.UnityAction listener = new UnityEngine.Events.UnityAction(fadeToMenu);
-                anim.onComplete.AddListener(listener);
+                anim.onComplete.AddListener(fadeToMenu);
             }
         }
     }
@@ -232,13 +231,11 @@ public class GameplayCanvasController : MonoBehaviour
         {
             if (anim.id.Equals("fadeIn"))
             {
-                UnityEngine.Events.UnityAction listener = new UnityEngine.Events.UnityAction(enableMenu);
-                anim.onComplete.AddListener(listener);
+                anim.onComplete.AddListener(enableMenu);
             }
             else if (anim.id.Equals("fadeOut"))
             {
-                UnityEngine.Events.UnityAction listener = new UnityEngine.Events.UnityAction(disableFadeObject);
-                anim.onComplete.AddListener(listener);
+                anim.onComplete.AddListener(disableFadeObject);
             }
         }
 

@@ -20,9 +20,7 @@ public class ScrollViewInertia : MonoBehaviour, IPointerDownHandler, IDragHandle
     // Update is called once per frame
     private void Update()
     {
-        bool bTouchScreen = false;
-
-        bTouchScreen = Input.touchCount > 0;
+        bool bTouchScreen = Input.touchCount > 0;
 
         if (bInertia && !bTouchScreen)
         {

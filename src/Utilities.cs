@@ -33,8 +33,7 @@ public static class Utilities {
   {
   	// Shorter arc: 350 and 10 give phi 340, which returns 20.
   	float phi = Mathf.Abs(beta - alpha) % 360;
-  	float distance = phi > 180 ? 360 - phi : phi;
-  	return distance;
+  	return phi > 180 ? 360 - phi : phi;
   }
 
   public static T[] GetComponentsInAllChildren<T>(this GameObject go)

@@ -101,8 +101,8 @@ public class NewsSpawn : MonoBehaviour
 						Object.Destroy(hideNewsBar.Background.gameObject);
 					}
 					GameObject backgroundObj = Object.Instantiate(currentBar.backgroundPrefab);
-					backgroundObj.transform.position = base.transform.position;
-					backgroundObj.transform.SetParent(base.transform);
+					backgroundObj.transform.position = transform.position;
+					backgroundObj.transform.SetParent(transform);
 					RectTransform backTransform = backgroundObj.GetComponent<RectTransform>();
 					backTransform.offsetMax = Vector2.zero;
 					backTransform.offsetMin = Vector2.zero;
@@ -172,16 +172,16 @@ public class NewsSpawn : MonoBehaviour
 					bar.gameObject.SetActive(true);
 					if (currentBar.backgroundPrefab)
 					{
-						GameObject gameObject = Object.Instantiate(currentBar.backgroundPrefab);
-						gameObject.transform.position = base.transform.position;
-						gameObject.transform.SetParent(base.transform);
-						RectTransform component = gameObject.GetComponent<RectTransform>();
-						component.offsetMax = Vector2.zero;
-						component.offsetMin = Vector2.zero;
-						gameObject.transform.localScale = Vector3.one;
-						gameObject.transform.SetAsFirstSibling();
-						gameObject.SetActive(true);
-						hideNewsBar.Background = gameObject.GetComponent<DG.Tweening.DOTweenAnimation>();
+						GameObject backgroundObj = Object.Instantiate(currentBar.backgroundPrefab);
+						backgroundObj.transform.position = transform.position;
+						backgroundObj.transform.SetParent(transform);
+						RectTransform backTransform = backgroundObj.GetComponent<RectTransform>();
+						backTransform.offsetMax = Vector2.zero;
+						backTransform.offsetMin = Vector2.zero;
+						backgroundObj.transform.localScale = Vector3.one;
+						backgroundObj.transform.SetAsFirstSibling();
+						backgroundObj.SetActive(true);
+						hideNewsBar.Background = backgroundObj.GetComponent<DG.Tweening.DOTweenAnimation>();
 					}
 					currentBar.reset();
 				}
@@ -212,16 +212,16 @@ public class NewsSpawn : MonoBehaviour
 				bar.gameObject.SetActive(true);
 				if (currentBar.backgroundPrefab)
 				{
-					GameObject gameObject = Object.Instantiate(currentBar.backgroundPrefab);
-					gameObject.transform.position = base.transform.position;
-					gameObject.transform.SetParent(base.transform);
-					RectTransform component = gameObject.GetComponent<RectTransform>();
-					component.offsetMax = Vector2.zero;
-					component.offsetMin = Vector2.zero;
-					gameObject.transform.localScale = Vector3.one;
-					gameObject.transform.SetAsFirstSibling();
-					gameObject.SetActive(true);
-					hideNewsBar.Background = gameObject.GetComponent<DG.Tweening.DOTweenAnimation>();
+					GameObject backgroundObj = Object.Instantiate(currentBar.backgroundPrefab);
+					backgroundObj.transform.position = transform.position;
+					backgroundObj.transform.SetParent(transform);
+					RectTransform backTransform = backgroundObj.GetComponent<RectTransform>();
+					backTransform.offsetMax = Vector2.zero;
+					backTransform.offsetMin = Vector2.zero;
+					backgroundObj.transform.localScale = Vector3.one;
+					backgroundObj.transform.SetAsFirstSibling();
+					backgroundObj.SetActive(true);
+					hideNewsBar.Background = backgroundObj.GetComponent<DG.Tweening.DOTweenAnimation>();
 				}
 				currentBar.reset();
 			}
@@ -250,16 +250,16 @@ public class NewsSpawn : MonoBehaviour
 				bar.gameObject.SetActive(true);
 				if (currentBar.backgroundPrefab)
 				{
-					GameObject gameObject = Object.Instantiate(currentBar.backgroundPrefab);
-					gameObject.transform.position = base.transform.position;
-					gameObject.transform.SetParent(base.transform);
-					RectTransform component = gameObject.GetComponent<RectTransform>();
-					component.offsetMax = Vector2.zero;
-					component.offsetMin = Vector2.zero;
-					gameObject.transform.localScale = Vector3.one;
-					gameObject.transform.SetAsFirstSibling();
-					gameObject.SetActive(true);
-					hideNewsBar.Background = gameObject.GetComponent<DG.Tweening.DOTweenAnimation>();
+					GameObject backgroundObj = Object.Instantiate(currentBar.backgroundPrefab);
+					backgroundObj.transform.position = transform.position;
+					backgroundObj.transform.SetParent(transform);
+					RectTransform backTransform = backgroundObj.GetComponent<RectTransform>();
+					backTransform.offsetMax = Vector2.zero;
+					backTransform.offsetMin = Vector2.zero;
+					backgroundObj.transform.localScale = Vector3.one;
+					backgroundObj.transform.SetAsFirstSibling();
+					backgroundObj.SetActive(true);
+					hideNewsBar.Background = backgroundObj.GetComponent<DG.Tweening.DOTweenAnimation>();
 				}
 				currentBar.reset();
 			}

@@ -64,11 +64,11 @@ public class TopBar : MonoBehaviour
         }
 
         lastScene = GameManager.currentScene;
-        float[] progress = RankSystem.instance.getRankProgress();
+        float[] rankProgress = RankSystem.instance.getRankProgress();
 
         FadeTopBar topBarFader = GetComponent<FadeTopBar>();
         // The bar fades in only when the saved value differs from the current progress.
-        if (!Mathf.Approximately(lastValue, progress[0]) && topBarFader != null)
+        if (!Mathf.Approximately(lastValue, rankProgress[0]) && topBarFader != null)
         {
             topBarFader.startFadeIn();
         }
@@ -83,7 +83,7 @@ public class TopBar : MonoBehaviour
         currency.text = StatisticsData.getCurrency().ToString();
         experience.value = lastValue;
         rank.text = StatisticsData.rank.ToString();
-        this.progress.text = lastTextValue + " / " + progress[2];
+        progress.text = lastTextValue + " / " + rankProgress[2];
         // lastGems is the base the next gem count animation starts from.
         lastGems = StatisticsData.getCurrency();
 
@@ -115,16 +115,16 @@ public class TopBar : MonoBehaviour
     public void restart()
     {
         // Set progress bar and level number
-        float[] progress = RankSystem.instance.getRankProgress();
+        float[] rankProgress = RankSystem.instance.getRankProgress();
         FadeTopBar topBarFader = GetComponent<FadeTopBar>();
-        if (!Mathf.Approximately(lastValue, progress[0]) && topBarFader != null)
+        if (!Mathf.Approximately(lastValue, rankProgress[0]) && topBarFader != null)
         {
             topBarFader.startFadeIn();
         }
         currency.text = StatisticsData.getCurrency().ToString();
         experience.value = lastValue;
         rank.text = StatisticsData.rank.ToString();
-        this.progress.text = lastTextValue + " / " + progress[2];
+        progress.text = lastTextValue + " / " + rankProgress[2];
     }
 
     void Update()

@@ -92,7 +92,7 @@ public class HideMenu : MonoBehaviour {
         }
 
         // check if menu is on centre - cancel
-        if (bClickOnce || Mathf.Abs(ScrollViewLocker.value - 2) > 0.1f)
+        if (bClickOnce || Mathf.Abs(ScrollViewLocker.value - (int)menuScreen.main) > 0.1f)
         {
             SetRaycastEnabled(true);
             ScrollViewLocker.instance.bDisable = false;

@@ -216,7 +216,7 @@ public class ScreenManager : MonoBehaviour
 			yield return new WaitUntil(() => isManagerEmpty());
 			nextScreen = screenName.none;
 			currentScreen = screenName.none;
-			if (TelbetorPromoSquareController.instance && Mathf.RoundToInt(ScrollViewLocker.value) == 2)
+			if (TelbetorPromoSquareController.instance && Mathf.RoundToInt(ScrollViewLocker.value) == (int)menuScreen.main)
 				TelbetorPromoSquareController.instance.show(false);
 			yield return new WaitForSeconds(0.01f);
 			blocktouch.enabled = false;

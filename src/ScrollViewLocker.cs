@@ -30,8 +30,8 @@ public class ScrollViewLocker : MonoBehaviour
     void Start()
     {
         scroll = GetComponent<Scrollbar>();
-        value = 2;
-        targetValue = 2;
+        value = (int)menuScreen.main;
+        targetValue = (int)menuScreen.main;
     }
 
     void Update()
@@ -48,11 +48,11 @@ public class ScrollViewLocker : MonoBehaviour
 
     public void rewriteValue(float val)
     {
-        // Step 2 is the character page. Entering it from page 0 or 1 brings the character in, and
-        // leaving it for a lower page moves it out.
-        if ((int)val >= 2)
+        // Step 2 is the main page, where the character shows. Entering it from page 0 or 1 brings
+        // the character in, and leaving it for a lower page moves it out.
+        if ((int)val >= (int)menuScreen.main)
         {
-            if ((int)targetValue == 1 || (int)targetValue == 0)
+            if ((int)targetValue == (int)menuScreen.characterSelect || (int)targetValue == (int)menuScreen.trailSelect)
             {
                 PlayerController.instance.swapCharacter();
                 PlayerController.instance.moveIn();
@@ -60,7 +60,7 @@ public class ScrollViewLocker : MonoBehaviour
         }
         else
         {
-            if ((int)val < 2 && ((int)targetValue != 1 && (int)targetValue != 0))
+            if ((int)val < (int)menuScreen.main && ((int)targetValue != (int)menuScreen.characterSelect && (int)targetValue != (int)menuScreen.trailSelect))
             {
                 PlayerController.instance.moveOut();
             }
@@ -72,7 +72,7 @@ public class ScrollViewLocker : MonoBehaviour
         if (Mathf.Abs(targetValue - value) > 0.1f)
             AudioManager.instance.playMenuSound("menusweep");
 
-        if (Mathf.RoundToInt(targetValue) == 2 && TelbetorPromoSquareController.instance && ScreenManager.instance.isManagerEmpty())
+        if (Mathf.RoundToInt(targetValue) == (int)menuScreen.main && TelbetorPromoSquareController.instance && ScreenManager.instance.isManagerEmpty())
             TelbetorPromoSquareController.instance.show(false);
         else if (TelbetorPromoSquareController.instance)
             TelbetorPromoSquareController.instance.hide();

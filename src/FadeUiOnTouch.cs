@@ -55,7 +55,7 @@ public class FadeUiOnTouch : MonoBehaviour
     /// All graphics start from the first graphic's alpha, so they end up in step even if they began
     /// with different alphas.
     /// </summary>
-    private IEnumerator fadeTo(float val)
+    private IEnumerator fadeTo(float targetAlpha)
     {
         if (graphics.Length == 0)
             yield break;
@@ -70,7 +70,7 @@ public class FadeUiOnTouch : MonoBehaviour
             for (int i = 0; i < graphics.Length; i++)
             {
                 tempColor = graphics[i].color;
-                tempColor.a = Mathf.Lerp(startValue, val, time / duration);
+                tempColor.a = Mathf.Lerp(startValue, targetAlpha, time / duration);
                 graphics[i].color = tempColor;
             }
             yield return null;
@@ -79,7 +79,7 @@ public class FadeUiOnTouch : MonoBehaviour
         for (int i = 0; i < graphics.Length; i++)
         {
             tempColor = graphics[i].color;
-            tempColor.a = val;
+            tempColor.a = targetAlpha;
             graphics[i].color = tempColor;
         }
     }

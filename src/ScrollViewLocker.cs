@@ -46,11 +46,11 @@ public class ScrollViewLocker : MonoBehaviour
         }
     }
 
-    public void rewriteValue(float val)
+    public void rewriteValue(float page)
     {
         // Step 2 is the main page, where the character shows. Entering it from page 0 or 1 brings
         // the character in, and leaving it for a lower page moves it out.
-        if ((int)val >= (int)menuScreen.main)
+        if ((int)page >= (int)menuScreen.main)
         {
             if ((int)targetValue == (int)menuScreen.characterSelect || (int)targetValue == (int)menuScreen.trailSelect)
             {
@@ -60,13 +60,13 @@ public class ScrollViewLocker : MonoBehaviour
         }
         else
         {
-            if ((int)val < (int)menuScreen.main && ((int)targetValue != (int)menuScreen.characterSelect && (int)targetValue != (int)menuScreen.trailSelect))
+            if ((int)page < (int)menuScreen.main && ((int)targetValue != (int)menuScreen.characterSelect && (int)targetValue != (int)menuScreen.trailSelect))
             {
                 PlayerController.instance.moveOut();
             }
         }
-        BackgroundSet.instance.fadeTo((menuScreen)(int)val);
-        targetValue = val;
+        BackgroundSet.instance.fadeTo((menuScreen)(int)page);
+        targetValue = page;
         bNavBar = true;
 
         if (Mathf.Abs(targetValue - value) > 0.1f)

@@ -25,7 +25,7 @@ public class TopBarProgressBar : MonoBehaviour
 
     private IEnumerator moveInAnim()
     {
-        int tempLayerOrder = canv.sortingOrder;
+        int originalSortingOrder = canv.sortingOrder;
         canv.sortingLayerName = "Foreground";
         // The bar is drawn above everything else while the screen manager is busy.
         canv.sortingOrder = 10000;
@@ -45,7 +45,7 @@ public class TopBarProgressBar : MonoBehaviour
         // 0.
         yield return new WaitUntil(() => ScreenManager.instance.isManagerEmpty());
         canv.sortingLayerID = 0;
-        canv.sortingOrder = tempLayerOrder;
+        canv.sortingOrder = originalSortingOrder;
 
     }
 

@@ -25,7 +25,7 @@ public class ChallengesLists {
 		// A missing "AllDone" key leaves bAllDone at its serialized value. Once it is set, the
 		// other keys are not read at all.
 		if (ES2.Exists("AllDone")) {
-			bAllDone = ES2.Load<int> ("AllDone") == 0 ? false : true;
+			bAllDone = ES2.Load<int> ("AllDone") != 0;
 		}
 
 		if (!bAllDone) {
@@ -34,7 +34,7 @@ public class ChallengesLists {
 			}
 
 			if (ES2.Exists ("FixedDone")) {
-				bFixedDone = ES2.Load<int> ("FixedDone") == 0 ? false : true;
+				bFixedDone = ES2.Load<int> ("FixedDone") != 0;
 			}
 
 			// Stops at the first missing "Endless" key or at the list end, whichever comes first,

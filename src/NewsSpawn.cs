@@ -85,7 +85,7 @@ public class NewsSpawn : MonoBehaviour
 			AnimateAnchoredUI.delay = currentBar.mainMenuMoveInDelay;
 			foreach (NewBarController bar in bars)
 			{
-				if (!(currentBar != null) || !(bar.item.name == currentBar.name))
+				if (currentBar == null || bar.item.name != currentBar.name)
 				{
 					continue;
 				}

@@ -47,7 +47,7 @@ public class SwitchController : Selectable, IPointerClickHandler, ISubmitHandler
             Vector2 inputDiff = (eventData.position - startPos).normalized;
             // A swipe to the right turns the switch off and any other direction turns it on; a
             // non-left button keeps the last state.
-            isOn = inputDiff.x > 0 ? false : true;
+            isOn = inputDiff.x <= 0;
         }
         // Exit does up's work, so leaving the control also ends the press and unlocks scrolling;
         // no click follows it, so it clears the flag too.
@@ -61,7 +61,7 @@ public class SwitchController : Selectable, IPointerClickHandler, ISubmitHandler
         if (eventData.button == PointerEventData.InputButton.Left)
         {
             Vector2 inputDiff = (eventData.position - startPos).normalized;
-            isOn = inputDiff.x > 0 ? false : true;
+            isOn = inputDiff.x <= 0;
         }
         _switch.SetToggle(isOn);
         CustomScrollView.instance.bDisable = false;
